@@ -1,0 +1,116 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+/// <summary>
+/// 游戏房间玩家信息
+/// </summary>
+public class Package_GameRoomPlayingInfo : Package_Base {
+
+	private const short opcode = 0xe;
+
+	/// <summary>
+	/// 接收到的数据结构体
+	/// </summary>
+	public Receive receive;
+
+    public class GameIdBase
+    {
+
+    }
+
+    /// <summary>
+    /// Holds the in-progress table state: points, each player's tiles and the action history.
+    /// </summary>
+    public class GameId_1 : GameIdBase
+    {
+        public int firstPlayerId;
+
+        public List<int> points;
+
+        public Dictionary<int, List<int>> playerMahjongVals;
+
+        public List<GameId_1_ActionData> playerActions;
+    }
+
+    public struct GameId_1_ActionData
+    {
+        public int playerId;
+        public int actionType;
+        public List<int> mahjongVals;
+        public List<int> huVals;
+    }
+
+    #region Override
+    public override int Opcode()
+	{
+		return opcode;
+	}
+
+    public override void ReceivePackage(ByteBuffer buffer)
+    {
+        receive.gameId = buffer.ReadInt();
+        // For gameId 2 the body is parsed into GameId_1, so consumers cast gameIdBase to GameId_1.
+        if (receive.gameId == 2)
+        {
+            GameId_1 gameId_1 = new GameId_1();
+
+            gameId_1.firstPlayerId = buffer.ReadInt();
+
+            gameId_1.points = new List<int>(buffer.ReadByteArray2IntArray());
+
+            int playerMahjongVals_length = buffer.ReadShort();
+            gameId_1.playerMahjongVals = new Dictionary<int, List<int>>();
+            for (int i = 0; i < playerMahjongVals_length; i++)
+            {
+                int playerId = buffer.ReadInt();
+                List<int> vals = new List<int>(buffer.ReadByteArray2IntArray());
+
+                // A repeated playerId makes Dictionary.Add throw.
+                gameId_1.playerMahjongVals.Add(playerId, vals);
+            }
+
+            short playerActions_length = buffer.ReadShort();
+            gameId_1.playerActions = new List<GameId_1_ActionData>();
+            for (int i = 0; i < playerActions_length; i++)
+            {
+                GameId_1_ActionData data;
+                data = new GameId_1_ActionData();
+                data.playerId = buffer.ReadInt();
+                data.actionType = buffer.ReadByte();
+                // This byte is always consumed. It becomes the single tile value only for actions
+                // other than CHI and HU.
+                int tempValue = buffer.ReadByte();
+                // CHI and HU carry a tile array instead, and HU adds a second array. huVals stays
+                // null for every other action.
+                if (data.actionType == (int)GangOrKanType.CHI || data.actionType == (int)GangOrKanType.HU)
+                {
+                    data.mahjongVals = new List<int>(buffer.ReadByteArray2IntArray());
+                    if (data.actionType == (int)GangOrKanType.HU)
+                    {
+                        data.huVals = new List<int>(buffer.ReadByteArray2IntArray());
+                    }
+                }
+                else
+                {
+                    data.mahjongVals = new List<int>();
+                    data.mahjongVals.Add(tempValue);
+                }
+
+                gameId_1.playerActions.Add(data);
+            }
+
+            receive.gameIdBase = gameId_1;
+        }
+
+    }
+    #endregion
+    #region struct
+
+    public struct Receive
+	{
+        public int gameId;
+
+        public GameIdBase gameIdBase;
+    }
+	#endregion
+}
