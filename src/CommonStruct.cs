@@ -286,3 +286,6 @@ public struct iTweenBtnScaleConfig
     /// </summary>
     public iTween.EaseType clickEaseType;
 }
+
+namespace MJProtocol { }
+namespace MJCommon { }

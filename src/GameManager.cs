@@ -122,9 +122,9 @@ public class GameManager : MonoBehaviour
         serverManager.onSendMessageTimeOutEvent += SendTimeOutEvent;
         serverManager.onReciveMessageEvent += ReciveEvent;
 
-        serverManager.RegisterOpcodeEvent((Int16)Opcode.OPCODE_PING, RecivePing);
-        serverManager.RegisterOpcodeEvent((Int16)Opcode.OPCODE_LOGIN, ReciveLoginAccount);
-        serverManager.RegisterOpcodeEvent((Int16)Opcode.OPCODE_RELOGIN, ReciveReloginAccount);
+        serverManager.RegisterOpcodeEvent((Int16)OpcodeIndex.SEND_PING, RecivePing);
+        serverManager.RegisterOpcodeEvent((Int16)OpcodeIndex.LOGIN_ACCOUNT, ReciveLoginAccount);
+        serverManager.RegisterOpcodeEvent((Int16)OpcodeIndex.RELOGIN_ACCOUNT, ReciveReloginAccount);
         serverManager.RegisterDiscardPackageCallback(SendDiscardPackage);
 
         Screen.sleepTimeout = SleepTimeout.NeverSleep;

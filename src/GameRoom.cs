@@ -1575,7 +1575,7 @@ public class GameRoom {
 			if (ld.IsKouData(md)) {
 				MahjongItemController.MahjongItmeLabel labelState = (ld.GetKouState(md) == MahjongData.MahjongItmeState.NONE)
 					? MahjongItemController.MahjongItmeLabel.LABEL_KOU
-						: MahjongItemController.MahjongItmeLabel.NONE;
+						: MahjongItemController.MahjongItmeLabel.LABEL_NONE;
 				MahjongData.MahjongItmeState kouState = (labelState == MahjongItemController.MahjongItmeLabel.LABEL_KOU)
 					? MahjongData.MahjongItmeState.KOU
 						: MahjongData.MahjongItmeState.NONE;

@@ -242,20 +242,20 @@ public class GameRoomPanelController : MonoBehaviour {
 		string resultName = string.Empty;
 		// Each result type sets the sprite; the checks rely on the enum values in each range being
 		// contiguous. A later matching group overwrites an earlier one.
-		if (resultType == (int)GameRoomEndResultType.BoMing || 
-		    (resultType >= (int)GameRoomEndResultType.DianPaoGangKai && resultType <= (int)GameRoomEndResultType.DianPaoGangKaiPao) ||
-		    (resultType >= (int)GameRoomEndResultType.DianPaoQiangGang && resultType <= (int)GameRoomEndResultType.DianPaoQiangGangPao)) {
+		if (resultType == (int)SettleConstants.GUN || 
+		    (resultType >= (int)SettleConstants.GANG_GUN_1 && resultType <= (int)SettleConstants.GANG_GUN_12) ||
+		    (resultType >= (int)SettleConstants.BA_GANG_GUN_1 && resultType <= (int)SettleConstants.BA_GANG_GUN_12)) {
 			spriteName = "fangpao";
 		}
-		if (resultType == (int)GameRoomEndResultType.ZiMo ||
-		    (resultType >= (int)GameRoomEndResultType.ZiMoGangKai && resultType <= (int)GameRoomEndResultType.ZiMoGangKaiPao)) {
+		if (resultType == (int)SettleConstants.SELF_FEEL ||
+		    (resultType >= (int)SettleConstants.GANG_FLOWER_1 && resultType <= (int)SettleConstants.GANG_FLOWER_12)) {
 			spriteName = "zimo";
 			// Random.Range with ints excludes the upper bound, so this picks "zimo0" or "zimo1".
 			resultName = "zimo" + Random.Range(0, 2);
 		}
-		if (resultType == (int)GameRoomEndResultType.HuPai || 
-		    (resultType >= (int)GameRoomEndResultType.HuPaiGangKai && resultType <= (int)GameRoomEndResultType.HuPaiGangKaiPao) ||
-		    (resultType >= (int)GameRoomEndResultType.HuPaiQiangGang && resultType <= (int)GameRoomEndResultType.HuPaiQiangGangPao)) {
+		if (resultType == (int)SettleConstants.CATCH_GUN || 
+		    (resultType >= (int)SettleConstants.CATCH_GANG_GUN_1 && resultType <= (int)SettleConstants.CATCH_GANG_GUN_12) ||
+		    (resultType >= (int)SettleConstants.CATCH_BA_GANG_1 && resultType <= (int)SettleConstants.CATCH_BA_GANG_12)) {
 			spriteName = "hu";
 			resultName = MahjongHelper.GetMahjongActionAudioName((int)MahjongHelper.MahjongActionType.HU);
 		}

@@ -19,16 +19,16 @@ public class Lobby
         // 注册断线回调
         GameManager.Instance.onDisconnectActionEvent += DelPanel;
         // 注册网络通信回调
-        GameManager.Instance.RegisterOpcodeEvent((int)Opcode.PlayerInfo, RecivePlayerInfo);
-        GameManager.Instance.RegisterOpcodeEvent((int)Opcode.PlayerRoomCard, RecivePlayerRoomCard);
-        GameManager.Instance.RegisterOpcodeEvent((int)Opcode.CreateRoom, ReciveCreateRoom);
-        GameManager.Instance.RegisterOpcodeEvent((int)Opcode.JoinRoom, ReciveJoinRoom);
-        GameManager.Instance.RegisterOpcodeEvent((int)Opcode.Enterroomagain, ReciveEnterRoomAgain);
-        GameManager.Instance.RegisterOpcodeEvent((int)Opcode.UpdatePlayerEstimate, ReciveUpdatePlayerEstimate);
-        GameManager.Instance.RegisterOpcodeEvent((int)Opcode.GamePlayLog, ReciveGamePlayLog);
-        GameManager.Instance.RegisterOpcodeEvent((int)Opcode.GamePlayLogInfo, ReciveGamePlayLogInfo);
-        GameManager.Instance.RegisterOpcodeEvent((int)Opcode.GameReplayInfo, ReciveGameReplayInfo);
-        GameManager.Instance.RegisterOpcodeEvent((int)RootPowerCode.Daili, ReciveDaili);
+        GameManager.Instance.RegisterOpcodeEvent((int)OpcodeIndex.PLAYER_INFO, RecivePlayerInfo);
+        GameManager.Instance.RegisterOpcodeEvent((int)OpcodeIndex.PLAYER_ROOM_CARD, RecivePlayerRoomCard);
+        GameManager.Instance.RegisterOpcodeEvent((int)OpcodeIndex.CREATE_ROOM, ReciveCreateRoom);
+        GameManager.Instance.RegisterOpcodeEvent((int)OpcodeIndex.JOIN_ROOM, ReciveJoinRoom);
+        GameManager.Instance.RegisterOpcodeEvent((int)OpcodeIndex.ENTER_ROOM_AGAIN, ReciveEnterRoomAgain);
+        GameManager.Instance.RegisterOpcodeEvent((int)OpcodeIndex.UPDATE_PLAYER_ESTIMATE, ReciveUpdatePlayerEstimate);
+        GameManager.Instance.RegisterOpcodeEvent((int)OpcodeIndex.GAME_PLAY_LOG, ReciveGamePlayLog);
+        GameManager.Instance.RegisterOpcodeEvent((int)OpcodeIndex.GAME_PLAY_LOG_INFO, ReciveGamePlayLogInfo);
+        GameManager.Instance.RegisterOpcodeEvent((int)OpcodeIndex.GAME_REPLAY_INFO, ReciveGameReplayInfo);
+        GameManager.Instance.RegisterOpcodeEvent((int)OpcodeIndex.SEND_DAI_LI, ReciveDaili);
     }
 
     /// <summary>
@@ -50,17 +50,17 @@ public class Lobby
     {
         // Restores the replay-detail view after returning from a replay, using the marker that
         // MarkSkipPlayLogInfoPanel saved.
-        if (SkipManager.Instance.ContainsSkipKey((int)SkipEvent.Lobby_ReplayInfo))
+        if (SkipManager.Instance.ContainsSkipKey((int)SkipManager.SKIP_LOBBY_REPLAY_INFO))
         {
             ShowPlayLog();
 
             SkipData_LobbyReplayInfo data =
-                SkipManager.Instance.GetSkipData((int)SkipEvent.Lobby_ReplayInfo)
+                SkipManager.Instance.GetSkipData((int)SkipManager.SKIP_LOBBY_REPLAY_INFO)
                 as SkipData_LobbyReplayInfo;
 
             SelectPlayLogInfo(data.replayLogId);
 
-            SkipManager.Instance.Remove((int)SkipEvent.Lobby_ReplayInfo);
+            SkipManager.Instance.Remove((int)SkipManager.SKIP_LOBBY_REPLAY_INFO);
         }
     }
 
@@ -70,7 +70,7 @@ public class Lobby
     private void MarkSkipPlayLogInfoPanel()
     {
         SkipData_LobbyReplayInfo data =
-            new SkipData_LobbyReplayInfo((int)SkipEvent.Lobby_ReplayInfo);
+            new SkipData_LobbyReplayInfo((int)SkipManager.SKIP_LOBBY_REPLAY_INFO);
 
         data.replayLogId = selectPlayLogInfoId;
 
@@ -104,7 +104,7 @@ public class Lobby
             InstantiateLobbyPanel();
         }
 
-        lobbyPanelController.OnEnableDailiBtn(GameManager.Instance.PlayerRootPower >= RootPowerCode.Daili_Root);
+        lobbyPanelController.OnEnableDailiBtn(GameManager.Instance.PlayerRootPower >= SettingManager.ROOT_POWER_DAILI);
         lobbyPanelController.StartCoroutine(WaitSetHeadImg());
     }
 

@@ -10,9 +10,9 @@ public class Login
 
 	public Login()
 	{
-		GameManager.Instance.RegisterOpcodeEvent ( (int)eOpCode.CHECK_VERSION, new Action<Package_Base>( ReciveCheckVersion ));
-		GameManager.Instance.RegisterOpcodeEvent ( (int)eOpCode.LOGIN, new Action<Package_Base>( ReciveLogin ));
-		GameManager.Instance.RegisterOpcodeEvent ( (int)eOpCode.PLAYERINFO, new Action<Package_Base>( RecivePlayerInfo ));
+		GameManager.Instance.RegisterOpcodeEvent ( (int)OpcodeIndex.CHECK_VERSION, new Action<Package_Base>( ReciveCheckVersion ));
+		GameManager.Instance.RegisterOpcodeEvent ( (int)OpcodeIndex.LOGIN_ACCOUNT, new Action<Package_Base>( ReciveLogin ));
+		GameManager.Instance.RegisterOpcodeEvent ( (int)OpcodeIndex.PLAYER_INFO, new Action<Package_Base>( RecivePlayerInfo ));
 	}
 
 	public void Destroy()
@@ -144,4 +144,11 @@ public class Login
 	{
 		Application.OpenURL ( "http://updates.example:85/index.htm" );
 	}
+}
+
+public enum LoginState
+{
+	NORMAL = 0,
+	ACCOUNT_ERROR,
+	PASSWORD_ERROR
 }

@@ -80,12 +80,12 @@ public class Package_GameRoomPlayingInfo : Package_Base {
                 // This byte is always consumed. It becomes the single tile value only for actions
                 // other than CHI and HU.
                 int tempValue = buffer.ReadByte();
-                // CHI and HU carry a tile array instead, and HU adds a second array. huVals stays
+                // CHI and LIANG carry a tile array instead, and LIANG adds a second array. huVals stays
                 // null for every other action.
-                if (data.actionType == (int)GangOrKanType.CHI || data.actionType == (int)GangOrKanType.HU)
+                if (data.actionType == (int)MahjongHelper.PlayerActionType.CHI || data.actionType == (int)MahjongHelper.PlayerActionType.LIANG)
                 {
                     data.mahjongVals = new List<int>(buffer.ReadByteArray2IntArray());
-                    if (data.actionType == (int)GangOrKanType.HU)
+                    if (data.actionType == (int)MahjongHelper.PlayerActionType.LIANG)
                     {
                         data.huVals = new List<int>(buffer.ReadByteArray2IntArray());
                     }

@@ -97,3 +97,16 @@ public class PlayerMahjongActionLog : LogSystem
     }
     #endregion
 }
+
+/// <summary>
+/// Keys of GameEndResultPlayerInfo.datas (GameRoom.ReciveGameResult).
+/// </summary>
+public enum GameEndResultPlayerData
+{
+    ZiMoCount = 1,
+    HuCount,
+    PaoCount,
+    GangCount,
+    MingGangCount,
+    FindCount
+}
