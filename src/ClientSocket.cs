@@ -49,9 +49,8 @@ public class ClientSocket
         socket = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
         IPAddress Server_IP = IPAddress.Parse(ip);
         IPEndPoint Server_Endpoint = new IPEndPoint(Server_IP, port);
-        IAsyncResult connect_result = socket.BeginConnect(Server_Endpoint, new AsyncCallback(ConnectCallback), socket); //非阻塞
-
         client.CallbackAction(client.TryConnectCallBack);
+        IAsyncResult connect_result = socket.BeginConnect(Server_Endpoint, new AsyncCallback(ConnectCallback), socket); //非阻塞
     }
     public void Disconnect()
     {

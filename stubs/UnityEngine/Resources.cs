@@ -444,7 +444,8 @@ namespace UnityEngine
 
         object AutoChild(GameObject owner, string name, Type type, int depth)
         {
-            GameObject child = new GameObject(name);
+            Transform existing = owner.transform.Find(name);
+            GameObject child = existing != null ? existing.gameObject : new GameObject(name);
             child.transform.SetParent(owner.transform, false);
             if (type == typeof(GameObject))
             {

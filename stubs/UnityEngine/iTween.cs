@@ -32,7 +32,7 @@ public class iTween : MonoBehaviour
     float delay;
     float elapsed;
     bool looping;
-    bool started;
+    bool begun;
 
     public static Hashtable Hash(params object[] args)
     {
@@ -117,9 +117,9 @@ public class iTween : MonoBehaviour
         {
             return;
         }
-        if (!started)
+        if (!begun)
         {
-            started = true;
+            begun = true;
             Send("onstart", null);
         }
         float t = time <= 0 ? 1f : System.Math.Min(1f, (elapsed - delay) / time);

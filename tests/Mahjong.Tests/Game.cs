@@ -1,0 +1,130 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>The server stand-in (stubs/GameServer) run with a script on a free port; its standard output is kept.</summary>
+public sealed class ServerStandIn : IDisposable
+{
+    readonly Process process;
+    readonly List<string> lines = new List<string>();
+    public readonly int Port = FreePort();
+
+    public ServerStandIn(string script, string www = null, int httpPort = 0)
+    {
+        string file = Path.GetTempFileName();
+        File.WriteAllText(file, script);
+        string bin = AppContext.BaseDirectory.TrimEnd('/');
+        string config = Path.Combine(Path.GetFileName(Path.GetDirectoryName(bin)), Path.GetFileName(bin));
+        string dll = Path.GetFullPath(Path.Combine(bin, "../../../../../stubs/GameServer/bin", config, "GameServer.dll"));
+        ProcessStartInfo start = new ProcessStartInfo("dotnet") { RedirectStandardOutput = true, RedirectStandardError = true, RedirectStandardInput = true };
+        foreach (string arg in new[] { dll, file, Port.ToString() }.Concat(www == null ? new string[0] : new[] { www, httpPort.ToString() }))
+        {
+            start.ArgumentList.Add(arg);
+        }
+        process = Process.Start(start);
+        process.OutputDataReceived += (s, e) => { lock (lines) { if (e.Data != null) lines.Add(e.Data); } };
+        process.BeginOutputReadLine();
+        process.BeginErrorReadLine();
+        Assert.True(WaitFor(() => Has("listening"), 20), "the server stand-in did not start");
+    }
+
+    public static int FreePort()
+    {
+        TcpListener l = new TcpListener(IPAddress.Loopback, 0);
+        l.Start();
+        int port = ((IPEndPoint)l.LocalEndpoint).Port;
+        l.Stop();
+        return port;
+    }
+
+    public bool Has(string prefix)
+    {
+        lock (lines) { return lines.Any(l => l.StartsWith(prefix)); }
+    }
+
+    /// <summary>The bodies (hex) the client sent with this opcode.</summary>
+    public List<string> Received(int opcode)
+    {
+        lock (lines) { return lines.Where(l => l.StartsWith("recv " + opcode + " ") || l == "recv " + opcode).Select(l => l.Length > 6 + opcode.ToString().Length ? l.Substring(6 + opcode.ToString().Length) : "").ToList(); }
+    }
+
+    /// <summary>Sends a line to the server's standard input (send ..., as typed).</summary>
+    public void Type(string line)
+    {
+        process.StandardInput.WriteLine(line);
+        process.StandardInput.Flush();
+    }
+
+    static bool WaitFor(Func<bool> condition, float seconds)
+    {
+        Stopwatch sw = Stopwatch.StartNew();
+        while (!condition() && sw.Elapsed.TotalSeconds < seconds)
+        {
+            System.Threading.Thread.Sleep(20);
+        }
+        return condition();
+    }
+
+    public void Dispose()
+    {
+        try { process.Kill(); } catch (InvalidOperationException) { }
+        process.WaitForExit();
+    }
+}
+
+/// <summary>The player's main scene on the engine stand-in, with a fresh data folder.</summary>
+public static class Game
+{
+    public static GameManager Start(string server)
+    {
+        Host.Reset();
+        UnityEngine.Debug.echo = false;
+        Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "mahjong-tests-" + Guid.NewGuid().ToString("N"));
+        return Program.BuildScene(server);
+    }
+
+    /// <summary>Runs frames until the condition holds; fails the test after the time.</summary>
+    public static void Until(Func<bool> condition, string what, float seconds = 10)
+    {
+        Assert.True(Host.RunFor(seconds, condition), "timed out waiting for " + what + "\n" + UIConsole.Show());
+    }
+
+    public static bool Shows(string text)
+    {
+        return UIConsole.Show().Contains(text);
+    }
+
+    public static void Click(string path)
+    {
+        Assert.StartsWith("clicked", UIConsole.Click(path));
+    }
+
+    public static void Connect(ServerStandIn server)
+    {
+        Click("testConnect/connect");
+        Until(() => server.Has("connect "), "the connection");
+    }
+
+    /// <summary>Connects, and logs in on the login panel as the WeChat user wx001 (Tester).</summary>
+    public static void Login(ServerStandIn server)
+    {
+        Host.WeChatUser["unionid"] = "wx001";
+        Host.WeChatUser["nickname"] = "Tester";
+        Host.WeChatUser["headimgurl"] = "http://img.example/1.png";
+        Host.WeChatUser["sex"] = 1;
+        Connect(server);
+        Until(() => Shows("loginBtn"), "the login panel");
+        UIConsole.Type("account", "a");
+        UIConsole.Type("password", "b");
+        Click("loginBtn");
+        Until(() => server.Received(2).Count > 0, "the login message");
+    }
+}
