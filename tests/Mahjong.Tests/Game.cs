@@ -17,13 +17,26 @@ public sealed class ServerStandIn : IDisposable
     readonly List<string> lines = new List<string>();
     public readonly int Port = FreePort();
 
+    /// <summary>An example script of examples/, with the asset host examples/www on a free port that WWW is pointed at.</summary>
+    public static ServerStandIn Example(string name)
+    {
+        int httpPort = FreePort();
+        Host.HostMap["game.example:85"] = "127.0.0.1:" + httpPort;
+        return new ServerStandIn(File.ReadAllText(Path.Combine(Root, "examples", name)), Path.Combine(Root, "examples/www"), httpPort);
+    }
+
+    static string Root
+    {
+        get { return Path.GetFullPath(Path.Combine(AppContext.BaseDirectory, "../../../../..")); }
+    }
+
     public ServerStandIn(string script, string www = null, int httpPort = 0)
     {
         string file = Path.GetTempFileName();
         File.WriteAllText(file, script);
         string bin = AppContext.BaseDirectory.TrimEnd('/');
         string config = Path.Combine(Path.GetFileName(Path.GetDirectoryName(bin)), Path.GetFileName(bin));
-        string dll = Path.GetFullPath(Path.Combine(bin, "../../../../../stubs/GameServer/bin", config, "GameServer.dll"));
+        string dll = Path.Combine(Root, "stubs/GameServer/bin", config, "GameServer.dll");
         ProcessStartInfo start = new ProcessStartInfo("dotnet") { RedirectStandardOutput = true, RedirectStandardError = true, RedirectStandardInput = true };
         foreach (string arg in new[] { dll, file, Port.ToString() }.Concat(www == null ? new string[0] : new[] { www, httpPort.ToString() }))
         {
@@ -120,7 +133,10 @@ public static class Game
         Host.WeChatUser["nickname"] = "Tester";
         Host.WeChatUser["headimgurl"] = "http://img.example/1.png";
         Host.WeChatUser["sex"] = 1;
-        Connect(server);
+        if (Shows("testConnect"))
+        {
+            Connect(server);
+        }
         Until(() => Shows("loginBtn"), "the login panel");
         UIConsole.Type("account", "a");
         UIConsole.Type("password", "b");
