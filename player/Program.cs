@@ -34,7 +34,7 @@ public static class Program
         UIConsole.Run(Console.In, Console.Out);
     }
 
-    /// <summary>The main scene: GameManager with ShareSDK beside it, its UI and audio parents, ping text and the connect panel.</summary>
+    /// <summary>The main scene: GameManager with ShareSDK beside it, its UI and audio parents, ping text, the connect panel and the debug panel.</summary>
     public static GameManager BuildScene(string server)
     {
         GameObject main = new GameObject("GameManager");
@@ -53,8 +53,53 @@ public static class Program
         Set(testConnect.GetComponent<TestConnect>(), "connect", Child(testConnect, "connect").AddComponent<Button>());
         Set(gameManager, "testConnectGO", testConnect);
 
+        GameObject debug = Child(main, "debug");
+        TestLog log = Child(debug, "log").AddComponent<TestLog>();
+        log.scrollPanel = Child(log.gameObject, "scrollPanel").transform;
+        log.itemPrefab = Child(log.gameObject, "itemPrefab");
+        log.itemPrefab.AddComponent<Text>();
+        log.itemPrefab.SetActive(false);
+        DebugButton<TestHu>(debug, "hu");
+        DebugButton<TestMd5>(debug, "md5");
+        DebugButton<TestClearPlayerPrefs>(debug, "clearPlayerPrefs");
+        DebugButton<TestApplicationPause>(debug, "applicationPause");
+        Set(DebugButton<TestEnterRoom>(debug, "enterRoom"), "roomId", 123456);
+        Set(DebugButton<TestPlayLogInfo>(debug, "playLogInfo"), "logId", "1");
+        DebugButton<TestWriteFile>(debug, "writeFile");
+        DebugButton<TestGameRoom>(debug, "gameRoom");
+        DebugButton<TestMahjongSelectAction>(debug, "mahjongSelectAction");
+
+        TestChat chat = DebugButton<TestChat>(debug, "chat");
+        chat.msgs = new[] { "测试消息一", "测试消息二" };
+        chat.view = Child(chat.gameObject, "marqueePanel").AddComponent<LobbyMarqueePanelController>();
+        GameObject panel = Child(chat.view.gameObject, "panel");
+        panel.SetActive(false);
+        Set(chat.view, "panel", panel);
+        Set(chat.view, "desc", Child(panel, "desc").AddComponent<Text>());
+        Set(chat.view, "moveSpeed", 40f);
+
+        TestSpriteNumberController number = DebugButton<TestSpriteNumberController>(debug, "spriteNumber");
+        number.controller = Child(number.gameObject, "controller").AddComponent<SpriteNumberController>();
+        number.controller.numberSprites = new Sprite[10];
+        for (int i = 0; i < 10; i++)
+        {
+            number.controller.numberSprites[i] = new Sprite { name = i.ToString() };
+        }
+        for (int i = 0; i < 3; i++)
+        {
+            Child(number.controller.gameObject, "digit" + i).AddComponent<Image>();
+        }
+
         main.SetActive(true);
         return gameManager;
+    }
+
+    /// <summary>A debug button of the scene: a child holding a Button and the component that listens to it.</summary>
+    static T DebugButton<T>(GameObject panel, string name) where T : Component
+    {
+        GameObject go = Child(panel, name);
+        go.AddComponent<Button>();
+        return go.AddComponent<T>();
     }
 
     public static GameObject Child(GameObject parent, string name)

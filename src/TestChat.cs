@@ -17,6 +17,7 @@ public class TestChat : MonoBehaviour
     {
         btn = gameObject.GetComponent<Button>();
         btn.onClick.AddListener(OnClick);
+        view.Init();
     }
 
     private void Update()
