@@ -54,6 +54,19 @@ namespace UnityEngine
             {
                 return true;
             }
+            try
+            {
+                return Command(parts, output);
+            }
+            catch (Exception e)
+            {
+                Debug.LogException(e);
+                return true;
+            }
+        }
+
+        static bool Command(string[] parts, TextWriter output)
+        {
             switch (parts[0])
             {
                 case "show":
