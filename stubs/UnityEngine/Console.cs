@@ -147,7 +147,7 @@ namespace UnityEngine
                 }
                 else if (c is Button button)
                 {
-                    sb.Append(button.interactable ? " [button]" : " [button, disabled]");
+                    sb.Append(button.interactable && button.enabled ? " [button]" : " [button, disabled]");
                 }
             }
             sb.Append('\n');
@@ -200,7 +200,7 @@ namespace UnityEngine
             {
                 return "console: nothing to click at " + PathOf(go);
             }
-            if (!s.interactable)
+            if (!s.interactable || !s.enabled)
             {
                 return "console: " + PathOf(go) + " is not interactable";
             }
