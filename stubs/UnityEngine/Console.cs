@@ -150,9 +150,13 @@ namespace UnityEngine
             return parent == null ? go.name : PathOf(parent.gameObject) + "/" + go.name;
         }
 
-        /// <summary>The active object whose path ends with PATH; where several do, the one that can be clicked, if it is alone.</summary>
+        /// <summary>The active object whose path ends with PATH; where several do, the one that can be clicked, if it is alone,
+        /// or with PATH#N the N-th of them (list rows share their names).</summary>
         public static GameObject Find(string path, Func<GameObject, bool> usable, out string error)
         {
+            int hash = path.LastIndexOf('#');
+            int pick = hash > 0 && int.TryParse(path.Substring(hash + 1), out int n) ? n : 0;
+            path = pick > 0 ? path.Substring(0, hash) : path;
             List<GameObject> found = new List<GameObject>();
             foreach (GameObject root in Host.roots.ToList())
             {
@@ -168,6 +172,10 @@ namespace UnityEngine
             if (found.Count > 1)
             {
                 found = found.Where(usable).ToList();
+            }
+            if (pick > 0)
+            {
+                found = found.Skip(pick - 1).Take(1).ToList();
             }
             error = found.Count == 1 ? null
                 : found.Count == 0 ? "console: no active object at " + path
