@@ -118,7 +118,16 @@ public class ClientSocket
     private void NotblockReceiveCallback(IAsyncResult ar)
     {
         SocketReceiveData receive_data = (SocketReceiveData)ar.AsyncState;
-        int bytes_read = receive_data.workSocket.EndReceive(ar);
+        int bytes_read;
+        try
+        {
+            bytes_read = receive_data.workSocket.EndReceive(ar);
+        }
+        catch (Exception)
+        {
+            // Disconnect closed this socket while its receive was pending; thrown on, this ends the process
+            return;
+        }
         if (bytes_read <= 0)
         {
             Closed();

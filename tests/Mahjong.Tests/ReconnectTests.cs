@@ -1,0 +1,68 @@
+using System.Text;
+using UnityEngine;
+using Xunit;
+
+public class ReconnectTests
+{
+    static bool Logged(ServerStandIn server, string text)
+    {
+        string hex = System.Convert.ToHexString(Encoding.UTF8.GetBytes(text)).ToLower();
+        return server.Received((int)OpcodeIndex.SEND_CLIENT_LOG).Exists(body => body.Contains(hex));
+    }
+
+    [Fact]
+    public void ADroppedConnectionShowsTheMessageAndOkReconnectsToTheLoginPanel()
+    {
+        using (ServerStandIn server = ServerStandIn.Example("reconnect.txt"))
+        {
+            Game.Start("127.0.0.1:" + server.Port);
+            Game.Login(server);
+            Game.Until(() => Game.Shows("与服务器连接断开，请重新登录!"), "the message");
+            Game.Click("okBtn");
+            Game.Until(() => Game.Shows("loginBtn"), "the login panel again");
+            Assert.DoesNotContain("LobbyPanel", UIConsole.Show());
+        }
+    }
+
+    [Fact]
+    public void APauseOfOverAMinuteReconnectsQuietlyAndLogsInAgain()
+    {
+        using (ServerStandIn server = ServerStandIn.Example("relogin.txt"))
+        {
+            GameManager gm = Game.Start("127.0.0.1:" + server.Port);
+            Game.Login(server);
+            Game.Until(() => gm.PlayerRoomCard == 12, "the lobby");
+            foreach (float seconds in new[] { 59f, 61f })
+            {
+                Host.Pause(true);
+                Host.SkipTime(seconds);
+                Host.Pause(false);
+                Host.RunFor(0.5f);
+            }
+            Game.Until(() => gm.PlayerRoomCard == 11, "the second login's reply");
+            Assert.Equal(2, server.Received(2).Count); // the 59 s pause kept the connection
+            Assert.Equal(server.Received(2)[0].Substring(0, 90), server.Received(2)[1].Substring(0, 90)); // the account and password again
+            Assert.DoesNotContain("PopupMessagePanel", UIConsole.Show());
+        }
+    }
+
+    [Fact]
+    public void PingsAreTimedAndSentAsClientLogsWithErrorsAndTwoUnansweredLogInAgain()
+    {
+        using (ServerStandIn server = ServerStandIn.Example("ping.txt"))
+        {
+            Game.Start("127.0.0.1:" + server.Port);
+            Game.Login(server);
+            Game.Until(() => Logged(server, "client error or exception: type[Error] condition[ReceiveSocket key["), "the bad key's error log");
+            for (int ping = 1; ping <= 3; ping++)
+            {
+                Host.SkipTime(5.1f);
+                Game.Until(() => server.Received((int)OpcodeIndex.SEND_PING).Count == ping, "ping " + ping);
+            }
+            Assert.True(Logged(server, "client ver: android-a9.3 InstantPing: "));
+            Assert.Single(server.Received(2));
+            Host.SkipTime(5.1f);
+            Game.Until(() => server.Received(2).Count == 2, "the login after two unanswered pings");
+        }
+    }
+}
