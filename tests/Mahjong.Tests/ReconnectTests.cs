@@ -65,4 +65,36 @@ public class ReconnectTests
             Game.Until(() => server.Received(2).Count == 2, "the login after two unanswered pings");
         }
     }
+
+    [Fact(Skip = "needs the room views (prefabs/game, prefabs/mahjong, prefabs/ref/RefMahjong*)")]
+    public void ARoomIdAtLoginRebuildsTheGameAndLongPausesRelogIntoItOrFallBackToALogin()
+    {
+        using (ServerStandIn server = ServerStandIn.Example("reenter.txt"))
+        {
+            Game.Start("127.0.0.1:" + server.Port);
+            Game.Login(server);
+            Game.Until(() => Game.Shows("<front_wan_8>"), "the rebuilt room");
+            Assert.Equal("000d9038", server.Received(13)[0]); // room 888888
+            string room = UIConsole.Show();
+            // Tester's hand as the history leaves it (中 and a 1 wan discarded, 7 and 8 wan drawn)
+            foreach (string tile in new[] { "wan_1", "wan_2", "wan_3", "wan_4", "wan_5", "wan_6", "wan_7", "wan_8", "tong_1", "tong_2", "tong_3", "suo_2", "suo_3" })
+            {
+                Assert.Contains("<front_" + tile + ">", room);
+            }
+            Assert.DoesNotContain("<front_zi_zhong>", room);
+            Assert.Contains("_down_tong_6>", room); // Alice's liang lies face up
+            Assert.Contains("_down_suo_7>", room);
+            Host.Pause(true);
+            Host.SkipTime(61);
+            Host.Pause(false);
+            Game.Until(() => Game.Shows("down_suo_9>"), "the room again after the relogin, with Alice's next discard");
+            Assert.StartsWith("000003e9", server.Received(32)[0]); // player 1001, account, password
+            Assert.Equal(2, server.Received(13).Count);
+            Host.Pause(true);
+            Host.SkipTime(61);
+            Host.Pause(false);
+            Game.Until(() => Game.Shows("LobbyPanel") && !Game.Shows("GameRoomPanel"), "the lobby after the refused relogin");
+            Assert.Equal(2, server.Received(2).Count);
+        }
+    }
 }
