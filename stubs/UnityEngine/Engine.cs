@@ -82,18 +82,11 @@ namespace UnityEngine
 
         internal static void Raise(string condition, string stackTrace, LogType type)
         {
+            // As in Unity, the event is raised only for what is logged on the main thread.
             LogCallback handlers = logMessageReceived;
-            if (handlers == null)
-            {
-                return;
-            }
-            if (Thread.CurrentThread.ManagedThreadId == Host.mainThread)
+            if (handlers != null && Thread.CurrentThread.ManagedThreadId == Host.mainThread)
             {
                 handlers(condition, stackTrace, type);
-            }
-            else
-            {
-                Host.mainThreadQueue.Enqueue(() => Raise(condition, stackTrace, type));
             }
         }
     }
