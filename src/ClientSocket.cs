@@ -118,16 +118,7 @@ public class ClientSocket
     private void NotblockReceiveCallback(IAsyncResult ar)
     {
         SocketReceiveData receive_data = (SocketReceiveData)ar.AsyncState;
-        int bytes_read;
-        try
-        {
-            bytes_read = receive_data.workSocket.EndReceive(ar);
-        }
-        catch (ObjectDisposedException)
-        {
-            // Closed() has already shut this socket.
-            return;
-        }
+        int bytes_read = receive_data.workSocket.EndReceive(ar);
         if (bytes_read <= 0)
         {
             Closed();

@@ -33,6 +33,16 @@ namespace UnityEngine
         static float fixedAccumulator;
         internal static int mainThread = Thread.CurrentThread.ManagedThreadId;
 
+        static Host()
+        {
+            // As in Unity, an exception on another thread (a socket callback) is logged and the program goes on.
+            System.Runtime.ExceptionServices.ExceptionHandling.SetUnhandledExceptionHandler(e =>
+            {
+                Debug.LogException(e);
+                return true;
+            });
+        }
+
         internal static float Now
         {
             get { return (float)(clock.Elapsed.TotalSeconds + clockOffset); }

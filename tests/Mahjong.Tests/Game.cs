@@ -98,6 +98,8 @@ public static class Game
 {
     public static GameManager Start(string server)
     {
+        // A connect still under way when the last scene is cleared would find its socket gone on the pool thread.
+        System.Threading.Thread.Sleep(100);
         Host.Reset();
         UnityEngine.Debug.echo = false;
         Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "mahjong-tests-" + Guid.NewGuid().ToString("N"));

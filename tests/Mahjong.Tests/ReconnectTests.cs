@@ -53,7 +53,9 @@ public class ReconnectTests
         {
             Game.Start("127.0.0.1:" + server.Port);
             Game.Login(server);
-            Game.Until(() => Logged(server, "client error or exception: type[Error] condition[ReceiveSocket key["), "the bad key's error log");
+            Game.Until(() => Logged(server, "client discard package"), "the bad key's discard log");
+            UnityEngine.Debug.LogError("an error of the game");
+            Game.Until(() => Logged(server, "client error or exception: type[Error] condition[an error of the game]"), "the error log");
             for (int ping = 1; ping <= 3; ping++)
             {
                 Host.SkipTime(5.1f);
