@@ -35,7 +35,7 @@ public class SpriteNumberController : MonoBehaviour
 	public void Init()
 	{
 		numberImages = new List<Image> ();
-		numberImages.AddRange (transform.GetComponentsInChildren<Image> ());
+		numberImages.AddRange (transform.GetComponentsInChildren<Image> (true));
 
 		// With 3 images this is 10^3 - 1 = 999; larger values are clamped to it.
 		maxNumber = (int)Mathf.Pow (10, numberImages.Count) - 1;

@@ -150,9 +150,20 @@ namespace UnityEngine
             return parent == null ? go.name : PathOf(parent.gameObject) + "/" + go.name;
         }
 
-        /// <summary>The active object whose path ends with PATH; where several do, the one that can be clicked, if it is alone.</summary>
+        /// <summary>The active object whose path ends with PATH; where several do, the one that can be clicked, if it is alone;
+        /// PATH#N is the N-th (from 0, in show's order) of the objects at PATH, as alike items of a list are told apart.</summary>
         public static GameObject Find(string path, Func<GameObject, bool> usable, out string error)
         {
+            int hash = path.LastIndexOf('#');
+            int nth;
+            if (hash > 0 && int.TryParse(path.Substring(hash + 1), out nth))
+            {
+                path = path.Substring(0, hash);
+            }
+            else
+            {
+                nth = -1;
+            }
             List<GameObject> found = new List<GameObject>();
             foreach (GameObject root in Host.roots.ToList())
             {
@@ -165,7 +176,11 @@ namespace UnityEngine
                     }
                 }
             }
-            if (found.Count > 1)
+            if (nth >= 0)
+            {
+                found = found.Skip(nth).Take(1).ToList();
+            }
+            else if (found.Count > 1)
             {
                 found = found.Where(usable).ToList();
             }

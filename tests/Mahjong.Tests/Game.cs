@@ -144,3 +144,47 @@ public static class Game
         Until(() => server.Received(2).Count > 0, "the login message");
     }
 }
+
+/// <summary>The game room: entering it, its objects and the own hand as GameRoom holds it.</summary>
+public static class Room
+{
+    /// <summary>Logs in with a script that opens a room after the login, and waits for the room.</summary>
+    public static void Enter(ServerStandIn server)
+    {
+        Game.Login(server);
+        Game.Until(() => Game.Shows("roomText \"房间ID:"), "the game room");
+    }
+
+    /// <summary>Whether the object at PATH (a unique end of its path) is active.</summary>
+    public static bool Active(string path)
+    {
+        return UIConsole.Find(path, g => true, out string error) != null;
+    }
+
+    /// <summary>The text shown at PATH.</summary>
+    public static string Text(string path)
+    {
+        return UIConsole.Find(path, g => true, out string error).GetComponent<UnityEngine.UI.Text>().text;
+    }
+
+    /// <summary>The tile values of a seat's hand as GameRoom holds them (0 for a face-down tile).</summary>
+    public static List<int> Hand(int seat)
+    {
+        List<PlayerMahjongInfo> infos = (List<PlayerMahjongInfo>)typeof(GameRoom).GetField("playerMahjongInfos", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(GameRoom.Instance);
+        return infos[seat].GetMD.Select(md => md.DataVal).ToList();
+    }
+
+    /// <summary>The sprite names a panel shows for its tiles, in order (PATH: e.g. mahjong0/mahjongZone).</summary>
+    public static List<string> Sprites(string path)
+    {
+        GameObject zone = UIConsole.Find(path, g => true, out string error);
+        return zone.GetComponentsInChildren<UnityEngine.UI.Image>().Where(i => i.sprite != null && i.enabled).Select(i => i.sprite.name).ToList();
+    }
+
+    /// <summary>Waits for the client's next message with this opcode after the ones already seen, and returns its body (hex).</summary>
+    public static string Next(ServerStandIn server, int opcode, int seen)
+    {
+        Game.Until(() => server.Received(opcode).Count > seen, "message " + opcode);
+        return server.Received(opcode)[seen];
+    }
+}
