@@ -257,7 +257,7 @@ public class GameRoomPanelController : MonoBehaviour {
 		    (resultType >= (int)SettleConstants.CATCH_GANG_GUN_1 && resultType <= (int)SettleConstants.CATCH_GANG_GUN_12) ||
 		    (resultType >= (int)SettleConstants.CATCH_BA_GANG_1 && resultType <= (int)SettleConstants.CATCH_BA_GANG_12)) {
 			spriteName = "hu";
-			resultName = MahjongHelper.GetMahjongActionAudioName((int)MahjongHelper.MahjongActionType.HU);
+			resultName = MahjongHelper.GetMahjongActionAudioName((int)MahjongHelper.PlayerActionType.HU);
 		}
 		// An unmatched result type leaves the sprite empty, which keeps the image unchanged rather
 		// than hiding it.

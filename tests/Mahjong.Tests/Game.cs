@@ -155,6 +155,16 @@ public static class Room
         Game.Until(() => Game.Shows("roomText \"房间ID:"), "the game room");
     }
 
+    /// <summary>A script that logs in to room 123456 with 小明 (1002, a woman) and 小红 (1003), and deals Tester (the banker) this hand.</summary>
+    public static string Script(string hand)
+    {
+        return "connect\n  send 1 int:10009\non 2\n  send 2 byte:0\n  send 4 bool:false int:1001 str:wx001 str:Tester str: byte:1 int:0 int:0\n"
+            + "  send 6 byte:0 int:123456\n  send 25 int:2 byte:2 byte:1 byte:1 byte:1 byte:1 byte:1 byte:2 byte:1 byte:0\n"
+            + "  send 9 short:3 int:1001 str:wx001 str:Tester str: byte:1 int:0 int:0 str:10.0.0.1 bool:true int:0 int:1002 str:wx002 str:小明 str: byte:2 int:0 int:0 str:10.0.0.2 bool:true int:0"
+            + " int:1003 str:wx003 str:小红 str: byte:2 int:0 int:0 str:10.0.0.3 bool:true int:0\n"
+            + "  send 11 int:2 int:1001 bytes: bytes:" + hand + "\n";
+    }
+
     /// <summary>Whether the object at PATH (a unique end of its path) is active.</summary>
     public static bool Active(string path)
     {
@@ -174,11 +184,26 @@ public static class Room
         return infos[seat].GetMD.Select(md => md.DataVal).ToList();
     }
 
-    /// <summary>The sprite names a panel shows for its tiles, in order (PATH: e.g. mahjong0/mahjongZone).</summary>
+    /// <summary>The sprite names shown under PATH (e.g. mahjong0/mahjongZone), in order; none where PATH is not shown.</summary>
     public static List<string> Sprites(string path)
     {
         GameObject zone = UIConsole.Find(path, g => true, out string error);
-        return zone.GetComponentsInChildren<UnityEngine.UI.Image>().Where(i => i.sprite != null && i.enabled).Select(i => i.sprite.name).ToList();
+        return zone == null ? new List<string>() : zone.GetComponentsInChildren<UnityEngine.UI.Image>().Where(i => i.sprite != null && i.enabled).Select(i => i.sprite.name).ToList();
+    }
+
+    /// <summary>The sprite names of the tiles under PATH that can be clicked.</summary>
+    public static List<string> Clickable(string path)
+    {
+        GameObject panel = UIConsole.Find(path, g => true, out string error);
+        return panel.GetComponentsInChildren<MahjongItemController>().Where(m => m.GetComponent<UnityEngine.UI.Button>().interactable)
+            .Select(m => m.GetComponentInChildren<UnityEngine.UI.Image>().sprite.name).ToList();
+    }
+
+    /// <summary>The buttons the action popup offers, in order ("" without a popup).</summary>
+    public static string Offered()
+    {
+        GameObject zone = UIConsole.Find("PopupPlayerActionPanel(Clone)/zone", g => true, out string error);
+        return zone == null ? "" : string.Join(" ", Enumerable.Range(0, zone.transform.childCount).Select(zone.transform.GetChild).Where(t => t.gameObject.activeSelf).Select(t => t.name));
     }
 
     /// <summary>Waits for the client's next message with this opcode after the ones already seen, and returns its body (hex).</summary>
