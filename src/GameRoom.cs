@@ -845,6 +845,7 @@ public class GameRoom {
 		int idx = FindPlayerIdx(p.receive.playerId);
 		if (idx >=0 && idx < playerInfos.Count) {
 			playerInfos[idx].SetEstimate(p.receive.praise, p.receive.trample);
+			gameRoomPanelController.playerInfoControllers[idx].SetEstimate(p.receive.praise, p.receive.trample);
 		}
 	}
 

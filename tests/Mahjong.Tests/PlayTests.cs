@@ -30,6 +30,7 @@ public class PlayTests
         {
             Game.Start("127.0.0.1:" + server.Port);
             Room.Enter(server);
+            Game.Click("readyBtn");
             Game.Until(() => Room.Active("timerController/pointer0") && Room.Sprites("mahjong0/getZone").Count == 1, "the own turn");
             Assert.Equal(new[] { "front_zi_nan" }, Room.Sprites("mahjong0/getZone"));
             Assert.Equal(2, Room.Sprites("timerController/spriteNumberController").Count);
@@ -124,6 +125,7 @@ public class PlayTests
         {
             Game.Start("127.0.0.1:" + server.Port);
             Room.Enter(server);
+            Game.Click("readyBtn");
             Game.Until(() => Room.Offered() == "liang", "the liang offer");
             Game.Click("zone/liang");
             Game.Until(() => Game.Shows("请选择你要叩的牌"), "the kou choice");
@@ -147,12 +149,12 @@ public class PlayTests
     }
 
     [Fact]
-    public void AHuResultPlaysTheHuVoice()
+    public void AHuAtTheRoundEndPlaysTheHuVoice()
     {
         using (ServerStandIn server = Deal("1,2,3,4,5,6,7,8,9,11,12,13,14"))
         {
-            GameRoomPanelController room = UIConsole.Find("GameRoomPanel(Clone)", g => true, out string e).GetComponent<GameRoomPanelController>();
-            room.SetPlayerEndLanguage(1, SettleConstants.CATCH_GUN);
+            server.Type("send 12 int:0 int:1 int:2 byte:0 short:1 int:1002 int:8 bool:false byte:2 byte:25 bytes:21,22,23,24,26,27,28,29,33,33,33 int:1 int:1 int:8 int:1 int:0 int:0 int:0 int:0 short:0");
+            Game.Until(() => Room.Active("endLanguage1"), "小明's hu");
             Assert.Equal(new[] { "game_room_hu_vfx" }, Room.Sprites("endLanguage1"));
             Assert.Matches("^hu[0-2]$", AudioManager.Instance.soundArray.Last().GetComponent<AudioSource>().clip.name);
         }
