@@ -15,7 +15,7 @@ public class GameRoomTests
         return server;
     }
 
-    static void Ready(ServerStandIn server)
+    static void Ready()
     {
         Game.Click("readyBtn");
         Game.Until(() => Room.Active("PopupPlayerPiaoPanel(Clone)"), "the piao choice");
@@ -55,7 +55,7 @@ public class GameRoomTests
         {
             Game.Click("readyBtn");
             Game.Until(() => Room.Active("player2/readyIcon"), "小红 ready");
-            Assert.Equal(new[] { "01" }, server.Received(10));
+            Assert.Equal("01", Room.Next(server, 10, 0));
             Assert.True(Room.Active("player0/readyIcon"));
             Assert.False(Room.Active("readyBtn"));
             Assert.False(Room.Active("invitationBtn"));
@@ -67,10 +67,10 @@ public class GameRoomTests
     {
         using (ServerStandIn server = EnterRoom())
         {
-            Ready(server);
+            Ready();
             Game.Click("piao2");
             Game.Until(() => Game.Shows("等待玩家[小明]选择漂分"), "the piao hint");
-            Assert.Equal(new[] { "02" }, server.Received(263));
+            Assert.Equal("02", Room.Next(server, 263, 0));
             Assert.Equal("漂二", Room.Text("player0/piao"));
             Assert.Equal("漂一", Room.Text("player2/piao"));
             Assert.False(Room.Active("player1/piao"));
@@ -83,7 +83,7 @@ public class GameRoomTests
     {
         using (ServerStandIn server = EnterRoom())
         {
-            Ready(server);
+            Ready();
             Game.Click("piao1");
             Game.Until(() => Game.Shows("等待玩家[小红]准备完毕开局"), "the start-ready hint");
             int[] hand = { 1, 2, 3, 11, 12, 13, 14, 21, 22, 23, 31, 31, 41 };
@@ -93,7 +93,7 @@ public class GameRoomTests
             Assert.Equal(Enumerable.Repeat("right_back", 13), Room.Sprites("mahjong2/mahjongZone"));
             Assert.True(Room.Active("player1/bankerIcon"));
             Assert.Equal("局数：1/8", Room.Text("gameCountDesc"));
-            Assert.Equal(new[] { "000003e901" }, server.Received(16));
+            Assert.Equal("000003e901", Room.Next(server, 16, 0));
             Game.Until(() => !Room.Active("hintTF/PopupTextHintPanel(Clone)"), "every seat started");
         }
     }
@@ -106,7 +106,7 @@ public class GameRoomTests
             Game.Click("chatBtn");
             Game.Click("panel/item(Clone)#1");
             Game.Until(() => Room.Active("player0/chatPos/GamePlayerChatPanel(Clone)"), "the own bubble");
-            Assert.Equal(new[] { "01" }, server.Received(261));
+            Assert.Equal("01", Room.Next(server, 261, 0));
             Assert.False(Room.Active("GameQuickChatPanel(Clone)"));
             Assert.Equal("快点啊，等到花都谢了!", Room.Text("player0/chatPos/GamePlayerChatPanel(Clone)/chatText"));
             Game.Until(() => Room.Active("player1/chatPos/GamePlayerChatPanel(Clone)"), "小明's bubble");
@@ -123,11 +123,11 @@ public class GameRoomTests
             Game.Click("breakBtn");
             Game.Click("okBtn");
             Game.Until(() => Game.Shows("玩家[<color=red>小明</color>]发起解散房间，你是否同意解散房间？"), "小明's request");
-            Assert.Equal(new[] { "000003e9" }, server.Received(17));
+            Assert.Equal("000003e9", Room.Next(server, 17, 0));
             Assert.Equal("我拒绝解散房间!", Room.Text("player1/chatPos/GamePlayerChatPanel(Clone)/chatText"));
             Game.Click("okBtn");
             Game.Until(() => Room.Active("player0/chatPos/GamePlayerChatPanel(Clone)"), "the own answer");
-            Assert.Equal(new[] { "000003e901" }, server.Received(18));
+            Assert.Equal("000003e901", Room.Next(server, 18, 0));
         }
     }
 
@@ -138,7 +138,7 @@ public class GameRoomTests
         {
             Host.Pause(true);
             Host.Pause(false);
-            Game.Until(() => !Room.Active("player1/offlineIcon"), "小明 back online");
+            Game.Until(() => !Room.Active("player1/offlineIcon") && server.Received(19).Count == 2, "小明 back online");
             Assert.Equal(new[] { "00", "01" }, server.Received(19));
         }
     }

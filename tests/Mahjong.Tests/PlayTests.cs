@@ -40,7 +40,7 @@ public class PlayTests
             Assert.Empty(server.Received(258));
             Game.Click(tile);
             Game.Until(() => Room.Sprites("desk1").Count == 1, "小明's discard");
-            Assert.Equal(new[] { "0000006501000129" }, server.Received(258));
+            Assert.Equal("0000006501000129", Room.Next(server, 258, 0));
             Assert.Equal(new[] { "down_zi_dong" }, Room.Sprites("desk0"));
             Assert.Equal(new[] { "left_down_tong_5" }, Room.Sprites("desk1"));
             Assert.True(Room.Active("timerController/pointer1"));
