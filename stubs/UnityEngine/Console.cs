@@ -54,19 +54,6 @@ namespace UnityEngine
             {
                 return true;
             }
-            try
-            {
-                return Command(parts, output);
-            }
-            catch (Exception e)
-            {
-                Debug.LogException(e);
-                return true;
-            }
-        }
-
-        static bool Command(string[] parts, TextWriter output)
-        {
             switch (parts[0])
             {
                 case "show":
@@ -147,7 +134,7 @@ namespace UnityEngine
                 }
                 else if (c is Button button)
                 {
-                    sb.Append(button.interactable && button.enabled ? " [button]" : " [button, disabled]");
+                    sb.Append(button.interactable ? " [button]" : " [button, disabled]");
                 }
             }
             sb.Append('\n');
@@ -163,13 +150,20 @@ namespace UnityEngine
             return parent == null ? go.name : PathOf(parent.gameObject) + "/" + go.name;
         }
 
-        /// <summary>The active object whose path ends with PATH; where several do, the one that can be clicked, if it is alone,
-        /// or with PATH#N the N-th of them (list rows share their names).</summary>
+        /// <summary>The active object whose path ends with PATH; where several do, the one that can be clicked, if it is alone;
+        /// PATH#N is the N-th (from 0, in show's order) of the objects at PATH, as alike items of a list are told apart.</summary>
         public static GameObject Find(string path, Func<GameObject, bool> usable, out string error)
         {
             int hash = path.LastIndexOf('#');
-            int pick = hash > 0 && int.TryParse(path.Substring(hash + 1), out int n) ? n : 0;
-            path = pick > 0 ? path.Substring(0, hash) : path;
+            int nth;
+            if (hash > 0 && int.TryParse(path.Substring(hash + 1), out nth))
+            {
+                path = path.Substring(0, hash);
+            }
+            else
+            {
+                nth = -1;
+            }
             List<GameObject> found = new List<GameObject>();
             foreach (GameObject root in Host.roots.ToList())
             {
@@ -182,13 +176,13 @@ namespace UnityEngine
                     }
                 }
             }
-            if (found.Count > 1)
+            if (nth >= 0)
+            {
+                found = found.Skip(nth).Take(1).ToList();
+            }
+            else if (found.Count > 1)
             {
                 found = found.Where(usable).ToList();
-            }
-            if (pick > 0)
-            {
-                found = found.Skip(pick - 1).Take(1).ToList();
             }
             error = found.Count == 1 ? null
                 : found.Count == 0 ? "console: no active object at " + path
@@ -208,7 +202,7 @@ namespace UnityEngine
             {
                 return "console: nothing to click at " + PathOf(go);
             }
-            if (!s.interactable || !s.enabled)
+            if (!s.interactable)
             {
                 return "console: " + PathOf(go) + " is not interactable";
             }

@@ -146,3 +146,72 @@ public static class Game
         Until(() => server.Received(2).Count > 0, "the login message");
     }
 }
+
+/// <summary>The game room: entering it, its objects and the own hand as GameRoom holds it.</summary>
+public static class Room
+{
+    /// <summary>Logs in with a script that opens a room after the login, and waits for the room.</summary>
+    public static void Enter(ServerStandIn server)
+    {
+        Game.Login(server);
+        Game.Until(() => Game.Shows("roomText \"房间ID:"), "the game room");
+    }
+
+    /// <summary>A script that logs in to room 123456 with 小明 (1002, a woman) and 小红 (1003), and deals Tester (the banker) this hand.</summary>
+    public static string Script(string hand)
+    {
+        return "connect\n  send 1 int:10009\non 2\n  send 2 byte:0\n  send 4 bool:false int:1001 str:wx001 str:Tester str: byte:1 int:0 int:0\n"
+            + "  send 6 byte:0 int:123456\n  send 25 int:2 byte:2 byte:1 byte:1 byte:1 byte:1 byte:1 byte:2 byte:1 byte:0\n"
+            + "  send 9 short:3 int:1001 str:wx001 str:Tester str: byte:1 int:0 int:0 str:10.0.0.1 bool:true int:0 int:1002 str:wx002 str:小明 str: byte:2 int:0 int:0 str:10.0.0.2 bool:true int:0"
+            + " int:1003 str:wx003 str:小红 str: byte:2 int:0 int:0 str:10.0.0.3 bool:true int:0\n"
+            + "  send 11 int:2 int:1001 bytes: bytes:" + hand + "\n";
+    }
+
+    /// <summary>Whether the object at PATH (a unique end of its path) is active.</summary>
+    public static bool Active(string path)
+    {
+        return UIConsole.Find(path, g => true, out string error) != null;
+    }
+
+    /// <summary>The text shown at PATH.</summary>
+    public static string Text(string path)
+    {
+        return UIConsole.Find(path, g => true, out string error).GetComponent<UnityEngine.UI.Text>().text;
+    }
+
+    /// <summary>The tile values of a seat's hand as GameRoom holds them (0 for a face-down tile).</summary>
+    public static List<int> Hand(int seat)
+    {
+        List<PlayerMahjongInfo> infos = (List<PlayerMahjongInfo>)typeof(GameRoom).GetField("playerMahjongInfos", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(GameRoom.Instance);
+        return infos[seat].GetMD.Select(md => md.DataVal).ToList();
+    }
+
+    /// <summary>The sprite names shown under PATH (e.g. mahjong0/mahjongZone), in order; none where PATH is not shown.</summary>
+    public static List<string> Sprites(string path)
+    {
+        GameObject zone = UIConsole.Find(path, g => true, out string error);
+        return zone == null ? new List<string>() : zone.GetComponentsInChildren<UnityEngine.UI.Image>().Where(i => i.sprite != null && i.enabled).Select(i => i.sprite.name).ToList();
+    }
+
+    /// <summary>The sprite names of the tiles under PATH that can be clicked.</summary>
+    public static List<string> Clickable(string path)
+    {
+        GameObject panel = UIConsole.Find(path, g => true, out string error);
+        return panel.GetComponentsInChildren<MahjongItemController>().Where(m => m.GetComponent<UnityEngine.UI.Button>().interactable)
+            .Select(m => m.GetComponentInChildren<UnityEngine.UI.Image>().sprite.name).ToList();
+    }
+
+    /// <summary>The buttons the action popup offers, in order ("" without a popup).</summary>
+    public static string Offered()
+    {
+        GameObject zone = UIConsole.Find("PopupPlayerActionPanel(Clone)/zone", g => true, out string error);
+        return zone == null ? "" : string.Join(" ", Enumerable.Range(0, zone.transform.childCount).Select(zone.transform.GetChild).Where(t => t.gameObject.activeSelf).Select(t => t.name));
+    }
+
+    /// <summary>Waits for the client's next message with this opcode after the ones already seen, and returns its body (hex).</summary>
+    public static string Next(ServerStandIn server, int opcode, int seen)
+    {
+        Game.Until(() => server.Received(opcode).Count > seen, "message " + opcode);
+        return server.Received(opcode)[seen];
+    }
+}

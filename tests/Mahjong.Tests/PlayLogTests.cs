@@ -15,7 +15,7 @@ public class PlayLogTests
             string logs = UIConsole.Show();
             // each row: the room, then the player's own points, then the two others' names and points
             Assert.Matches("(?s)num \"1\".*roomId \"654321\".*myLog \"9\"\\s+other1Name \"Alice\"\\s+other1Log \"-2\".*num \"2\".*roomId \"123456\".*myLog \"12\"", logs);
-            Game.Click("logDataBtn#1");
+            Game.Click("logDataBtn#0");
             Game.Until(() => Game.Shows("LobbyPlayLogNodePanel"), "the rounds");
             Assert.Equal("000000056C6F672D32", server.Received(266)[0].ToUpper()); // the log id "log-2"
             // the rounds, the latest first
@@ -23,7 +23,7 @@ public class PlayLogTests
         }
     }
 
-    [Fact(Skip = "needs the room views (prefabs/game, prefabs/mahjong, prefabs/ref/RefMahjong*)")]
+    [Fact]
     public void AReplayPlaysTheRoundBackAndLeavingItReopensTheRounds()
     {
         using (ServerStandIn server = ServerStandIn.Example("playlog.txt"))
@@ -32,9 +32,9 @@ public class PlayLogTests
             Game.Login(server);
             Game.Until(() => GameManager.Instance.playerInfo.playLogDatas != null, "the play logs");
             Game.Click("playLogBtn");
-            Game.Click("logDataBtn#1");
+            Game.Click("logDataBtn#0");
             Game.Until(() => Game.Shows("replayBtn"), "the rounds");
-            Game.Click("replayBtn#2"); // round r3
+            Game.Click("replayBtn#1"); // round r3
             Game.Until(() => Game.Shows("GameRoomReplayPanel") && Game.Shows("<front_zi_zhong>"), "the replay of the dealt hands");
             Assert.Equal("000000027233", server.Received(267)[0]);
             Assert.DoesNotContain("LobbyPanel", UIConsole.Show());

@@ -68,7 +68,7 @@ public class ReconnectTests
         }
     }
 
-    [Fact(Skip = "needs the room views (prefabs/game, prefabs/mahjong, prefabs/ref/RefMahjong*)")]
+    [Fact]
     public void ARoomIdAtLoginRebuildsTheGameAndLongPausesRelogIntoItOrFallBackToALogin()
     {
         using (ServerStandIn server = ServerStandIn.Example("reenter.txt"))
