@@ -118,6 +118,11 @@ public class ClientSocket
     private void NotblockReceiveCallback(IAsyncResult ar)
     {
         SocketReceiveData receive_data = (SocketReceiveData)ar.AsyncState;
+        // The receive of a socket that Closed() has let go ends here: it closes neither the socket again nor one that replaced it.
+        if (receive_data.workSocket != socket)
+        {
+            return;
+        }
         int bytes_read = receive_data.workSocket.EndReceive(ar);
         if (bytes_read <= 0)
         {
@@ -221,12 +226,13 @@ public class ClientSocket
     private void Closed()
     {
         TestLog.Log("ClientSocket Closed!");
-        if (socket != null && socket.Connected)
-        {
-            socket.Shutdown(SocketShutdown.Both);
-            socket.Close();
-        }
+        Socket closing = socket;
         socket = null;
+        if (closing != null && closing.Connected)
+        {
+            closing.Shutdown(SocketShutdown.Both);
+            closing.Close();
+        }
         receiveThreadExit = true;
         receive_buffer = ByteBuffer.Allocate(4096);
         receive_length = 0;

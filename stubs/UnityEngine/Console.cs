@@ -54,6 +54,19 @@ namespace UnityEngine
             {
                 return true;
             }
+            try
+            {
+                return Command(parts, output);
+            }
+            catch (Exception e)
+            {
+                Debug.LogException(e);
+                return true;
+            }
+        }
+
+        static bool Command(string[] parts, TextWriter output)
+        {
             switch (parts[0])
             {
                 case "show":
@@ -134,7 +147,7 @@ namespace UnityEngine
                 }
                 else if (c is Button button)
                 {
-                    sb.Append(button.interactable ? " [button]" : " [button, disabled]");
+                    sb.Append(button.interactable && button.enabled ? " [button]" : " [button, disabled]");
                 }
             }
             sb.Append('\n');
@@ -155,15 +168,8 @@ namespace UnityEngine
         public static GameObject Find(string path, Func<GameObject, bool> usable, out string error)
         {
             int hash = path.LastIndexOf('#');
-            int nth;
-            if (hash > 0 && int.TryParse(path.Substring(hash + 1), out nth))
-            {
-                path = path.Substring(0, hash);
-            }
-            else
-            {
-                nth = -1;
-            }
+            int pick = hash > 0 && int.TryParse(path.Substring(hash + 1), out int n) ? n : -1;
+            path = pick >= 0 ? path.Substring(0, hash) : path;
             List<GameObject> found = new List<GameObject>();
             foreach (GameObject root in Host.roots.ToList())
             {
@@ -176,9 +182,9 @@ namespace UnityEngine
                     }
                 }
             }
-            if (nth >= 0)
+            if (pick >= 0)
             {
-                found = found.Skip(nth).Take(1).ToList();
+                found = found.Skip(pick).Take(1).ToList();
             }
             else if (found.Count > 1)
             {
@@ -202,7 +208,7 @@ namespace UnityEngine
             {
                 return "console: nothing to click at " + PathOf(go);
             }
-            if (!s.interactable)
+            if (!s.interactable || !s.enabled)
             {
                 return "console: " + PathOf(go) + " is not interactable";
             }
