@@ -49,6 +49,18 @@ public class GameRoomTests
     }
 
     [Fact]
+    public void TheRoomsSettingsAndHelpButtonsOpenTheirPanelsAsInTheLobby()
+    {
+        using (ServerStandIn server = EnterRoom())
+        {
+            Game.Click("GameRoomPanel(Clone)/settingsBtn");
+            Assert.True(Game.Shows("PopupSettingsPanel(Clone)"));
+            Game.Click("GameRoomPanel(Clone)/helpBtn");
+            Game.Until(() => Game.Shows("卡五星：三人麻将"), "help.txt's text");
+        }
+    }
+
+    [Fact]
     public void ReadyIsSentAndMarksTheSeatsThatAreReady()
     {
         using (ServerStandIn server = EnterRoom())
