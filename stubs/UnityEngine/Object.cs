@@ -300,11 +300,6 @@ namespace UnityEngine
             return co;
         }
 
-        public void StopAllCoroutines()
-        {
-            coroutines.Clear();
-        }
-
         public void Invoke(string methodName, float time)
         {
             Host.Invoke(this, methodName, time);
