@@ -54,22 +54,22 @@ public static class Program
         Set(gameManager, "testConnectGO", testConnect);
 
         GameObject debug = Child(main, "debug");
-        TestLog log = Child(debug, "log").AddComponent<TestLog>();
+        TestLog log = Child(debug, "TestLog").AddComponent<TestLog>();
         log.scrollPanel = Child(log.gameObject, "scrollPanel").transform;
         log.itemPrefab = Child(log.gameObject, "itemPrefab");
         log.itemPrefab.AddComponent<Text>();
         log.itemPrefab.SetActive(false);
-        DebugButton<TestHu>(debug, "hu");
-        DebugButton<TestMd5>(debug, "md5");
-        DebugButton<TestClearPlayerPrefs>(debug, "clearPlayerPrefs");
-        DebugButton<TestApplicationPause>(debug, "applicationPause");
-        Set(DebugButton<TestEnterRoom>(debug, "enterRoom"), "roomId", 123456);
-        Set(DebugButton<TestPlayLogInfo>(debug, "playLogInfo"), "logId", "1");
-        DebugButton<TestWriteFile>(debug, "writeFile");
-        DebugButton<TestGameRoom>(debug, "gameRoom");
-        DebugButton<TestMahjongSelectAction>(debug, "mahjongSelectAction");
+        DebugButton<TestHu>(debug);
+        DebugButton<TestMd5>(debug);
+        DebugButton<TestClearPlayerPrefs>(debug);
+        DebugButton<TestApplicationPause>(debug);
+        Set(DebugButton<TestEnterRoom>(debug), "roomId", 123456);
+        Set(DebugButton<TestPlayLogInfo>(debug), "logId", "1");
+        DebugButton<TestWriteFile>(debug);
+        DebugButton<TestGameRoom>(debug);
+        DebugButton<TestMahjongSelectAction>(debug);
 
-        TestChat chat = DebugButton<TestChat>(debug, "chat");
+        TestChat chat = DebugButton<TestChat>(debug);
         chat.msgs = new[] { "测试消息一", "测试消息二" };
         chat.view = Child(chat.gameObject, "marqueePanel").AddComponent<LobbyMarqueePanelController>();
         GameObject panel = Child(chat.view.gameObject, "panel");
@@ -78,7 +78,7 @@ public static class Program
         Set(chat.view, "desc", Child(panel, "desc").AddComponent<Text>());
         Set(chat.view, "moveSpeed", 40f);
 
-        TestSpriteNumberController number = DebugButton<TestSpriteNumberController>(debug, "spriteNumber");
+        TestSpriteNumberController number = DebugButton<TestSpriteNumberController>(debug);
         number.controller = Child(number.gameObject, "controller").AddComponent<SpriteNumberController>();
         number.controller.numberSprites = new Sprite[10];
         for (int i = 0; i < 10; i++)
@@ -95,9 +95,9 @@ public static class Program
     }
 
     /// <summary>A debug button of the scene: a child holding a Button and the component that listens to it.</summary>
-    static T DebugButton<T>(GameObject panel, string name) where T : Component
+    static T DebugButton<T>(GameObject panel) where T : Component
     {
-        GameObject go = Child(panel, name);
+        GameObject go = Child(panel, typeof(T).Name);
         go.AddComponent<Button>();
         return go.AddComponent<T>();
     }

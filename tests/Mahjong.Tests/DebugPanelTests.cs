@@ -25,7 +25,7 @@ public class DebugPanelTests
     {
         Game.Start("127.0.0.1:" + ServerStandIn.FreePort());
         Game.Until(() => Game.Shows("\"RegisterSDK\""), "the first frame");
-        Game.Click("chat");
+        Game.Click("TestChat");
         Game.Until(() => Game.Shows("desc \"测试消息"), "the message in the marquee");
     }
 }
