@@ -89,11 +89,6 @@ namespace UnityEngine
             roots.Remove(go);
         }
 
-        public static IEnumerable<GameObject> Roots
-        {
-            get { return roots; }
-        }
-
         // ---------- life cycle ----------
 
         internal static void Awaken(Component c)
