@@ -266,13 +266,7 @@ namespace UnityEngine
                 foreach (JsonProperty cp in comps.EnumerateObject())
                 {
                     Type type = FindType(cp.Name);
-                    Component c = go.GetComponent(type);
-                    if (c == null || !(c is Transform))
-                    {
-                        c = go.AddComponentInternal(type);
-                        Serialization.InitDefaults(c);
-                    }
-                    pending.Add(Tuple.Create(c, cp.Value));
+                    pending.Add(Tuple.Create((Component)As(go, type), cp.Value));
                 }
             }
             if (node.TryGetProperty("children", out JsonElement children))

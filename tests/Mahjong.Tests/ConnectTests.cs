@@ -30,14 +30,13 @@ public class ConnectTests
     [Fact]
     public void AReplyWithAWrongKeyIsDiscarded()
     {
-        // Once logged in, the discard callback reports the discarded body to the server as a client log (opcode 28).
+        // Once logged in, the discard callback reports the discarded body to the server as a client log.
         string script = Version + "on 2\n  send 2 byte:0\n  badkey 5 int:77\n";
         using (ServerStandIn server = new ServerStandIn(script))
         {
             GameManager gm = Game.Start("127.0.0.1:" + server.Port);
             Game.Login(server);
-            string discard = System.Convert.ToHexString(System.Text.Encoding.UTF8.GetBytes("client discard package")).ToLower();
-            Game.Until(() => server.Received((int)OpcodeIndex.SEND_CLIENT_LOG).Exists(body => body.Contains(discard)), "the discard log");
+            Game.Until(() => server.Logged("client discard package"), "the discard log");
             Assert.Equal(0, gm.PlayerRoomCard);
         }
     }

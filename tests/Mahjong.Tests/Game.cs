@@ -69,6 +69,13 @@ public sealed class ServerStandIn : IDisposable
         lock (lines) { return lines.Where(l => l.StartsWith("recv " + opcode + " ") || l == "recv " + opcode).Select(l => l.Length > 6 + opcode.ToString().Length ? l.Substring(6 + opcode.ToString().Length) : "").ToList(); }
     }
 
+    /// <summary>Whether the client sent a client log (SEND_CLIENT_LOG) holding this text.</summary>
+    public bool Logged(string text)
+    {
+        string hex = Convert.ToHexString(System.Text.Encoding.UTF8.GetBytes(text)).ToLower();
+        return Received((int)OpcodeIndex.SEND_CLIENT_LOG).Exists(body => body.Contains(hex));
+    }
+
     /// <summary>Sends a line to the server's standard input (send ..., as typed).</summary>
     public void Type(string line)
     {

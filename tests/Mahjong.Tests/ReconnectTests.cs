@@ -1,15 +1,8 @@
-using System.Text;
 using UnityEngine;
 using Xunit;
 
 public class ReconnectTests
 {
-    static bool Logged(ServerStandIn server, string text)
-    {
-        string hex = System.Convert.ToHexString(Encoding.UTF8.GetBytes(text)).ToLower();
-        return server.Received((int)OpcodeIndex.SEND_CLIENT_LOG).Exists(body => body.Contains(hex));
-    }
-
     [Fact]
     public void ADroppedConnectionShowsTheMessageAndOkReconnectsToTheLoginPanel()
     {
@@ -53,15 +46,15 @@ public class ReconnectTests
         {
             Game.Start("127.0.0.1:" + server.Port);
             Game.Login(server);
-            Game.Until(() => Logged(server, "client discard package"), "the bad key's discard log");
+            Game.Until(() => server.Logged("client discard package"), "the bad key's discard log");
             UnityEngine.Debug.LogError("an error of the game");
-            Game.Until(() => Logged(server, "client error or exception: type[Error] condition[an error of the game]"), "the error log");
+            Game.Until(() => server.Logged("client error or exception: type[Error] condition[an error of the game]"), "the error log");
             for (int ping = 1; ping <= 3; ping++)
             {
                 Host.SkipTime(5.1f);
                 Game.Until(() => server.Received((int)OpcodeIndex.SEND_PING).Count == ping, "ping " + ping);
             }
-            Assert.True(Logged(server, "client ver: android-a9.3 InstantPing: "));
+            Assert.True(server.Logged("client ver: android-a9.3 InstantPing: "));
             Assert.Single(server.Received(2));
             Host.SkipTime(5.1f);
             Game.Until(() => server.Received(2).Count == 2, "the login after two unanswered pings");
