@@ -14,7 +14,6 @@ namespace UnityEngine
     public enum LogType
     {
         Error,
-        Assert,
         Warning,
         Log,
         Exception
@@ -23,7 +22,6 @@ namespace UnityEngine
     public enum NetworkReachability
     {
         NotReachable,
-        ReachableViaCarrierDataNetwork,
         ReachableViaLocalAreaNetwork
     }
 
@@ -243,11 +241,6 @@ namespace UnityEngine
             get { return task.IsCompleted; }
         }
 
-        public byte[] bytes
-        {
-            get { return data; }
-        }
-
         public string text
         {
             get { return Encoding.UTF8.GetString(data); }
@@ -296,11 +289,6 @@ namespace UnityEngine
             return (float)Math.Pow(f, p);
         }
 
-        public static float Max(float a, float b)
-        {
-            return Math.Max(a, b);
-        }
-
         public static int Max(int a, int b)
         {
             return Math.Max(a, b);
@@ -332,16 +320,6 @@ namespace UnityEngine
         public static implicit operator Vector2(Vector3 v)
         {
             return new Vector2(v.x, v.y);
-        }
-
-        public static implicit operator Vector3(Vector2 v)
-        {
-            return new Vector3(v.x, v.y, 0);
-        }
-
-        public override string ToString()
-        {
-            return string.Format("({0:F1}, {1:F1})", x, y);
         }
     }
 
@@ -387,11 +365,6 @@ namespace UnityEngine
         public static Vector3 operator *(Vector3 a, float d)
         {
             return new Vector3(a.x * d, a.y * d, a.z * d);
-        }
-
-        public override string ToString()
-        {
-            return string.Format("({0:F1}, {1:F1}, {2:F1})", x, y, z);
         }
     }
 
@@ -489,16 +462,12 @@ namespace UnityEngine
 
     public class Animator : Behaviour
     {
-        public string lastTrigger;
-
         public void SetTrigger(string name)
         {
-            lastTrigger = name;
         }
 
         public void Stop()
         {
-            lastTrigger = null;
         }
     }
 }

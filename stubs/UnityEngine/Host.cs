@@ -277,44 +277,37 @@ namespace UnityEngine
         /// <summary>Runs a coroutine on to its next yield, if what it waits for is over.</summary>
         internal static void Advance(Coroutine co)
         {
-            while (co.stack.Count > 0)
+            while (co.routine != null)
             {
-                if (co.waitUntil > Now || (co.waitFor is WWW www && !www.isDone) || (co.waitFor is Coroutine other && !other.done))
+                if (co.waitUntil > Now || (co.waitFor is WWW www && !www.isDone))
                 {
                     return;
                 }
                 co.waitFor = null;
-                IEnumerator top = co.stack.Peek();
                 bool more;
                 try
                 {
-                    more = top.MoveNext();
+                    more = co.routine.MoveNext();
                 }
                 catch (Exception e)
                 {
                     Debug.LogException(e);
-                    co.stack.Clear();
-                    break;
+                    more = false;
                 }
                 if (!more)
                 {
-                    co.stack.Pop();
-                    continue;
+                    co.routine = null;
+                    break;
                 }
-                object y = top.Current;
+                object y = co.routine.Current;
                 if (y is WaitForSeconds wait)
                 {
                     co.waitUntil = Now + wait.seconds;
                 }
-                else if (y is IEnumerator nested)
-                {
-                    co.stack.Push(nested);
-                    continue;
-                }
                 else if (y != null)
                 {
                     co.waitFor = y;
-                    if (y is WWW || y is Coroutine)
+                    if (y is WWW)
                     {
                         continue;
                     }
@@ -333,7 +326,6 @@ namespace UnityEngine
             float dt = (float)Math.Min(now - lastFrame, 0.333);
             lastFrame = now;
             Time.deltaTime = dt;
-            Time.time += dt;
             while (mainThreadQueue.TryDequeue(out Action action))
             {
                 try
@@ -445,9 +437,7 @@ namespace UnityEngine
     public static class Time
     {
         public static float deltaTime;
-        public static float time;
         public static float fixedDeltaTime = 0.02f;
-        public static float timeScale = 1f;
 
         public static float realtimeSinceStartup
         {
@@ -461,14 +451,14 @@ namespace UnityEngine
 
     public sealed class Coroutine : YieldInstruction
     {
-        internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
+        internal IEnumerator routine;
         internal float waitUntil;
         internal object waitFor;
         internal bool done;
 
         internal Coroutine(IEnumerator routine)
         {
-            stack.Push(routine);
+            this.routine = routine;
         }
     }
 
