@@ -20,9 +20,9 @@ using System.Threading;
 //   wait SECONDS         (inside a block) pause before the next line of the block
 //   close                (inside a block) drop the connection
 //   badkey OPCODE VALUE... (inside a block) as send, with a wrong key (the client must discard it)
-// Values: byte:N bool:true|false short:N int:N str:TEXT str:"TEXT WITH SPACES" str: (empty)
-//         bytes:1,2,3 ints:1,2,3 (both a short count then bytes) strs:a,b (a short count then strings)
-// Numbers are decimal or 0x hex. Lines typed on standard input (send, wait, close) go to every connected client.
+// Values: byte:N bool:true|false short:N int:N str:TEXT str: (empty)
+//         bytes:1,2,3 (a short count then bytes) strs:a,b (a short count then strings)
+// Lines typed on standard input (send, wait, close) go to every connected client.
 //
 // A client that reconnects gets the connect block again; the 'on' blocks are shared by all
 // connections and their consumption simply goes on where it was (no reset on reconnect).
@@ -122,7 +122,7 @@ public static class Program
         for (int i = 0; i < lines.Length; i++)
         {
             string where = path + ":" + (i + 1) + ": ";
-            List<string> words = Tokenize(lines[i], where);
+            List<string> words = Tokenize(lines[i]);
             if (words.Count == 0)
             {
                 continue;
@@ -152,8 +152,8 @@ public static class Program
         }
     }
 
-    // Splits a line into words; str:"a b" stays one word (without the quotes); drops the comment.
-    private static List<string> Tokenize(string line, string where)
+    // Splits a line into words; drops the comment.
+    private static List<string> Tokenize(string line)
     {
         List<string> words = new List<string>();
         int i = 0;
@@ -169,17 +169,6 @@ public static class Program
                 break;
             }
             int start = i;
-            if (string.CompareOrdinal(line, i, "str:\"", 0, 5) == 0)
-            {
-                int end = line.IndexOf('"', i + 5);
-                if (end < 0)
-                {
-                    throw new FormatException(where + "unterminated quoted string");
-                }
-                words.Add("str:" + line.Substring(i + 5, end - i - 5));
-                i = end + 1;
-                continue;
-            }
             while (i < line.Length && !char.IsWhiteSpace(line[i]))
             {
                 i++;
@@ -260,14 +249,6 @@ public static class Program
                 }
                 buffer.WriteByteArray(bytes);
                 break;
-            case "ints":
-                int[] ints = new int[items.Length];
-                for (int i = 0; i < items.Length; i++)
-                {
-                    ints[i] = ParseInt(items[i], where);
-                }
-                buffer.WriteIntArray2ByteArray(ints);
-                break;
             case "strs":
                 buffer.WriteShort((short)items.Length);
                 for (int i = 0; i < items.Length; i++)
@@ -284,10 +265,6 @@ public static class Program
     {
         try
         {
-            if (text.StartsWith("0x") || text.StartsWith("0X"))
-            {
-                return Convert.ToInt32(text.Substring(2), 16);
-            }
             return int.Parse(text, CultureInfo.InvariantCulture);
         }
         catch (Exception)
@@ -492,7 +469,7 @@ public static class Program
             number++;
             try
             {
-                List<string> words = Tokenize(line, "stdin:" + number + ": ");
+                List<string> words = Tokenize(line);
                 if (words.Count == 0)
                 {
                     continue;
@@ -517,7 +494,7 @@ public static class Program
         // The end of standard input does not stop the server.
     }
 
-    // ---- HTTP file server (GET only) ----
+    // ---- HTTP file server ----
 
     private static void StartHttp(string root, int port)
     {
@@ -547,41 +524,18 @@ public static class Program
         HttpListenerResponse response = context.Response;
         string path = Path.GetFullPath(Path.Combine(root, Uri.UnescapeDataString(context.Request.Url.AbsolutePath).TrimStart('/')));
         bool inside = path.StartsWith(root.TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar, StringComparison.Ordinal);
-        if (context.Request.HttpMethod != "GET")
-        {
-            response.StatusCode = 405;
-        }
-        else if (!inside || !File.Exists(path))
+        if (!inside || !File.Exists(path))
         {
             response.StatusCode = 404;
         }
         else
         {
             byte[] bytes = File.ReadAllBytes(path);
-            response.ContentType = ContentType(path);
+            response.ContentType = "text/plain; charset=utf-8";
             response.ContentLength64 = bytes.Length;
             response.OutputStream.Write(bytes, 0, bytes.Length);
         }
         Console.Error.WriteLine("http " + context.Request.HttpMethod + " " + context.Request.Url.AbsolutePath + " " + response.StatusCode);
         response.Close();
-    }
-
-    private static string ContentType(string path)
-    {
-        switch (Path.GetExtension(path).ToLowerInvariant())
-        {
-            case ".txt":
-                return "text/plain; charset=utf-8";
-            case ".json":
-                return "application/json; charset=utf-8";
-            case ".html":
-                return "text/html; charset=utf-8";
-            case ".png":
-                return "image/png";
-            case ".jpg":
-                return "image/jpeg";
-            default:
-                return "application/octet-stream";
-        }
     }
 }

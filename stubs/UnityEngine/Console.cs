@@ -127,7 +127,7 @@ namespace UnityEngine
             {
                 if (c is Text text)
                 {
-                    sb.Append(" \"").Append(text.text.Replace("\n", "\\n")).Append('"');
+                    sb.Append(" \"").Append((text.text ?? "").Replace("\n", "\\n")).Append('"');
                 }
                 else if (c is Image image && image.sprite != null && (image.enabled))
                 {

@@ -198,16 +198,13 @@ namespace UnityEngine
     {
         static readonly Dictionary<string, GameObject> loaded = new Dictionary<string, GameObject>();
 
-        /// <summary>The folder that holds Resources/ (the program's own folder by default).</summary>
-        public static string Root = AppContext.BaseDirectory;
-
         public static Object Load(string path)
         {
             if (loaded.TryGetValue(path, out GameObject found))
             {
                 return found;
             }
-            string file = Path.Combine(Root, "Resources", path + ".json");
+            string file = Path.Combine(AppContext.BaseDirectory, "Resources", path + ".json");
             if (!File.Exists(file))
             {
                 return null;
@@ -297,45 +294,27 @@ namespace UnityEngine
             foreach (JsonProperty p in fields.EnumerateObject())
             {
                 FieldInfo f = Serialization.FindField(c.GetType(), p.Name);
-                if (f != null)
-                {
-                    f.SetValue(c, Value(p.Value, f.FieldType, c.gameObject, p.Name));
-                    continue;
-                }
-                PropertyInfo prop = c.GetType().GetProperty(p.Name);
-                if (prop == null)
+                if (f == null)
                 {
                     throw new InvalidDataException(c.GetType().Name + " has no field " + p.Name);
                 }
-                prop.SetValue(c, Value(p.Value, prop.PropertyType, c.gameObject, p.Name));
+                f.SetValue(c, Value(p.Value, f.FieldType, c.gameObject, p.Name));
             }
         }
 
         object Value(JsonElement v, Type type, GameObject owner, string fieldName)
         {
-            if (v.ValueKind == JsonValueKind.Null)
-            {
-                return null;
-            }
             if (v.ValueKind == JsonValueKind.String)
             {
                 string s = v.GetString();
                 if (s.StartsWith("#"))
                 {
                     Transform t = root.transform.Find(s.Substring(1));
-                    if (t == null && s == "#")
-                    {
-                        t = root.transform;
-                    }
                     if (t == null)
                     {
                         throw new InvalidDataException("no object at " + s);
                     }
                     return As(t.gameObject, type);
-                }
-                if (s.StartsWith("res:"))
-                {
-                    return As((GameObject)Resources.Load(s.Substring(4)), type);
                 }
                 if (s.StartsWith("sprite:"))
                 {
@@ -344,10 +323,6 @@ namespace UnityEngine
                 if (s.StartsWith("clip:"))
                 {
                     return new AudioClip { name = s.Substring(5) };
-                }
-                if (type.IsEnum)
-                {
-                    return Enum.Parse(type, s);
                 }
             }
             if (type.IsEnum)
@@ -406,7 +381,7 @@ namespace UnityEngine
 
         static object As(GameObject go, Type type)
         {
-            if (go == null || type == typeof(GameObject) || type == typeof(Object))
+            if (type == typeof(GameObject) || type == typeof(Object))
             {
                 return go;
             }

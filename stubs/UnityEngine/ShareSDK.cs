@@ -8,13 +8,12 @@ namespace cn.sharesdk.unity3d
 {
     public enum PlatformType
     {
-        WeChat = 22,
-        WeChatMoments = 23
+        WeChat,
+        WeChatMoments
     }
 
     public enum ResponseState
     {
-        Begin,
         Success,
         Fail,
         Cancel
@@ -22,10 +21,8 @@ namespace cn.sharesdk.unity3d
 
     public enum ContentType
     {
-        Auto = 0,
-        Text = 1,
-        Image = 2,
-        Webpage = 4
+        Image,
+        Webpage
     }
 
     public class ShareContent
@@ -97,14 +94,7 @@ namespace cn.sharesdk.unity3d
 
         public Hashtable GetAuthInfo(PlatformType platform)
         {
-            Hashtable info = new Hashtable();
-            if (Host.WeChatUser.Count > 0)
-            {
-                info["userID"] = Host.WeChatUser["unionid"];
-                info["userName"] = Host.WeChatUser["nickname"];
-                info["userIcon"] = Host.WeChatUser["headimgurl"];
-            }
-            return info;
+            return (Hashtable)Host.WeChatUser.Clone();
         }
 
         static void Answer(EventHandler handler, int id, ResponseState state, PlatformType platform, Hashtable data)

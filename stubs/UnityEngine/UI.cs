@@ -125,7 +125,6 @@ namespace UnityEngine.UI
 
     public class ToggleGroup : UIBehaviour
     {
-        public bool allowSwitchOff;
     }
 
     public class Toggle : Selectable
@@ -137,34 +136,34 @@ namespace UnityEngine.UI
         public ToggleGroup group;
         public ToggleEvent onValueChanged = new ToggleEvent();
         [SerializeField]
-        bool m_IsOn;
+        bool on;
 
         public bool isOn
         {
-            get { return m_IsOn; }
+            get { return on; }
             set
             {
-                bool was = m_IsOn;
-                m_IsOn = value;
+                bool was = on;
+                on = value;
                 if (group != null && group.gameObject.activeInHierarchy)
                 {
                     Toggle[] members = Members();
-                    if (m_IsOn || (!group.allowSwitchOff && !System.Array.Exists(members, t => t.m_IsOn)))
+                    if (on || !System.Array.Exists(members, t => t.on))
                     {
-                        m_IsOn = true;
+                        on = true;
                         foreach (Toggle other in members)
                         {
-                            if (other != this && other.m_IsOn)
+                            if (other != this && other.on)
                             {
-                                other.m_IsOn = false;
+                                other.on = false;
                                 other.onValueChanged.Invoke(false);
                             }
                         }
                     }
                 }
-                if (was != m_IsOn)
+                if (was != on)
                 {
-                    onValueChanged.Invoke(m_IsOn);
+                    onValueChanged.Invoke(on);
                 }
             }
         }
