@@ -413,6 +413,7 @@ public class GameManager : MonoBehaviour
         int instantint = (int)(timeDiff * 1000);
         int averageint = (int)(averagePing * 1000);
         int maxint = (int)(maxPing * 1000);
+        SetPing(instantint);
         if (PlayerRootPower >= 10)
         {
             string platform = string.Empty;

@@ -845,7 +845,6 @@ public class GameRoom {
 		int idx = FindPlayerIdx(p.receive.playerId);
 		if (idx >=0 && idx < playerInfos.Count) {
 			playerInfos[idx].SetEstimate(p.receive.praise, p.receive.trample);
-			gameRoomPanelController.playerInfoControllers[idx].SetEstimate(p.receive.praise, p.receive.trample);
 		}
 	}
 
@@ -1491,7 +1490,7 @@ public class GameRoom {
 			outMahjong = null;
 		}
 		if (getMahjong != null) {
-			gameRoomPanelController.ClearGetMahjongItem(findIdx);
+			gameRoomPanelController.ClearGetMahjongItem(getMahjong.playerIdx);
 			getMahjong = null;
 		}
 		
@@ -2055,9 +2054,7 @@ public class GameRoom {
 			gameRoomPanelController.SetPlayerEndLanguage(findPlayerIdx, data.resultType);
 			GameSettleAccountsData gsad = new GameSettleAccountsData();
 
-			// Here i is the result row index, compared with a seat index. The hu tile is appended
-			// when they happen to match.
-			if (huMahjong != null && i == huMahjong.playerIdx) {
+			if (huMahjong != null && findPlayerIdx == huMahjong.playerIdx) {
 				playerMahjongInfos[huMahjong.playerIdx].GetMD.Add(huMahjong);
 			}
 			gsad.putMahjongs = MahjongHelper.MahjongPutDataToMahjongData(playerMahjongInfos[findPlayerIdx].GetPutMD);

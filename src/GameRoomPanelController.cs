@@ -240,7 +240,7 @@ public class GameRoomPanelController : MonoBehaviour {
 		
 		string spriteName = string.Empty;
 		string resultName = string.Empty;
-		// Each result type sets the sprite; the checks rely on the enum values in each range being
+		// Each result type sets the sprite; the checks rely on the SettleConstants values in each range being
 		// contiguous. A later matching group overwrites an earlier one.
 		if (resultType == (int)SettleConstants.GUN || 
 		    (resultType >= (int)SettleConstants.GANG_GUN_1 && resultType <= (int)SettleConstants.GANG_GUN_12) ||

@@ -148,6 +148,7 @@ public class Lobby
         GameManager.Instance.playerInfo.playerNickName = nickname;
         GameManager.Instance.playerInfo.playerHeadImgUrl = headimgurl;
         GameManager.Instance.playerInfo.rootPower = root_power;
+        GameManager.Instance.playerInfo.sex = sex;
 
         GameManager.Instance.DownlaodSelfHeadImg(headimgurl);
 

@@ -78,7 +78,7 @@ public class Package_GameRoomPlayingInfo : Package_Base {
                 data.playerId = buffer.ReadInt();
                 data.actionType = buffer.ReadByte();
                 // This byte is always consumed. It becomes the single tile value only for actions
-                // other than CHI and HU.
+                // other than CHI and LIANG.
                 int tempValue = buffer.ReadByte();
                 // CHI and LIANG carry a tile array instead, and LIANG adds a second array. huVals stays
                 // null for every other action.

@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -20,18 +19,9 @@ public class LobbyTests
         Game.Until(() => Game.Shows("roomCardCountText \"12\""), "the lobby");
     }
 
-    /// <summary>The log lines from now on (a fresh scene clears the handlers).</summary>
-    static List<string> Logs()
+    static void RoomOpens()
     {
-        List<string> logs = new List<string>();
-        Application.logMessageReceived += (condition, stackTrace, type) => logs.Add(condition);
-        return logs;
-    }
-
-    /// <summary>The room view is the game-room issues': either it shows, or GameRoom logs that it looked for it.</summary>
-    static void RoomOpens(List<string> logs)
-    {
-        Game.Until(() => !Game.Shows("LobbyPanel") && (Game.Shows("GameRoomPanel") || logs.Exists(l => l.Contains("prefabs/game/GameRoomPanel"))), "the lobby closing and the room opening");
+        Game.Until(() => !Game.Shows("LobbyPanel") && Game.Shows("GameRoomPanel"), "the lobby closing and the room opening");
     }
 
     /// <summary>The shown lines of the object with that name and of what it holds.</summary>
@@ -65,7 +55,6 @@ public class LobbyTests
             Game.Until(() => Game.Shows("与服务器连接断开"), "the connection to end");
             Host.Reset();
             Program.BuildScene("127.0.0.1:" + server.Port);
-            List<string> logs = Logs();
             LogIn(server);
             Game.Click("createBtn");
             Assert.Equal(picked, Block("CreateRoomPanel"));
@@ -73,7 +62,7 @@ public class LobbyTests
             Game.Until(() => Game.Shows("错误代码 9"), "the reply 9");
             Game.Click("PopupMessagePanel(Clone)/closeBtn");
             Game.Click("CreateRoomPanel(Clone)/createBtn");
-            RoomOpens(logs);
+            RoomOpens();
             Assert.Equal(Enumerable.Repeat(server.Received(6)[0], 3), server.Received(6));
         }
     }
@@ -83,7 +72,6 @@ public class LobbyTests
     {
         using (ServerStandIn server = Lobby())
         {
-            List<string> logs = Logs();
             Game.Click("joinRoomBtn");
             foreach (char digit in "123456")
             {
@@ -104,7 +92,7 @@ public class LobbyTests
             {
                 Game.Click("num" + digit);
             }
-            RoomOpens(logs);
+            RoomOpens();
             Assert.Equal("0009fbf1", server.Received(7)[2]);
         }
     }
@@ -168,9 +156,10 @@ public class LobbyTests
     {
         using (ServerStandIn server = Lobby())
         {
-            Game.Until(() => Game.Shows("desc \""), "a notice");
+            string[] notices = { "desc \"欢迎来到卡五星麻将\"", "desc \"文明游戏，快乐生活\"" }; // examples/www/UnityAsset/notice.txt
+            Game.Until(() => notices.Any(Game.Shows), "a notice");
             Game.Until(() => !Game.Shows("desc \""), "the notice to roll out");
-            Game.Until(() => Game.Shows("desc \""), "the next notice");
+            Game.Until(() => notices.Any(Game.Shows), "the next notice");
         }
     }
 

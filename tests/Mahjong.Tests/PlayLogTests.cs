@@ -45,6 +45,7 @@ public class PlayLogTests
             Game.Click("playSpeedBtn");
             Game.Until(() => !Game.Shows("<front_zi_zhong>"), "the discard", 2);
             Game.Until(() => Game.Shows("GameSettleAccountsPanel"), "the settlement at 2x", 5);
+            Assert.Equal(13, Room.Sprites("mahjong0/mahjongZone").Count); // the hu tile only in the drawn zone, though Tester's result is listed second
             Game.Click("breakBtn");
             Game.Click("PopupMessagePanel(Clone)/okBtn");
             Game.Until(() => Game.Shows("LobbyPlayLogNodePanel"), "the rounds again");

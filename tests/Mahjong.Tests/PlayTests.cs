@@ -109,12 +109,16 @@ public class PlayTests
         using (ServerStandIn server = Deal("1,2,3,4,5,6,7,8,9,11,12,13,14"))
         {
             server.Type("send 256 int:0 int:1002 short:20");
+            server.Type("send 259 int:1002 byte:99 bytes:0");
             server.Type("send 260 int:1 int:1002 byte:14 short:20");
             Assert.Equal("0000000101", Choose(server, "pass hu", "hu", 260));
             server.Type("send 260 int:2 int:1002 byte:16 short:20");
             Assert.Equal("0000000200", Room.Next(server, 260, 1));
             server.Type("send 260 int:3 int:1002 byte:11 short:20");
             Assert.Equal("0000000300", Choose(server, "pass hu", "pass", 260));
+            server.Type("send 259 int:1001 byte:6 bytes:14");
+            Game.Until(() => Room.Sprites("mahjong0/getZone").Count == 1, "the robbing hu");
+            Assert.Empty(Room.Sprites("mahjong1/getZone")); // 小明's drawn tile
         }
     }
 

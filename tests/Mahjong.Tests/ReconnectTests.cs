@@ -35,6 +35,7 @@ public class ReconnectTests
             Game.Until(() => gm.PlayerRoomCard == 11, "the second login's reply");
             Assert.Equal(2, server.Received(2).Count); // the 59 s pause kept the connection
             Assert.Equal(server.Received(2)[0].Substring(0, 90), server.Received(2)[1].Substring(0, 90)); // the account and password again
+            Assert.EndsWith("01" + "00000006" + "546573746572", server.Received(2)[1]); // sex 1 and the nickname Tester, as PLAYER_INFO gave them
             Assert.DoesNotContain("PopupMessagePanel", UIConsole.Show());
         }
     }
@@ -46,15 +47,17 @@ public class ReconnectTests
         {
             Game.Start("127.0.0.1:" + server.Port);
             Game.Login(server);
-            Game.Until(() => server.Logged("client discard package"), "the bad key's discard log");
+            Game.Until(() => Game.Shows("LobbyPanel"), "the lobby");
             UnityEngine.Debug.LogError("an error of the game");
             Game.Until(() => server.Logged("client error or exception: type[Error] condition[an error of the game]"), "the error log");
-            for (int ping = 1; ping <= 3; ping++)
+            Host.SkipTime(5.1f);
+            Game.Until(() => server.Logged("client ver: android-a9.3 InstantPing: "), "the answered ping's log");
+            Assert.Matches("^ping:[0-9]+ms$", Room.Text("pingText"));
+            for (int ping = 2; ping <= 3; ping++)
             {
                 Host.SkipTime(5.1f);
                 Game.Until(() => server.Received((int)OpcodeIndex.SEND_PING).Count == ping, "ping " + ping);
             }
-            Assert.True(server.Logged("client ver: android-a9.3 InstantPing: "));
             Assert.Single(server.Received(2));
             Host.SkipTime(5.1f);
             Game.Until(() => server.Received(2).Count == 2, "the login after two unanswered pings");

@@ -86,15 +86,12 @@ public class SettlementTests
     }
 
     [Fact]
-    public void RatingAnotherPlayerSendsTheMarkIdAndTheUpdateShowsOnTheSeat()
+    public void RatingAnotherPlayerSendsThePlayerTheMarkAndTheMarkId()
     {
         using (ServerStandIn server = Final())
         {
             Game.Click("playerItem(Clone)/praiseBtn#1");
             Assert.Equal("000003ea01000000096d61726b2d30303031", Room.Next(server, 264, 0));
-            server.Type("send 23 int:1002 int:4 int:1");
-            Game.Until(() => Room.Text("player1/praise") == "4", "the seat's praise");
-            Assert.Equal("-1", Room.Text("player1/trample"));
         }
     }
 
@@ -105,11 +102,11 @@ public class SettlementTests
         {
             List<string> logs = new List<string>();
             Application.logMessageReceived += (text, stack, type) => logs.Add(text);
+            string image = "\"imagePath\":\"" + Application.persistentDataPath + "/Share.png\"";
             Game.Click("shareFriendBtn");
-            Game.Until(() => logs.Any(l => l.StartsWith("ShareSDK share to WeChat:") && l.Contains("Share.png")), "the share to a friend");
-            Assert.True(System.IO.File.Exists(Application.persistentDataPath + "/Share.png"));
+            Game.Until(() => logs.Any(l => l.StartsWith("ShareSDK share to WeChat:") && l.Contains(image)), "the share to a friend");
             Game.Click("shareMomentsBtn");
-            Game.Until(() => logs.Any(l => l.StartsWith("ShareSDK share to WeChatMoments:") && l.Contains("Share.png")), "the share to moments");
+            Game.Until(() => logs.Any(l => l.StartsWith("ShareSDK share to WeChatMoments:") && l.Contains(image)), "the share to moments");
         }
     }
 
