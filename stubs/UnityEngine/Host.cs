@@ -239,11 +239,7 @@ namespace UnityEngine
             try
             {
                 object[] args = m.GetParameters().Length == 0 ? null : new object[] { arg };
-                object result = m.Invoke(mb, args);
-                if (result is IEnumerator routine)
-                {
-                    mb.StartCoroutine(routine);
-                }
+                m.Invoke(mb, args);
             }
             catch (TargetInvocationException e)
             {
