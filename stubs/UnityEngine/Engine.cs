@@ -153,8 +153,13 @@ namespace UnityEngine
         static void Set(string key, object value)
         {
             Values[key] = JsonSerializer.SerializeToElement(value);
+            Save();
+        }
+
+        static void Save()
+        {
             Directory.CreateDirectory(Application.persistentDataPath);
-            File.WriteAllText(FilePath, JsonSerializer.Serialize(values));
+            File.WriteAllText(FilePath, JsonSerializer.Serialize(Values));
         }
 
         public static void SetInt(string key, int value)
@@ -185,8 +190,7 @@ namespace UnityEngine
         public static void DeleteAll()
         {
             Values.Clear();
-            Directory.CreateDirectory(Application.persistentDataPath);
-            File.WriteAllText(FilePath, "{}");
+            Save();
         }
     }
 

@@ -112,7 +112,7 @@ namespace UnityEngine
             {
                 return;
             }
-            foreach (GameObject g in Subtree(go).ToList())
+            foreach (GameObject g in Subtree(go, false).ToList())
             {
                 foreach (MonoBehaviour mb in g.components.OfType<MonoBehaviour>().ToList())
                 {
@@ -139,28 +139,17 @@ namespace UnityEngine
             }
         }
 
-        internal static IEnumerable<GameObject> Subtree(GameObject go)
+        /// <summary>The object and those below it; without includeInactive, none below a child that is inactive itself.</summary>
+        static IEnumerable<GameObject> Subtree(GameObject go, bool includeInactive)
         {
             yield return go;
             foreach (Transform child in go.transform.children.ToList())
             {
-                if (!child.gameObject.activeSelf)
+                if (!includeInactive && !child.gameObject.activeSelf)
                 {
                     continue;
                 }
-                foreach (GameObject g in Subtree(child.gameObject))
-                {
-                    yield return g;
-                }
-            }
-        }
-
-        static IEnumerable<GameObject> All(GameObject go)
-        {
-            yield return go;
-            foreach (Transform child in go.transform.children.ToList())
-            {
-                foreach (GameObject g in All(child.gameObject))
+                foreach (GameObject g in Subtree(child.gameObject, includeInactive))
                 {
                     yield return g;
                 }
@@ -184,7 +173,7 @@ namespace UnityEngine
             if (obj is GameObject go)
             {
                 bool active = go.activeInHierarchy;
-                foreach (GameObject g in All(go).ToList())
+                foreach (GameObject g in Subtree(go, true).ToList())
                 {
                     foreach (Component c in g.components.ToList())
                     {
@@ -273,12 +262,8 @@ namespace UnityEngine
         /// <summary>Runs a coroutine on to its next yield, if what it waits for is over.</summary>
         internal static void Advance(Coroutine co)
         {
-            while (co.routine != null)
+            while (co.routine != null && co.waitUntil <= Now && (co.waitFor == null || co.waitFor.isDone))
             {
-                if (co.waitUntil > Now || (co.waitFor is WWW www && !www.isDone))
-                {
-                    return;
-                }
                 co.waitFor = null;
                 bool more;
                 try
@@ -293,24 +278,20 @@ namespace UnityEngine
                 if (!more)
                 {
                     co.routine = null;
-                    break;
+                    return;
                 }
                 object y = co.routine.Current;
                 if (y is WaitForSeconds wait)
                 {
                     co.waitUntil = Now + wait.seconds;
                 }
-                else if (y != null)
+                else if (y is WWW www)
                 {
-                    co.waitFor = y;
-                    if (y is WWW)
-                    {
-                        continue;
-                    }
+                    co.waitFor = www;
+                    continue;
                 }
                 return;
             }
-            co.done = true;
         }
 
         // ---------- the frame loop ----------
@@ -349,7 +330,7 @@ namespace UnityEngine
                     foreach (Coroutine co in mb.coroutines.ToList())
                     {
                         Advance(co);
-                        if (co.done)
+                        if (co.routine == null)
                         {
                             mb.coroutines.Remove(co);
                         }
@@ -449,8 +430,7 @@ namespace UnityEngine
     {
         internal IEnumerator routine;
         internal float waitUntil;
-        internal object waitFor;
-        internal bool done;
+        internal WWW waitFor;
 
         internal Coroutine(IEnumerator routine)
         {

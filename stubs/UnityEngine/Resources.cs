@@ -226,14 +226,13 @@ namespace UnityEngine
 
         internal GameObject Build(JsonElement node)
         {
-            bool was = Host.building;
             Host.building = true;
             try
             {
                 root = Node(node, null);
                 foreach (Tuple<Component, JsonElement> p in pending.ToList())
                 {
-                    Apply(p.Item1, p.Item2);
+                    Apply(p.Item1, p.Item2, p.Item1.gameObject);
                 }
                 foreach (Component c in root.GetComponentsInChildren<Component>(true))
                 {
@@ -242,7 +241,7 @@ namespace UnityEngine
             }
             finally
             {
-                Host.building = was;
+                Host.building = false;
             }
             return root;
         }
@@ -289,16 +288,17 @@ namespace UnityEngine
             throw new InvalidDataException("no component type " + name);
         }
 
-        void Apply(Component c, JsonElement fields)
+        /// <summary>Sets the serialized fields of a component or of a [Serializable] value from the view.</summary>
+        void Apply(object obj, JsonElement fields, GameObject owner)
         {
             foreach (JsonProperty p in fields.EnumerateObject())
             {
-                FieldInfo f = Serialization.FindField(c.GetType(), p.Name);
+                FieldInfo f = Serialization.FindField(obj.GetType(), p.Name);
                 if (f == null)
                 {
-                    throw new InvalidDataException(c.GetType().Name + " has no field " + p.Name);
+                    throw new InvalidDataException(obj.GetType().Name + " has no field " + p.Name);
                 }
-                f.SetValue(c, Value(p.Value, f.FieldType, c.gameObject, p.Name));
+                f.SetValue(obj, Value(p.Value, f.FieldType, owner, p.Name));
             }
         }
 
@@ -365,15 +365,7 @@ namespace UnityEngine
             {
                 object obj = Activator.CreateInstance(type, true);
                 Serialization.InitDefaults(obj);
-                foreach (JsonProperty p in v.EnumerateObject())
-                {
-                    FieldInfo f = type.GetField(p.Name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-                    if (f == null)
-                    {
-                        throw new InvalidDataException(type.Name + " has no field " + p.Name);
-                    }
-                    f.SetValue(obj, Value(p.Value, f.FieldType, owner, p.Name));
-                }
+                Apply(obj, v, owner);
                 return obj;
             }
             return JsonSerializer.Deserialize(v.GetRawText(), type);
