@@ -139,22 +139,21 @@ public class ByteBuffer
 
     public int[] ReadByteArray2IntArray()
     {
-        int count = ReadShort();
-        int[] values = new int[Math.Max(count, 0)];
-        for (int i = 0; i < values.Length; i++)
-        {
-            values[i] = ReadByte();
-        }
-        return values;
+        return ReadArray(() => (int)ReadByte());
     }
 
     public string[] ReadStringArray()
     {
+        return ReadArray(ReadString);
+    }
+
+    T[] ReadArray<T>(Func<T> readItem)
+    {
         int count = ReadShort();
-        string[] values = new string[Math.Max(count, 0)];
+        T[] values = new T[Math.Max(count, 0)];
         for (int i = 0; i < values.Length; i++)
         {
-            values[i] = ReadString();
+            values[i] = readItem();
         }
         return values;
     }
