@@ -157,9 +157,10 @@ public static class Game
 /// <summary>The game room: entering it, its objects and the own hand as GameRoom holds it.</summary>
 public static class Room
 {
-    /// <summary>Logs in with a script that opens a room after the login, and waits for the room.</summary>
+    /// <summary>Starts the game and logs in with a script that opens a room after the login, and waits for the room.</summary>
     public static void Enter(ServerStandIn server)
     {
+        Game.Start("127.0.0.1:" + server.Port);
         Game.Login(server);
         Game.Until(() => Game.Shows("roomText \"房间ID:"), "the game room");
     }

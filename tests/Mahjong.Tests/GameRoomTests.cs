@@ -9,7 +9,6 @@ public class GameRoomTests
     static ServerStandIn EnterRoom()
     {
         ServerStandIn server = ServerStandIn.Example("room.txt");
-        Game.Start("127.0.0.1:" + server.Port);
         Room.Enter(server);
         Game.Until(() => Room.Active("player1/offlineIcon"), "the seats");
         return server;

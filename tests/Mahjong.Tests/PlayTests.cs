@@ -8,7 +8,6 @@ public class PlayTests
     static ServerStandIn Deal(string hand)
     {
         ServerStandIn server = new ServerStandIn(Room.Script(hand));
-        Game.Start("127.0.0.1:" + server.Port);
         Room.Enter(server);
         Game.Until(() => Room.Sprites("mahjong0/mahjongZone").Count == 13, "the deal");
         return server;
@@ -28,7 +27,6 @@ public class PlayTests
     {
         using (ServerStandIn server = ServerStandIn.Example("play.txt"))
         {
-            Game.Start("127.0.0.1:" + server.Port);
             Room.Enter(server);
             Game.Click("readyBtn");
             Game.Until(() => Room.Active("timerController/pointer0") && Room.Sprites("mahjong0/getZone").Count == 1, "the own turn");
@@ -127,7 +125,6 @@ public class PlayTests
     {
         using (ServerStandIn server = ServerStandIn.Example("liang.txt"))
         {
-            Game.Start("127.0.0.1:" + server.Port);
             Room.Enter(server);
             Game.Click("readyBtn");
             Game.Until(() => Room.Offered() == "liang", "the liang offer");

@@ -9,7 +9,6 @@ public class SettlementTests
     static ServerStandIn Settle()
     {
         ServerStandIn server = ServerStandIn.Example("settle.txt");
-        Game.Start("127.0.0.1:" + server.Port);
         Room.Enter(server);
         Game.Click("readyBtn");
         Game.Until(() => Room.Offered().Contains("hu"), "the zimo offer");
@@ -22,7 +21,6 @@ public class SettlementTests
     static ServerStandIn Final()
     {
         ServerStandIn server = new ServerStandIn(Room.Script("1,2,3,4,5,6,7,8,9,11,12,13,14"));
-        Game.Start("127.0.0.1:" + server.Port);
         Room.Enter(server);
         server.Type("send 12 int:0 int:8 int:2 byte:0 short:1 int:1001 int:24 bool:false byte:3 byte:14 bytes:1,2,3,4,5,6,7,8,9,11,12,13,14 int:2 int:2 int:24 int:2 int:0 int:0 int:0 int:0 short:0");
         server.Type("send 20 int:1002 byte:1 int:8 int:8 short:3 int:1001 int:24 byte:1 byte:0 byte:0 byte:0 byte:0 int:1002 int:12 byte:0 byte:1 byte:0 byte:0 byte:0 int:1003 int:-36 byte:0 byte:0 byte:1 byte:0 byte:0");
