@@ -54,6 +54,7 @@ public class GameRoomTests
         {
             Game.Click("GameRoomPanel(Clone)/settingsBtn");
             Assert.True(Game.Shows("PopupSettingsPanel(Clone)"));
+            Game.Until(() => GameManager.Instance.HelpDesc != null, "help.txt");
             Game.Click("GameRoomPanel(Clone)/helpBtn");
             Game.Until(() => Game.Shows("卡五星：三人麻将"), "help.txt's text");
         }

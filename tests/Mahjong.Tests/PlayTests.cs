@@ -85,7 +85,7 @@ public class PlayTests
             server.Type("send 259 int:1001 byte:1 bytes:41");
             server.Type("send 259 int:1001 byte:99 bytes:15");
             server.Type("send 256 int:7 int:1001 short:20");
-            Game.Until(() => Room.Offered() == "gang liang", "the ba-gang and an-gang offer");
+            Game.Until(() => Room.Offered() == "gang liang" && 7.Equals(MahjongHelper.Instance.GetGameDict(MahjongHelper.ASK_RAND_ID)), "the ba-gang and an-gang offer on turn 7");
             Game.Click("zone/gang");
             Game.Until(() => Game.Shows("请选择你要杠的牌"), "the gang choice");
             Assert.Equal(new[] { "front_wan_9", "front_wan_9", "front_wan_9", "front_wan_9" }, Room.Clickable("mahjong0/mahjongZone"));
@@ -97,6 +97,7 @@ public class PlayTests
             Game.Until(() => Room.Sprites("mahjong0/put/put3Zone").Count == 4, "the ba-gang");
             server.Type("send 259 int:1001 byte:99 bytes:33");
             server.Type("send 256 int:8 int:1001 short:20");
+            Game.Until(() => 8.Equals(MahjongHelper.Instance.GetGameDict(MahjongHelper.ASK_RAND_ID)), "turn 8");
             Assert.Equal("0000000806000121", Choose(server, "gang hu liang", "hu"));
         }
     }
