@@ -128,7 +128,7 @@ public class PlayTests
         {
             Room.Enter(server);
             Game.Click("readyBtn");
-            Game.Until(() => Room.Offered() == "liang", "the liang offer");
+            Game.Until(() => Room.Offered() == "liang" && 201.Equals(MahjongHelper.Instance.GetGameDict(MahjongHelper.ASK_RAND_ID)), "the liang offer on turn 201");
             Game.Click("zone/liang");
             Game.Until(() => Game.Shows("请选择你要叩的牌"), "the kou choice");
             Assert.Equal(new[] { "front_wan_2", "front_wan_2", "front_wan_2", "front_wan_7", "front_wan_7", "front_wan_7" }, Room.Clickable("mahjong0/mahjongZone"));
