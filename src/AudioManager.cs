@@ -36,8 +36,11 @@ public class AudioManager
 		}
 
 		bmg = InstantiateSFX ( "RefBMG", audioName, true );
-		bmg.Play ();
-		bmg.Mute ( !(SettingManager.Instance.BMG) );
+		if ( bmg != null )
+		{
+			bmg.Play ();
+			bmg.Mute ( !(SettingManager.Instance.BMG) );
+		}
 	}
 
 	/// <summary>

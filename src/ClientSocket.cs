@@ -123,7 +123,15 @@ public class ClientSocket
         {
             return;
         }
-        int bytes_read = receive_data.workSocket.EndReceive(ar);
+        int bytes_read = 0;
+        try
+        {
+            bytes_read = receive_data.workSocket.EndReceive(ar);
+        }
+        catch (SocketException)
+        {
+            // A connection reset ends as a closed one.
+        }
         if (bytes_read <= 0)
         {
             Closed();

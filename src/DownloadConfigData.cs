@@ -31,20 +31,29 @@ public class DownloadConfigData
     {
         WWW www = new WWW(url);
         yield return www;
-        daiLiDesc = www.text;
+        if (string.IsNullOrEmpty(www.error))
+        {
+            daiLiDesc = www.text;
+        }
     }
 
     IEnumerator DownloadHelp(string url)
     {
         WWW www = new WWW(url);
         yield return www;
-        helpDesc = www.text;
+        if (string.IsNullOrEmpty(www.error))
+        {
+            helpDesc = www.text;
+        }
     }
 
     IEnumerator DownloadNotice(string url)
     {
         WWW www = new WWW(url);
         yield return www;
-        NoticeManager.Instance.reloadConstMsg(www.text);
+        if (string.IsNullOrEmpty(www.error))
+        {
+            NoticeManager.Instance.reloadConstMsg(www.text);
+        }
     }
 }

@@ -156,6 +156,9 @@ public class GameEndResultPlayerItemController : MonoBehaviour
 	IEnumerator WaitHeadImg(int playerId)
 	{
 		while (true) {
+			if (this == null) {
+				yield break;
+			}
 			if (GameRoom.Instance.GetPlayerHeadTex(playerId) == null) {
 				yield return 0;
 			} else {

@@ -606,6 +606,9 @@ public class GameManager : MonoBehaviour
         WWW www = new WWW(url);
         yield return www;
         TestLog.Log("DownloadHeadImgUrl End");
-        ua(www.texture);
+        if (string.IsNullOrEmpty(www.error))
+        {
+            ua(www.texture);
+        }
     }
 }

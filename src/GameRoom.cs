@@ -1789,7 +1789,7 @@ public class GameRoom {
 		if (hu) {
 			actions.Add(4);
 			actions.Add(0);
-			PopupPlayerActionPanel(actions, getMahjong);
+			PopupPlayerActionPanel(actions, MahjongDB.Instance.Get(mahjongVal));
 			selfPlayerRoomState = PlayerRoomState.SelectPlunder;
 			HideWaitPlayerAction();
 			TestLog.Log("PlunderMahjongPlayerAction: HideWaitPlayerAction");
@@ -2419,9 +2419,9 @@ public class GameRoom {
 	IEnumerator DownloadPlayerHead(string url, int playerId) {
 		WWW www = new WWW(url);
 		yield return www;
-		// The texture is stored even if the download failed. WWW then yields an error texture
-		// instead of null.
-		playerHeadTexs[playerId] = www.texture;
+		if (string.IsNullOrEmpty(www.error)) {
+			playerHeadTexs[playerId] = www.texture;
+		}
 	}
 
 	public Texture2D GetPlayerHeadTex (int playerId) {

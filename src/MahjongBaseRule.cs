@@ -137,12 +137,10 @@ public class MahjongBaseRule {
             if (canHu) {
                 // 检查其他平胡逻辑
                 if (checkOther) {
-                    // When both flags apply, the declared-hand check below overwrites this result
-                    // rather than combining with it.
                     canHu = CheckHuOtherMahjong(mahjongInfo, hu);
                 }
                 // 检查量牌
-                if (mahjongInfo.isLiangPai) {
+                if (canHu && mahjongInfo.isLiangPai) {
                     canHu = CheckHuLiangMahjong(mahjongInfo, hu);
                 }
             }

@@ -94,7 +94,7 @@ public class MahjongPutData {
 
 	public List<MahjongData> ToMahjongData(){
 		List<MahjongData> mds = new List<MahjongData> ();
-		if (putType == MahjongHelper.PutType.NONE) {
+		if (putType == MahjongHelper.PutType.NONE || putType == MahjongHelper.PutType.CHI) {
 			mds.AddRange (datas);
 		} else {
 			int count = 0;

@@ -44,9 +44,11 @@ public class MahjongPutItemController : MonoBehaviour {
 			for(int i=0;i<4;i++){
 				MahjongHelper.StateType stateType = MahjongHelper.StateType.DOWN_UNKNOW;
 				string resName = string.Empty;
+				if(i == 3){
+					items[i].gameObject.SetActive(true);
+				}
 				if(mds[0].DataVal!=0 &&  i == 3){
 					stateType = MahjongHelper.StateType.DONW;
-					items[i].gameObject.SetActive(true);
 					resName = mds[0].ResourceName;
 				}
 				items[i].sprite  = MahjongHelper.Instance.SpriteName(stateType,bearingType,resName);

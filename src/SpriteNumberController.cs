@@ -46,8 +46,8 @@ public class SpriteNumberController : MonoBehaviour
 
 	public void SetNumber(int val)
 	{
-		// nowNumber holds the unclamped value, so repeating the same value skips the redraw.
-		if (nowNumber == val) {
+		// nowNumber holds the unclamped value, so repeating the shown value skips the redraw.
+		if (isEnable && nowNumber == val) {
 			return;
 		}
 

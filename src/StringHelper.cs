@@ -102,16 +102,12 @@ public class StringHelper
 
     }
 
-    /// <summary>
-    /// OpenOrCreate does not truncate, so writing fewer bytes than the file already holds leaves
-    /// its old tail in place.
-    /// </summary>
     public static void writeFile(byte[] datas, string filePath)
     {
 
         try
         {
-            FileStream fs = new FileStream(filePath, FileMode.OpenOrCreate);
+            FileStream fs = new FileStream(filePath, FileMode.Create);
 
             fs.Write(datas, 0, datas.Length);
 

@@ -28,16 +28,16 @@ public class TestLog : MonoBehaviour
     {
     }
 
-    /// <summary>
-    /// Update draws and clears the list without the lock that Log takes.
-    /// </summary>
     private void Update()
     {
-        for (int i = 0; i < logs.Count; i++)
+        lock(this)
         {
-            ShowLog(logs[i]);
+            for (int i = 0; i < logs.Count; i++)
+            {
+                ShowLog(logs[i]);
+            }
+            logs.Clear();
         }
-        logs.Clear();
     }
 
     public static void Log(string val)

@@ -19,10 +19,11 @@ using System.Threading;
 //   send OPCODE VALUE... (inside a block) a message: short opcode, then the values
 //   wait SECONDS         (inside a block) pause before the next line of the block
 //   close                (inside a block) drop the connection
+//   reset                (inside a block) drop the connection with a reset (RST)
 //   badkey OPCODE VALUE... (inside a block) as send, with a wrong key (the client must discard it)
 // Values: byte:N bool:true|false short:N int:N str:TEXT str: (empty)
 //         bytes:1,2,3 (a short count then bytes) strs:a,b (a short count then strings)
-// Lines typed on standard input (send, wait, close) go to every connected client.
+// Lines typed on standard input (send, wait, close, reset) go to every connected client.
 //
 // A client that reconnects gets the connect block again; the 'on' blocks are shared by all
 // connections and their consumption simply goes on where it was (no reset on reconnect).
@@ -36,7 +37,7 @@ public static class Program
 
     private class Step
     {
-        public string kind;     // "send", "wait", "close"
+        public string kind;     // "send", "wait", "close", "reset"
         public int opcode;
         public byte[] body;     // the whole body, opcode included
         public double seconds;
@@ -189,7 +190,7 @@ public static class Program
                 throw new FormatException(where + "'" + words[1] + "' is not a number of seconds");
             }
         }
-        else if (step.kind == "close" && words.Count == 1)
+        else if ((step.kind == "close" || step.kind == "reset") && words.Count == 1)
         {
         }
         else if ((step.kind == "send" || step.kind == "badkey") && words.Count >= 2)
@@ -205,7 +206,7 @@ public static class Program
         }
         else
         {
-            throw new FormatException(where + "expected 'send OPCODE VALUE...', 'wait SECONDS' or 'close'");
+            throw new FormatException(where + "expected 'send OPCODE VALUE...', 'wait SECONDS', 'close' or 'reset'");
         }
         return step;
     }
@@ -302,8 +303,13 @@ public static class Program
             }
             foreach (Client client in targets)
             {
-                if (step.kind == "close")
+                if (step.kind == "close" || step.kind == "reset")
                 {
+                    if (step.kind == "reset")
+                    {
+                        client.tcp.Client.LingerState = new LingerOption(true, 0);
+                        client.tcp.Client.Close();
+                    }
                     Drop(client);
                 }
                 else

@@ -73,6 +73,25 @@ public class PlayTests
             server.Type("send 257 int:5 bool:true short:20");
             Assert.Equal("0000000500", Room.Next(server, 258, 4));
             Assert.Equal("", Room.Offered());
+            server.Type("send 259 int:1003 byte:5 bytes:0");
+            Game.Until(() => Room.Sprites("mahjong2/put/put4Zone").Count == 4, "小红's an gang, four tiles face down");
+        }
+    }
+
+    [Fact]
+    public void TheClockShowsOnTheNextRoundsFirstTurn()
+    {
+        using (ServerStandIn server = Deal("1,2,3,4,5,6,7,8,9,11,12,13,14"))
+        {
+            server.Type("send 256 int:0 int:1002 short:20");
+            Game.Until(() => Room.Active("timerController/pointer1"), "小明's turn");
+            Assert.Equal(2, Room.Sprites("timerController/spriteNumberController").Count);
+            // The next round's deal hides the clock; its first turn, within the same second, shows it again.
+            server.Type("send 11 int:2 int:1001 bytes: bytes:1,2,3,4,5,6,7,8,9,11,12,13,14");
+            Game.Until(() => !Room.Active("timerController/pointer1"), "the next round's deal");
+            server.Type("send 256 int:0 int:1003 short:20");
+            Game.Until(() => Room.Active("timerController/pointer2"), "小红's turn");
+            Assert.Equal(2, Room.Sprites("timerController/spriteNumberController").Count);
         }
     }
 

@@ -18,6 +18,20 @@ public class ReconnectTests
     }
 
     [Fact]
+    public void AResetConnectionShowsTheMessageToo()
+    {
+        using (ServerStandIn server = ServerStandIn.Example("login.txt"))
+        {
+            Game.Start("127.0.0.1:" + server.Port);
+            Game.Login(server);
+            Game.Until(() => Game.Shows("LobbyPanel"), "the lobby");
+            server.Type("reset");
+            // at once, not when the next ping (5 s after the connection) finds the socket gone
+            Game.Until(() => Game.Shows("与服务器连接断开，请重新登录!"), "the message", 2);
+        }
+    }
+
+    [Fact]
     public void APauseOfOverAMinuteReconnectsQuietlyAndLogsInAgain()
     {
         using (ServerStandIn server = ServerStandIn.Example("relogin.txt"))

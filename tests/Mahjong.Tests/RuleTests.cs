@@ -103,6 +103,12 @@ public class RuleTests
         Assert.False(rule.CalcPiHuType(Hand(new[] { 1, 1, 1, 5, 5, 5, 9, 9, 9, 22, 22, 22, 33 }), MahjongDB.Instance.Get(33)));
         Assert.False(rule.CalcPiHuType(Hand(new[] { 1, 1, 2, 2, 3, 4, 5, 6, 7, 8, 9, 9, 9 }), MahjongDB.Instance.Get(2)));
         Assert.False(rule.CalcPiHuType(Hand(new[] { 4, 6, 11, 12, 13, 21, 22, 23, 31, 31, 31, 41, 41 }), MahjongDB.Instance.Get(5)));
+        // A chi of another suit keeps a hand of wan from 清一色.
+        PlayerMahjongInfo chi = Hand(new[] { 1, 2, 3, 4, 5, 6, 7, 8, 9, 9 });
+        MahjongPutData put = new MahjongPutData();
+        put.SetPutMahjongData((int)MahjongHelper.PlayerActionType.CHI, new List<int> { 11, 12, 13 });
+        chi.GetPutMD.Add(put);
+        Assert.True(rule.CalcPiHuType(chi, MahjongDB.Instance.Get(9)));
         PlayerMahjongInfo liang = Hand(new[] { 1, 2, 3, 4, 5, 6, 7, 8, 9, 11, 12, 13, 14 });
         liang.SetLiangData(new List<int> { 11, 14 });
         Assert.False(rule.CalcPiHuType(liang, MahjongDB.Instance.Get(14)));
