@@ -375,7 +375,7 @@ public class GameManager : MonoBehaviour
         Package_Login package = new Package_Login();
         package.send.account = playerInfo.playerAccount;
         package.send.password = ClientSocket.Md5L32(Encoding.UTF8.GetBytes(playerInfo.playerPassword));
-        package.send.platform_value = (byte)1;
+        package.send.platform_value = 1;
         package.send.headimgurl = playerInfo.playerHeadImgUrl;
         package.send.sex = (byte)playerInfo.sex;
         package.send.nickname = playerInfo.playerNickName;

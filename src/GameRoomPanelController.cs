@@ -242,20 +242,20 @@ public class GameRoomPanelController : MonoBehaviour {
 		string resultName = string.Empty;
 		// Each result type sets the sprite; the checks rely on the SettleConstants values in each range being
 		// contiguous. A later matching group overwrites an earlier one.
-		if (resultType == (int)SettleConstants.GUN || 
-		    (resultType >= (int)SettleConstants.GANG_GUN_1 && resultType <= (int)SettleConstants.GANG_GUN_12) ||
-		    (resultType >= (int)SettleConstants.BA_GANG_GUN_1 && resultType <= (int)SettleConstants.BA_GANG_GUN_12)) {
+		if (resultType == SettleConstants.GUN || 
+		    (resultType >= SettleConstants.GANG_GUN_1 && resultType <= SettleConstants.GANG_GUN_12) ||
+		    (resultType >= SettleConstants.BA_GANG_GUN_1 && resultType <= SettleConstants.BA_GANG_GUN_12)) {
 			spriteName = "fangpao";
 		}
-		if (resultType == (int)SettleConstants.SELF_FEEL ||
-		    (resultType >= (int)SettleConstants.GANG_FLOWER_1 && resultType <= (int)SettleConstants.GANG_FLOWER_12)) {
+		if (resultType == SettleConstants.SELF_FEEL ||
+		    (resultType >= SettleConstants.GANG_FLOWER_1 && resultType <= SettleConstants.GANG_FLOWER_12)) {
 			spriteName = "zimo";
 			// Random.Range with ints excludes the upper bound, so this picks "zimo0" or "zimo1".
 			resultName = "zimo" + Random.Range(0, 2);
 		}
-		if (resultType == (int)SettleConstants.CATCH_GUN || 
-		    (resultType >= (int)SettleConstants.CATCH_GANG_GUN_1 && resultType <= (int)SettleConstants.CATCH_GANG_GUN_12) ||
-		    (resultType >= (int)SettleConstants.CATCH_BA_GANG_1 && resultType <= (int)SettleConstants.CATCH_BA_GANG_12)) {
+		if (resultType == SettleConstants.CATCH_GUN || 
+		    (resultType >= SettleConstants.CATCH_GANG_GUN_1 && resultType <= SettleConstants.CATCH_GANG_GUN_12) ||
+		    (resultType >= SettleConstants.CATCH_BA_GANG_1 && resultType <= SettleConstants.CATCH_BA_GANG_12)) {
 			spriteName = "hu";
 			resultName = MahjongHelper.GetMahjongActionAudioName((int)MahjongHelper.PlayerActionType.HU);
 		}

@@ -50,17 +50,17 @@ public class Lobby
     {
         // Restores the replay-detail view after returning from a replay, using the marker that
         // MarkSkipPlayLogInfoPanel saved.
-        if (SkipManager.Instance.ContainsSkipKey((int)SkipManager.SKIP_LOBBY_REPLAY_INFO))
+        if (SkipManager.Instance.ContainsSkipKey(SkipManager.SKIP_LOBBY_REPLAY_INFO))
         {
             ShowPlayLog();
 
             SkipData_LobbyReplayInfo data =
-                SkipManager.Instance.GetSkipData((int)SkipManager.SKIP_LOBBY_REPLAY_INFO)
+                SkipManager.Instance.GetSkipData(SkipManager.SKIP_LOBBY_REPLAY_INFO)
                 as SkipData_LobbyReplayInfo;
 
             SelectPlayLogInfo(data.replayLogId);
 
-            SkipManager.Instance.Remove((int)SkipManager.SKIP_LOBBY_REPLAY_INFO);
+            SkipManager.Instance.Remove(SkipManager.SKIP_LOBBY_REPLAY_INFO);
         }
     }
 
@@ -70,7 +70,7 @@ public class Lobby
     private void MarkSkipPlayLogInfoPanel()
     {
         SkipData_LobbyReplayInfo data =
-            new SkipData_LobbyReplayInfo((int)SkipManager.SKIP_LOBBY_REPLAY_INFO);
+            new SkipData_LobbyReplayInfo(SkipManager.SKIP_LOBBY_REPLAY_INFO);
 
         data.replayLogId = selectPlayLogInfoId;
 

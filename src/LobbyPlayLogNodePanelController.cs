@@ -55,7 +55,7 @@ public class LobbyPlayLogNodePanelController : MonoBehaviour
 
 	void AddItem( int idx, int roomId, PlayLogNodePlayerData data )
 	{
-		GameObject item = (GameObject)GameObject.Instantiate ( itemPrefab );
+		GameObject item = GameObject.Instantiate ( itemPrefab );
 
 		item.transform.SetParent ( content.content, false );
 		LobbyPlayLogNodeItemController log = item.GetComponent<LobbyPlayLogNodeItemController> ();

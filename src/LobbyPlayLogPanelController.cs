@@ -52,7 +52,7 @@ public class LobbyPlayLogPanelController : MonoBehaviour
 
 	void AddItem( int idx, PlayLogData data )
 	{
-		GameObject item = (GameObject)GameObject.Instantiate ( itemPrefab );
+		GameObject item = GameObject.Instantiate ( itemPrefab );
 		item.transform.SetParent ( content.content, false );
 		LobbyPlayLogItemController log = item.GetComponent<LobbyPlayLogItemController> ();
 		log.Init ( idx , data.logId);

@@ -30,7 +30,7 @@ public class Package_UpdateRoomPlayerInfo : Package_Base {
             string name = buffer.ReadString();
             string nickname = buffer.ReadString();
             string headimgurl = buffer.ReadString();
-            int sex = (int)buffer.ReadByte();
+            int sex = buffer.ReadByte();
             int estimate_praise = buffer.ReadInt();
             int estimate_trample = buffer.ReadInt();
             string ip = buffer.ReadString();

@@ -182,14 +182,14 @@ public class UnityClient
         short opcode = package.ReadShort();
         if (ReciveMessageCallback != null)
         {
-            ReciveMessageCallback((int)opcode);
+            ReciveMessageCallback(opcode);
         }
         List<Action<Package_Base>> opcode_event = null;
         if (packageEvents.TryGetValue(opcode, out opcode_event))
         {
-            TestLog.Log("ExcutePackage: Invoke opcode = " + (OpcodeIndex)(int)opcode);
+            TestLog.Log("ExcutePackage: Invoke opcode = " + (OpcodeIndex)opcode);
 
-            Package_Base package_base = CreateOpcodePackage((OpcodeIndex)(int)opcode, package);
+            Package_Base package_base = CreateOpcodePackage((OpcodeIndex)opcode, package);
             for (int i = 0; i < opcode_event.Count; i++)
             {
                 opcode_event[i](package_base);
