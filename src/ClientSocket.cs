@@ -161,7 +161,7 @@ public class ClientSocket
             ByteBuffer package = ByteBuffer.Allocate(receive_length);
             package.WriteBytes(receive_buffer.ReadBytes(receive_length - key.Length - sizeof(int)));
 
-            if (GameManager.Instance.PlayerRootPower >= 15)
+            if (GameManager.Instance.PlayerRootPower >= SettingManager.ROOT_POWER_SENDLOG)
             {
                 ByteBuffer copy_buffer = ByteBuffer.Allocate(package.ReadableBytes());
                 copy_buffer.WriteBytes(package.ToArray());

@@ -162,7 +162,7 @@ public class CreateRoomPanelController : MonoBehaviour {
             datas.Add("kaiGangFan", (selectKaiGangFan == 2) ? 1 : 2);
             datas.Add("liangPai", selectLiangPai);
             datas.Add("huangZhuang", selectHuangZhuang);
-            if (selectPlayType == 1)
+            if (selectPlayType == RoomSettingData.SHU_KAN)
             {
                 // Play type 1 sends addKan one higher, e.g. toggle 1 is sent as 2.
                 datas.Add("addKan", selectAddKan + 1);
@@ -173,7 +173,7 @@ public class CreateRoomPanelController : MonoBehaviour {
             }
 
             datas.Add("addPiao", selectAddPiao);
-            if (selectPlayType == 3)
+            if (selectPlayType == RoomSettingData.MAI_MA)
             {
                 // Play type 3 sends luckyZimo one higher, e.g. toggle 1 is sent as 2.
                 datas.Add("luckyZimo", selectLuckyZimo + 1);

@@ -414,7 +414,7 @@ public class GameManager : MonoBehaviour
         int averageint = (int)(averagePing * 1000);
         int maxint = (int)(maxPing * 1000);
         SetPing(instantint);
-        if (PlayerRootPower >= 10)
+        if (PlayerRootPower >= SettingManager.ROOT_POWER_SENDPING)
         {
             string platform = string.Empty;
             platform = "android-";
@@ -475,7 +475,7 @@ public class GameManager : MonoBehaviour
     void ReciveEvent(int opcode)
     {
         HidePopupWaitReceive();
-        if (Instance.PlayerRootPower >= 15)
+        if (Instance.PlayerRootPower >= SettingManager.ROOT_POWER_SENDLOG)
         {
             string sendStr = string.Format("ExcutePackage: opcode = {0}", Convert.ToString(opcode, 16));
             Instance.SendLog(sendStr);

@@ -249,33 +249,33 @@ public class GameRoom {
 
 	public void InitRegister () {
 		GameManager.Instance.onDisconnectActionEvent += DelPanel;
-		GameManager.Instance.RegisterOpcodeEvent( 6,  		ReciveCreateRoom);
-		GameManager.Instance.RegisterOpcodeEvent( 7,			ReciveJoinRoom);
-		GameManager.Instance.RegisterOpcodeEvent( 13,	ReciveEnterRoomAgain);
-		GameManager.Instance.RegisterOpcodeEvent( 267,  ReciveGameReplayInfo);
-		GameManager.Instance.RegisterOpcodeEvent( 9, 	ReciveUpdatgeRoomPlayerInfo);
-		GameManager.Instance.RegisterOpcodeEvent( 14,ReciveGameRoomPlayingInfo);
-		GameManager.Instance.RegisterOpcodeEvent( 15, 		ReciveGameOver);
-		GameManager.Instance.RegisterOpcodeEvent( 10,		ReciveGameReady);
-		GameManager.Instance.RegisterOpcodeEvent( 11, 		ReciveGameStart);
-		GameManager.Instance.RegisterOpcodeEvent( 12,  		ReciveGameEnd);
-		GameManager.Instance.RegisterOpcodeEvent( 16, 	ReciveGameStartReady);
-		GameManager.Instance.RegisterOpcodeEvent( 17,	ReciveBeginBreakRoom);
-		GameManager.Instance.RegisterOpcodeEvent( 18, 		ReciveBreakRoom);
-		GameManager.Instance.RegisterOpcodeEvent( 19, 			ReciveOnline);
-		GameManager.Instance.RegisterOpcodeEvent( 20, 		ReciveGameResult);
-		GameManager.Instance.RegisterOpcodeEvent( 21,	ReciveAskRestartGame);
-		GameManager.Instance.RegisterOpcodeEvent( 22, 		ReciveGameRestart);
-		GameManager.Instance.RegisterOpcodeEvent( 23, ReciveUpdatePlayerEstimate);
-		GameManager.Instance.RegisterOpcodeEvent( 25, ReciveUpdateGameRoomInfo);
+		GameManager.Instance.RegisterOpcodeEvent((int)OpcodeIndex.CREATE_ROOM, ReciveCreateRoom);
+		GameManager.Instance.RegisterOpcodeEvent((int)OpcodeIndex.JOIN_ROOM, ReciveJoinRoom);
+		GameManager.Instance.RegisterOpcodeEvent((int)OpcodeIndex.ENTER_ROOM_AGAIN, ReciveEnterRoomAgain);
+		GameManager.Instance.RegisterOpcodeEvent((int)OpcodeIndex.GAME_REPLAY_INFO, ReciveGameReplayInfo);
+		GameManager.Instance.RegisterOpcodeEvent((int)OpcodeIndex.UPDATE_ROOM_PLAYER_INFO, ReciveUpdatgeRoomPlayerInfo);
+		GameManager.Instance.RegisterOpcodeEvent((int)OpcodeIndex.GAME_ROOM_PLAYING_INFO, ReciveGameRoomPlayingInfo);
+		GameManager.Instance.RegisterOpcodeEvent((int)OpcodeIndex.GAME_OVER, ReciveGameOver);
+		GameManager.Instance.RegisterOpcodeEvent((int)OpcodeIndex.GAME_READY, ReciveGameReady);
+		GameManager.Instance.RegisterOpcodeEvent((int)OpcodeIndex.GAME_START, ReciveGameStart);
+		GameManager.Instance.RegisterOpcodeEvent((int)OpcodeIndex.GAME_END, ReciveGameEnd);
+		GameManager.Instance.RegisterOpcodeEvent((int)OpcodeIndex.PLAYER_GAME_START_READY, ReciveGameStartReady);
+		GameManager.Instance.RegisterOpcodeEvent((int)OpcodeIndex.PLAYER_BEGIN_BREAK_ROOM, ReciveBeginBreakRoom);
+		GameManager.Instance.RegisterOpcodeEvent((int)OpcodeIndex.PLAYER_BREAK_ROOM, ReciveBreakRoom);
+		GameManager.Instance.RegisterOpcodeEvent((int)OpcodeIndex.PLAYER_ONLINE, ReciveOnline);
+		GameManager.Instance.RegisterOpcodeEvent((int)OpcodeIndex.GAME_RESULT, ReciveGameResult);
+		GameManager.Instance.RegisterOpcodeEvent((int)OpcodeIndex.PLAYER_ASK_RESTART_GAME, ReciveAskRestartGame);
+		GameManager.Instance.RegisterOpcodeEvent((int)OpcodeIndex.GAME_RESTART, ReciveGameRestart);
+		GameManager.Instance.RegisterOpcodeEvent((int)OpcodeIndex.UPDATE_PLAYER_ESTIMATE, ReciveUpdatePlayerEstimate);
+		GameManager.Instance.RegisterOpcodeEvent((int)OpcodeIndex.UPDATE_GAME_ROOM_INFO, ReciveUpdateGameRoomInfo);
 
-		GameManager.Instance.RegisterOpcodeEvent( 256,		RecivePlayerTurn);
-		GameManager.Instance.RegisterOpcodeEvent( 257, RecivePlayerAskAction);
-		GameManager.Instance.RegisterOpcodeEvent( 259,RecivePlayerReciveAction);
-		GameManager.Instance.RegisterOpcodeEvent( 260,RecivePlayerAskPlunder);
-		GameManager.Instance.RegisterOpcodeEvent( 261,		RecivePlayerQuickChat);
-		GameManager.Instance.RegisterOpcodeEvent( 263,  RecivePlayerSelectPiao);
-		GameManager.Instance.RegisterOpcodeEvent( 265,  		ReciveUpdatePiao);
+		GameManager.Instance.RegisterOpcodeEvent((int)OpcodeIndex.PLAYER_TURN, RecivePlayerTurn);
+		GameManager.Instance.RegisterOpcodeEvent((int)OpcodeIndex.PLAYER_ASK_ACTION, RecivePlayerAskAction);
+		GameManager.Instance.RegisterOpcodeEvent((int)OpcodeIndex.PLAYER_RECEIVE_ACTION, RecivePlayerReciveAction);
+		GameManager.Instance.RegisterOpcodeEvent((int)OpcodeIndex.PLAYER_ASK_PLUNDER, RecivePlayerAskPlunder);
+		GameManager.Instance.RegisterOpcodeEvent((int)OpcodeIndex.PLAYER_QUICK_CHAT, RecivePlayerQuickChat);
+		GameManager.Instance.RegisterOpcodeEvent((int)OpcodeIndex.PLAYER_SELECT_PIAO, RecivePlayerSelectPiao);
+		GameManager.Instance.RegisterOpcodeEvent((int)OpcodeIndex.UPDATE_PIAO, ReciveUpdatePiao);
 	}
 
 	public void RegisterOnApplicationBack(UnityAction ua) {
@@ -363,7 +363,7 @@ public class GameRoom {
 		package.send.ready = true;
 		GameManager.Instance.Send(package);
 		
-		if (GameManager.Instance.PlayerRootPower >= 15) {
+		if (GameManager.Instance.PlayerRootPower >= SettingManager.ROOT_POWER_SENDLOG) {
 			string log = string.Format("send gamestartready [{0}] [{1}/{2}] [{3}]", roomId, gameCount, roomSettingData.GetGameCountTypeVal, GameManager.Instance.PlayerID);
 			GameManager.Instance.SendLog(log);
 		}
@@ -390,7 +390,7 @@ public class GameRoom {
 
 		GameManager.Instance.Send(package);
 		
-		if (GameManager.Instance.PlayerRootPower >= 15) {
+		if (GameManager.Instance.PlayerRootPower >= SettingManager.ROOT_POWER_SENDLOG) {
 			string mahjongDatasStr = mds != null ? StringHelper.IntArrayToString(MahjongHelper.MahjongDataArrayToMahjongDataValArray (mds).ToArray(), ",") : "null";
 			string actionStr = string.Format("{0}|{1}", actionType, mahjongDatasStr);
 			string log = string.Format("send playeraction [{0}] [{1}/{2}] [{3}]", roomId, gameCount, roomSettingData.GetGameCountTypeVal, actionStr);
@@ -407,7 +407,7 @@ public class GameRoom {
 		package.send.huVals = huVals;
 		GameManager.Instance.Send(package);
 		
-		if (GameManager.Instance.PlayerRootPower >= 15) {
+		if (GameManager.Instance.PlayerRootPower >= SettingManager.ROOT_POWER_SENDLOG) {
 			string liangValsStr = StringHelper.IntArrayToString(liangVals.ToArray(), ",");
 			string huValsStr = StringHelper.IntArrayToString(huVals.ToArray(), ",");
 			string actionStr = string.Format("{0}|{1}|{2}|{3}", actionType, md.DataVal, liangValsStr, huValsStr);
@@ -422,7 +422,7 @@ public class GameRoom {
 		package.send.state = val ? (byte)1 : (byte)0;
 		GameManager.Instance.Send(package);
 		
-		if (GameManager.Instance.PlayerRootPower >= 15) {
+		if (GameManager.Instance.PlayerRootPower >= SettingManager.ROOT_POWER_SENDLOG) {
 			string log = string.Format("send playeraskplunder [{0}] [{1}/{2}] [{3}]", roomId, gameCount, roomSettingData.GetGameCountTypeVal, package.send.state);
 			GameManager.Instance.SendLog(log);
 		}
@@ -543,13 +543,13 @@ public class GameRoom {
 		// 0x05–0x07 rebuild a game in progress, and 0x09 restarts from the deal.
 		switch (enterRoomAgainVal) {
 		case 0x09:	// TYPE_KOU 扣牌
-			Package_GameStart.GameId_2 temp = new Package_GameStart.GameId_2();
-			temp.firstPlayerId = gameId.firstPlayerId;
-			temp.points = gameId.points;
+			Package_GameStart.GameId_2 gameStart = new Package_GameStart.GameId_2();
+			gameStart.firstPlayerId = gameId.firstPlayerId;
+			gameStart.points = gameId.points;
 			// A reconnect in the kou phase is turned into a normal game start, using only our own
 			// hand from the per-player dictionary.
-			temp.mahjongVals = gameId.playerMahjongVals[GameManager.Instance.PlayerID];
-			InitGameStart(temp);
+			gameStart.mahjongVals = gameId.playerMahjongVals[GameManager.Instance.PlayerID];
+			InitGameStart(gameStart);
 
 			if (PlayerMahjongActionLog.Instance.isWriteLog) {
 				PlayerMahjongActionLog.Instance.SetFileName(roomId, gameCount, roomSettingData.GetGameCountTypeVal);
@@ -575,7 +575,7 @@ public class GameRoom {
 
 		gameRoomPanelController.SetGameCount(gameCount, roomSettingData.GetGameCountTypeVal);
 		
-		if (GameManager.Instance.PlayerRootPower >= 15) {
+		if (GameManager.Instance.PlayerRootPower >= SettingManager.ROOT_POWER_SENDLOG) {
 			string log = string.Format("recv playinginfo [{0}] [{1}/{2}] [{3}]", roomId, gameCount, roomSettingData.GetGameCountTypeVal, enterRoomAgainVal);
 			GameManager.Instance.SendLog(log);
 		}
@@ -627,7 +627,7 @@ public class GameRoom {
 			playerInfos[idx].IsReady = true;
 			gameRoomPanelController.SetPlayerReadyState(idx);
 			
-			if (GameManager.Instance.PlayerRootPower >= 15) {
+			if (GameManager.Instance.PlayerRootPower >= SettingManager.ROOT_POWER_SENDLOG) {
 				string log = string.Format("recv gameready [{0}] [{1}/{2}] [{3}]", roomId, gameCount, roomSettingData.GetGameCountTypeVal, p.receive.playerId);
 				GameManager.Instance.SendLog(log);
 			}
@@ -647,7 +647,7 @@ public class GameRoom {
 			PlayerMahjongActionLog.Instance.WriteRecvGameStartMahjong(p.Opcode(), gameId.firstPlayerId, MahjongHelper.MahjongDataArrayToMahjongDataValArray(playerMahjongInfos[0].GetMD));
 		}
 		
-		if (GameManager.Instance.PlayerRootPower >= 15) {
+		if (GameManager.Instance.PlayerRootPower >= SettingManager.ROOT_POWER_SENDLOG) {
 			List<int> mds = MahjongHelper.MahjongDataArrayToMahjongDataValArray(playerMahjongInfos[0].GetMD);
 			string mahjongsStr = StringHelper.IntArrayToString(mds.ToArray(), ",");
 			string log = string.Format("recv gamestart [{0}] [{1}/{2}] [{3}] [{4}]", roomId, gameCount, roomSettingData.GetGameCountTypeVal, gameId.firstPlayerId, mahjongsStr);
@@ -666,19 +666,19 @@ public class GameRoom {
 		GameEnd (p.receive.time, p.receive.curGameCount, gameId);
 		PlayerPrefs.SetString("lately_game", string.Format("{0},{1}", roomId, gameCount));
 		
-		if (GameManager.Instance.PlayerRootPower >= 15) {
+		if (GameManager.Instance.PlayerRootPower >= SettingManager.ROOT_POWER_SENDLOG) {
 			string str = string.Empty;
 			for (int i = 0; i < playerMahjongInfos.Count; i++) {
 				if (i > 0) {
 					str += "|";
 				}
-				List<int> datas0 = MahjongHelper.MahjongPutDataToMahjongDataVal(playerMahjongInfos[i].GetPutMD);
-				List<int> datas1 = MahjongHelper.MahjongDataArrayToMahjongDataValArray(playerMahjongInfos[i].GetMD);
-				List<int> datas2 = MahjongHelper.MahjongDataArrayToMahjongDataValArray(playerMahjongInfos[i].GetOutMD);
-				string str0 = StringHelper.IntArrayToString(datas0.ToArray(), ",");
-				string str1 = StringHelper.IntArrayToString(datas1.ToArray(), ",");
-				string str2 = StringHelper.IntArrayToString(datas2.ToArray(), ",");
-				str += string.Format("{0}:<{1}><{2}><{3}>", playerInfos[i].PlayID, str0, str1, str2);
+				List<int> putVals = MahjongHelper.MahjongPutDataToMahjongDataVal(playerMahjongInfos[i].GetPutMD);
+				List<int> handVals = MahjongHelper.MahjongDataArrayToMahjongDataValArray(playerMahjongInfos[i].GetMD);
+				List<int> outVals = MahjongHelper.MahjongDataArrayToMahjongDataValArray(playerMahjongInfos[i].GetOutMD);
+				string putStr = StringHelper.IntArrayToString(putVals.ToArray(), ",");
+				string handStr = StringHelper.IntArrayToString(handVals.ToArray(), ",");
+				string outStr = StringHelper.IntArrayToString(outVals.ToArray(), ",");
+				str += string.Format("{0}:<{1}><{2}><{3}>", playerInfos[i].PlayID, putStr, handStr, outStr);
 			}
 			string log = string.Format("recv gameend [{0}] [{1}/{2}] [{3}]", roomId, gameCount, roomSettingData.GetGameCountTypeVal, str);
 			GameManager.Instance.SendLog(log);
@@ -710,7 +710,7 @@ public class GameRoom {
 		// Seat 0 is skipped, so the hint lists only the other players who have not confirmed the
 		// start.
 		for ( int i = 0; i < playerInfos.Count; i++ ) {
-			if (i!= 0) {
+			if (i!= SEAT_SELF) {
 				if (playerInfos[i].PlayID == playerId) {
 					playerInfos[i].isGameStartReady = ready;
 				}
@@ -777,11 +777,11 @@ public class GameRoom {
 			info.playerInfo = playerInfos[idx];
 			info.point = data.point;
 			info.owner = (data.playerId == p.receive.ownerPlayerId);
-			info.datas.Add(1, data.zimoCount);
-			info.datas.Add(2, data.huCount);
-			info.datas.Add(3, data.fangpaoCount);
-			info.datas.Add(4, data.anGangCount);
-			info.datas.Add(5, data.mingGangCount);
+			info.datas.Add((int)GameEndResultPlayerData.ZiMoCount, data.zimoCount);
+			info.datas.Add((int)GameEndResultPlayerData.HuCount, data.huCount);
+			info.datas.Add((int)GameEndResultPlayerData.PaoCount, data.fangpaoCount);
+			info.datas.Add((int)GameEndResultPlayerData.GangCount, data.anGangCount);
+			info.datas.Add((int)GameEndResultPlayerData.MingGangCount, data.mingGangCount);
 
 			infos.Add(info);
 
@@ -830,7 +830,7 @@ public class GameRoom {
 		Package_GameRestart p = (Package_GameRestart)package;
 		int idx = FindPlayerIdx(p.receive.playerId);
 		// The popup is only shown when someone else paid for the restart.
-		if (idx != 0) {
+		if (idx != SEAT_SELF) {
 			PopupManager.PopupMessagePanel("系统提示", string.Format("玩家[<color=red>{0}</color>]消耗房卡成为房主，开启了新一轮的游戏!", playerInfos[idx].NickName));
 		}
 		gameRoomPanelController.OnEnableGoOnBtn(false, 0);
@@ -870,7 +870,7 @@ public class GameRoom {
 		MahjongHelper.Instance.SetGameDict("ask_rand_id", p.receive.randId);
 		playerIdx = FindPlayerIdx(p.receive.playerId);
 		gameRoomPanelController.SetPlayerPointer(playerIdx);
-		gameRoomPanelController.SetPlayerCountdownClock(20);
+		gameRoomPanelController.SetPlayerCountdownClock(SettingManager.PLAYER_COUNTDOWN_CLOCK);
 
 		// After a liang the hand is locked, so only the drawn tile can be played.
 		bool actionEnable = !playerMahjongInfos[0].isLiangPai && IsMainPlayerByIdx(playerIdx);
@@ -897,7 +897,7 @@ public class GameRoom {
 			selfPlayerRoomState = IsMainPlayerByIdx(playerIdx) ? PlayerRoomState.PutOutMahjong : PlayerRoomState.Standby;
 		}
 		
-		if (GameManager.Instance.PlayerRootPower >= 15) {
+		if (GameManager.Instance.PlayerRootPower >= SettingManager.ROOT_POWER_SENDLOG) {
 			string log = string.Format("recv playerturn [{0}] [{1}/{2}] [{3}] [{4}]", roomId, gameCount, roomSettingData.GetGameCountTypeVal, p.receive.playerId, (int)selfPlayerRoomState);
 			GameManager.Instance.SendLog(log);
 		}	
@@ -911,10 +911,10 @@ public class GameRoom {
 		MahjongHelper.Instance.SetGameDict("ask_rand_id", p.receive.randId);
 		if (p.receive.isAction) {
 			OutMahjongPlayerAction();
-			gameRoomPanelController.SetPlayerCountdownClock(20);
+			gameRoomPanelController.SetPlayerCountdownClock(SettingManager.PLAYER_COUNTDOWN_CLOCK);
 		}
 		
-		if (GameManager.Instance.PlayerRootPower >= 15) {
+		if (GameManager.Instance.PlayerRootPower >= SettingManager.ROOT_POWER_SENDLOG) {
 			int isActionInt = p.receive.isAction ? 1 : 0;
 			string log = string.Format("recv playeraskaction [{0}] [{1}/{2}] [{3}] [{4}]", roomId, gameCount, roomSettingData.GetGameCountTypeVal, isActionInt, (int)selfPlayerRoomState);
 			GameManager.Instance.SendLog(log);
@@ -938,7 +938,7 @@ public class GameRoom {
 			PlayerMahjongActionLog.Instance.WriteRecvAction(p.Opcode(), p.receive.playerId, p.receive.actionType, p.receive.mahjongVals, p.receive.huVals, MahjongHelper.MahjongPutDataToMahjongDataVal (playerMahjongInfos[0].GetPutMD), MahjongHelper.MahjongDataArrayToMahjongDataValArray(playerMahjongInfos[0].GetMD), (int)selfPlayerRoomState);
 		}
 		
-		if (GameManager.Instance.PlayerRootPower >= 15) {
+		if (GameManager.Instance.PlayerRootPower >= SettingManager.ROOT_POWER_SENDLOG) {
 			List<int> mds = p.receive.mahjongVals;
 			List<int> huv = p.receive.huVals;
 			string actionStr = string.Format("{0}|{1}", p.receive.actionType, StringHelper.IntArrayToString(mds.ToArray(), ","));
@@ -947,13 +947,13 @@ public class GameRoom {
 			}
 			string log = string.Format("{0}|{1}", p.receive.playerId, actionStr);
 			
-			List<int> datas0 = MahjongHelper.MahjongPutDataToMahjongDataVal(playerMahjongInfos[0].GetPutMD);	// put
-			List<int> datas1 = MahjongHelper.MahjongDataArrayToMahjongDataValArray(playerMahjongInfos[0].GetMD);	// is in hand
-			List<int> datas2 = MahjongHelper.MahjongDataArrayToMahjongDataValArray(playerMahjongInfos[0].GetOutMD);	// is out
-			string str0 = StringHelper.IntArrayToString(datas0.ToArray(), ",");
-			string str1 = StringHelper.IntArrayToString(datas1.ToArray(), ",");
-			string str2 = StringHelper.IntArrayToString(datas2.ToArray(), ",");
-			string deskLog = string.Format("{0}|{1}|{2}", str0, str1, str2);
+			List<int> putVals = MahjongHelper.MahjongPutDataToMahjongDataVal(playerMahjongInfos[0].GetPutMD);	// put
+			List<int> handVals = MahjongHelper.MahjongDataArrayToMahjongDataValArray(playerMahjongInfos[0].GetMD);	// is in hand
+			List<int> outVals = MahjongHelper.MahjongDataArrayToMahjongDataValArray(playerMahjongInfos[0].GetOutMD);	// is out
+			string putStr = StringHelper.IntArrayToString(putVals.ToArray(), ",");
+			string handStr = StringHelper.IntArrayToString(handVals.ToArray(), ",");
+			string outStr = StringHelper.IntArrayToString(outVals.ToArray(), ",");
+			string deskLog = string.Format("{0}|{1}|{2}", putStr, handStr, outStr);
 			string allLog = string.Format("recv playeraction [{0}] [{1}/{2}] [{3}] [{4}]", roomId, gameCount, roomSettingData.GetGameCountTypeVal, log, deskLog);
 			GameManager.Instance.SendLog(allLog);
 		}	
@@ -969,12 +969,12 @@ public class GameRoom {
 		int idx = FindPlayerIdx(p.receive.playerId);
 		// We are asked to rob a gang only when another player made it. Our own gang is never
 		// offered to ourselves.
-		if (idx != 0) {
+		if (idx != SEAT_SELF) {
 			PlunderMahjongPlayerAction(p.receive.mahjongVal);
-			gameRoomPanelController.SetPlayerCountdownClock(20);
+			gameRoomPanelController.SetPlayerCountdownClock(SettingManager.PLAYER_COUNTDOWN_CLOCK);
 		}
 		
-		if (GameManager.Instance.PlayerRootPower >= 15) {
+		if (GameManager.Instance.PlayerRootPower >= SettingManager.ROOT_POWER_SENDLOG) {
 			string detailStr = string.Format("{0}|{1}", p.receive.playerId, p.receive.mahjongVal);
 			string log = string.Format("recv playeraskplunder [{0}] [{1}/{2}] [{3}] [{4}]", roomId, gameCount, roomSettingData.GetGameCountTypeVal, detailStr, (int)selfPlayerRoomState);
 			GameManager.Instance.SendLog(log);
@@ -1004,7 +1004,7 @@ public class GameRoom {
 		DelMahjoingPanel();
 		ShowPopupPlayerPiaoPanel();
 		
-		if (GameManager.Instance.PlayerRootPower >= 15) {
+		if (GameManager.Instance.PlayerRootPower >= SettingManager.ROOT_POWER_SENDLOG) {
 			string log = string.Format("recv playerselectpiao [{0}] [{1}/{2}]", roomId, gameCount, roomSettingData.GetGameCountTypeVal);
 			GameManager.Instance.SendLog(log);
 		}
@@ -1024,7 +1024,7 @@ public class GameRoom {
 			gameRoomPanelController.SetPiaoPoint(idx, p.receive.playerPiaos[playIds[i]]);
 			// The "waiting for piao" hint appears only after we chose a piao above 0. It lists the
 			// others still at 0 or below.
-			if (idx == 0 && p.receive.playerPiaos[playIds[i]] > 0) {
+			if (idx == SEAT_SELF && p.receive.playerPiaos[playIds[i]] > 0) {
 				hasMainPiao = true;
 			}
 		}
@@ -1033,7 +1033,7 @@ public class GameRoom {
 			for ( int i = 0; i < playIds.Count; i++ ) {
 				int idx = FindPlayerIdx(playIds[i]);
 				int piaoR = p.receive.playerPiaos[playIds[i]];
-				if (idx != 0 && piaoR <= 0) {
+				if (idx != SEAT_SELF && piaoR <= 0) {
 					names.Add(playerInfos[idx].NickName);
 				}
 			}
@@ -1041,7 +1041,7 @@ public class GameRoom {
 				gameRoomPanelController.SetGameSelectPiaoHintPanel(StringHelper.StringArrayToString(names.ToArray(), ","));
 			}
 		}
-		if (GameManager.Instance.PlayerRootPower >= 15) {
+		if (GameManager.Instance.PlayerRootPower >= SettingManager.ROOT_POWER_SENDLOG) {
 			string str = string.Empty;
 			for ( int i = 0; i < playIds.Count; i++ ) {
 				if (i > 0) {
@@ -1060,7 +1060,7 @@ public class GameRoom {
 		// The list is padded to three entries with empty PlayerRoomInfo objects. Seat indices 0..2
 		// are then valid even before the room is full, because the panel and the hand arrays index
 		// by seat.
-		int dif = 3 - playerInfos.Count;
+		int dif = PLAYER_COUNT - playerInfos.Count;
 		if (dif > 0) {
 			for ( int i = 0; i < dif; i++ ) {
 				playerInfos.Add(new PlayerRoomInfo());
@@ -1258,7 +1258,7 @@ public class GameRoom {
 		gameRoomPanelController.SetSelfMahjongDianPao(new List<MahjongData>());
 
 		// Room type 3 with a lucky tile plays the lucky tile animation before the settlement.
-		if (roomSettingData.type == 3 && game.luckyMahjongVal > 0) {
+		if (roomSettingData.type == RoomSettingData.MAI_MA && game.luckyMahjongVal > 0) {
 			ShowGameLuckyMahjongPanle(game.luckyMahjongVal, time, gameCount, settleAccountsDatas);
 		} else {
 			ShowGameSettleAccountPanel(time, gameCount, settleAccountsDatas);
@@ -1271,7 +1271,7 @@ public class GameRoom {
 		// 84 is the wall size used by this three-player game. Each seat's dealt tiles are
 		// subtracted from it, so the counter shows the tiles left to draw. For example, with 13
 		// tiles per seat the counter starts at 84 - 39 = 45.
-		mahjongAmount = 84;
+		mahjongAmount = MahjongHelper.MAHJONG_AMOUNT;
 		for (int i = 0; i < PLAYER_COUNT; i++) {
             if (i >= (playerMahjongInfos.Count))
             {
@@ -1552,7 +1552,7 @@ public class GameRoom {
 
 		SetSelfDianPao();
 
-		string audioName = MahjongHelper.GetMahjongActionAudioName(7);
+		string audioName = MahjongHelper.GetMahjongActionAudioName((int)MahjongHelper.PlayerActionType.LIANG);
 		if (!string.IsNullOrEmpty(audioName)) {
 			AudioManager.Instance.PlayMahjongSexSFX(playerInfos[idx].Sex, audioName);
 		}
@@ -1594,15 +1594,15 @@ public class GameRoom {
 		case PlayerRoomState.SelectGang:
 			// The gang choice highlights every copy of the tapped value, including the drawn slot
 			// (14), and remembers the value for DoPlayerGangEnd.
-			Dictionary<int, bool> bPrefeb = new Dictionary<int, bool>();
+			Dictionary<int, bool> gangSelects = new Dictionary<int, bool>();
 			List<MahjongData> gangDatas = playerMahjongInfos[0].GetMD;
 			if (getMahjong != null) {
-				bPrefeb.Add(14, md.DataVal == getMahjong.DataVal);
+				gangSelects.Add(14, md.DataVal == getMahjong.DataVal);
 			}
 			for ( int i = 0; i < gangDatas.Count; i++ ) {
-				bPrefeb.Add(i, gangDatas[i].DataVal == md.DataVal);
+				gangSelects.Add(i, gangDatas[i].DataVal == md.DataVal);
 			}
-			gameRoomPanelController.SetSelfSetSelectArrayMahjongAction(bPrefeb);
+			gameRoomPanelController.SetSelfSetSelectArrayMahjongAction(gangSelects);
 			
 			MahjongHelper.Instance.SetGameDict("player_select_mahjong_gang", md.DataVal);
 			break;
@@ -1623,7 +1623,7 @@ public class GameRoom {
 		mds.Add(md);
 		switch(selfPlayerRoomState) {
 		case PlayerRoomState.PutOutMahjong:
-			SendPlayerSendAction(1, mds);
+			SendPlayerSendAction((int)MahjongHelper.PlayerActionType.OUT, mds);
 			break;
 		case PlayerRoomState.SelectLiang:
 			gameRoomPanelController.ClearPlayerHuHint(0);
@@ -1646,7 +1646,7 @@ public class GameRoom {
 			MahjongHelper.RemoveMahjongs(datas, md.DataVal);
 			List<int> liangVals = MahjongHelper.MahjongDataArrayToMahjongDataValArray(datas);
 			List<int> huVals = MahjongHelper.MahjongDataArrayToMahjongDataValArray(liangData.GetHuArray(md));
-			SendPlayerLiangAction(7, md, liangVals, huVals);
+			SendPlayerLiangAction((int)MahjongHelper.PlayerActionType.LIANG, md, liangVals, huVals);
 			gameRoomPanelController.ClearMahjongItemsInteractable(0);
 			break;
 		default:
@@ -1682,33 +1682,33 @@ public class GameRoom {
 		}
 
 		if (chi) {
-			actions.Add(1);
+			actions.Add((int)MahjongHelper.MahjongActionType.CHI);
 		}
 		if (peng) {
-			actions.Add(2);
+			actions.Add((int)MahjongHelper.MahjongActionType.PENG);
 		}
 		if (gang) {
-			actions.Add(3);
+			actions.Add((int)MahjongHelper.MahjongActionType.GANG);
 			List<int> mahjongGangs = new List<int>();
 			mahjongGangs.Add(outMahjong.DataVal);
 			MahjongHelper.Instance.SetGameDict("player_mahjong_gang", mahjongGangs);
 		}
 		if (hu) {
-			actions.Add(4);
+			actions.Add((int)MahjongHelper.MahjongActionType.HU);
 			playerMahjongInfos[0].AddCanHuInRound(outMahjong);
 		}
 
 		// 2. 弹出操作菜单
 		if (chi || peng || gang || hu) {
 			// Action 0 (pass) is always added last whenever any claim is possible.
-			actions.Add(0);
+			actions.Add((int)MahjongHelper.MahjongActionType.PASS);
 			PopupPlayerActionPanel(actions, outMahjong);
 			selfPlayerRoomState = PlayerRoomState.SelectAction;
 			HideWaitPlayerAction();
 			TestLog.Log("OutMahjongPlayerAction: HideWaitPlayerAction");
 		} else {
 			// With no option available, a pass is sent at once so the server does not wait.
-			SendPlayerSendAction(0, null);
+			SendPlayerSendAction((int)MahjongHelper.PlayerActionType.PASS, null);
 		}
 	}
 
@@ -1741,7 +1741,7 @@ public class GameRoom {
 		// left to replace it.
 		if (mahjongAmount > 0) {
 			if (bGang || anGang) {
-				actions.Add(3);
+				actions.Add((int)MahjongHelper.MahjongActionType.GANG);
 				if (bGang) {
 					MahjongHelper.Instance.SetGameDict("player_mahjong_gang", bGangs);
 				}
@@ -1751,10 +1751,10 @@ public class GameRoom {
 			}
 		}
 		if (hu) {
-			actions.Add(4);
+			actions.Add((int)MahjongHelper.MahjongActionType.HU);
 		}
 		if (liang) {
-			actions.Add(5);
+			actions.Add((int)MahjongHelper.MahjongActionType.LIANG);
 			MahjongHelper.Instance.SetGameDict("player_mahjong_liang", data);
 		}
 		
@@ -1774,7 +1774,7 @@ public class GameRoom {
 			liang = (data.Kou.Count > 0 || data.Ting.Count > 0) ? true : false;
 		}
 		if (liang) {
-			actions.Add(5);
+			actions.Add((int)MahjongHelper.MahjongActionType.LIANG);
 			MahjongHelper.Instance.SetGameDict("player_mahjong_liang", data);
 		}
 		if (liang) {
@@ -1787,8 +1787,8 @@ public class GameRoom {
 		List<int> actions	= new List<int>();
 		bool hu				= mahjongRule.CheckHuMahjong(playerMahjongInfos[0], MahjongDB.Instance.Get(mahjongVal), false);
 		if (hu) {
-			actions.Add(4);
-			actions.Add(0);
+			actions.Add((int)MahjongHelper.MahjongActionType.HU);
+			actions.Add((int)MahjongHelper.MahjongActionType.PASS);
 			PopupPlayerActionPanel(actions, MahjongDB.Instance.Get(mahjongVal));
 			selfPlayerRoomState = PlayerRoomState.SelectPlunder;
 			HideWaitPlayerAction();
@@ -1807,30 +1807,30 @@ public class GameRoom {
 		int actionType = MahjongHelper.MahjongActionTypeToPlayerActionType((MahjongHelper.MahjongActionType)type);
 		// playerIdx is whose turn it is. On another player's turn, claims use their discard. On
 		// our own turn, they use our drawn tile or stored gang candidates.
-		if (playerIdx != 0) {
-			if(type == 3 || type == 2 || type == 4) {
+		if (playerIdx != SEAT_SELF) {
+			if(type == (int)MahjongHelper.MahjongActionType.GANG || type == (int)MahjongHelper.MahjongActionType.PENG || type == (int)MahjongHelper.MahjongActionType.HU) {
 				md.Add(outMahjong);
 			}
 		} else {
-			if(type == 4) {
+			if(type == (int)MahjongHelper.MahjongActionType.HU) {
 				md.Add(getMahjong);
 			}
-			if(type == 3) {
+			if(type == (int)MahjongHelper.MahjongActionType.GANG) {
 				List<int> mahjongGangs = new List<int>();
-				List<int> datas0 = (List<int>)MahjongHelper.Instance.GetGameDict("player_mahjong_gang");
-				if (datas0 != null) {
-					mahjongGangs.AddRange(datas0);
+				List<int> gangVals = (List<int>)MahjongHelper.Instance.GetGameDict("player_mahjong_gang");
+				if (gangVals != null) {
+					mahjongGangs.AddRange(gangVals);
 				}
-				List<int> datas1 = (List<int>)MahjongHelper.Instance.GetGameDict("player_mahjong_an_gangs");
-				if (datas1 != null) {
-					mahjongGangs.AddRange(datas1);
+				List<int> anGangVals = (List<int>)MahjongHelper.Instance.GetGameDict("player_mahjong_an_gangs");
+				if (anGangVals != null) {
+					mahjongGangs.AddRange(anGangVals);
 				}
 				
 				// Exactly one candidate is sent directly. It counts as an an-gang whenever any
 				// an-gang list exists. More than one opens the selection step instead.
 				if (mahjongGangs.Count == 1) {
 					md.Add(MahjongDB.Instance.Get(mahjongGangs[0]));
-					if (datas1 != null) {
+					if (anGangVals != null) {
 						actionType = (int)MahjongHelper.PlayerActionType.AN_GANG;
 					}
 				} else if(mahjongGangs.Count > 1) {
@@ -1838,7 +1838,7 @@ public class GameRoom {
 					DoPlayerGang(mahjongGangs);
 				}
 			}
-			if(type == 5) {
+			if(type == (int)MahjongHelper.MahjongActionType.LIANG) {
 				selfPlayerRoomState = PlayerRoomState.SelectLiang;
 				DoPlayerLiang();
 			}
@@ -1846,9 +1846,9 @@ public class GameRoom {
 		
 		// A rob prompt is answered with its own packet. A 0 action means decline.
 		if (selfPlayerRoomState == PlayerRoomState.SelectPlunder) {
-			bool isPlunder = (actionType == 0) ? false : true;
+			bool isPlunder = (actionType == (int)MahjongHelper.PlayerActionType.PASS) ? false : true;
 			SendPlayerAskPlunder(isPlunder);
-		} else if (actionType == 0 || md.Count > 0) {
+		} else if (actionType == (int)MahjongHelper.PlayerActionType.PASS || md.Count > 0) {
 			SendPlayerSendAction(actionType, md);
 		}
 		
@@ -1858,7 +1858,7 @@ public class GameRoom {
 		}
 		
 		gameRoomPanelController.ClosePopupPlayerActionPanel();
-		if (GameManager.Instance.PlayerRootPower >= 15) {
+		if (GameManager.Instance.PlayerRootPower >= SettingManager.ROOT_POWER_SENDLOG) {
 			string log = string.Format("playerselectaction [{0}] [{1}/{2}] [{3}]", roomId, gameCount, roomSettingData.GetGameCountTypeVal, type);
 			GameManager.Instance.SendLog(log);
 		}
@@ -1943,7 +1943,7 @@ public class GameRoom {
 		gameRoomPanelController.ClearGameSelectPiaoHintPanel();
 		
 		// init mahjong data
-		mahjongAmount = 84;
+		mahjongAmount = MahjongHelper.MAHJONG_AMOUNT;
 		for (int i = 0; i < PLAYER_COUNT; i++) {
             if (i >= (playerMahjongInfos.Count))
             {
@@ -2067,7 +2067,7 @@ public class GameRoom {
 			gameRoomPanelController.SetPiaoPoint(findPlayerIdx, 0);
 		}
 
-		if (roomSettingData.type == 3 && gameReplayInfo.luckyMahjongVal > 0) {
+		if (roomSettingData.type == RoomSettingData.MAI_MA && gameReplayInfo.luckyMahjongVal > 0) {
 			ShowGameLuckyMahjongPanle(gameReplayInfo.luckyMahjongVal, gameReplayInfo.time, gameCount, settleAccountsDatas);
 		} else {
 			ShowGameSettleAccountPanel(gameReplayInfo.time, gameCount, settleAccountsDatas);
@@ -2123,7 +2123,7 @@ public class GameRoom {
 	}
 
 	private bool IsMainPlayerByIdx (int idx) {
-		return (idx == 0x00) ? true : false;
+		return (idx == SEAT_SELF) ? true : false;
 	}
 
 	private bool IsMainPlayerById (int id) {
@@ -2176,13 +2176,13 @@ public class GameRoom {
 		MahjongHelper.Instance.SetGameDict("player_select_piao", playerSelectPiao);
 	}
 
-	private void ShowGameEndResultPanel (List<GameEndResultPlayerInfo> infos, int count_l, int count_r, int needRoomCardCount) {
+	private void ShowGameEndResultPanel (List<GameEndResultPlayerInfo> infos, int curGameCount, int maxGameCount, int needRoomCardCount) {
 		GameEndResultPanelController result = InstantiateGameEndResultPanel();
 		// The end-result panel stays hidden while rounds remain, and after the final round it is
 		// shown hidden until the settlement closes. AfterGameSettleAccountClose activates it.
-		result.gameObject.SetActive(count_l < count_r);
+		result.gameObject.SetActive(curGameCount < maxGameCount);
 		result.Init();
-		result.SetInfo(infos, count_l, count_r, needRoomCardCount, roomId);
+		result.SetInfo(infos, curGameCount, maxGameCount, needRoomCardCount, roomId);
 		result.RegisterGoOnCallback(SendAskRestartGame);
 		result.RegisterEstimateCallabck(SendPlayerEstimate);
 		result.RegisterShareFriendCallback(OnShareFriend);
@@ -2369,15 +2369,15 @@ public class GameRoom {
 	private void DoPlayerLiangSelectKou () {
 		MahjongLiangData data = (MahjongLiangData)MahjongHelper.Instance.GetGameDict("player_mahjong_liang");
 		List<MahjongData> kouDatas = new List<MahjongData>(data.Kou);
-		List<MahjongData> odds = new List<MahjongData>(data.GetKouByState(MahjongData.MahjongItmeState.KOU));
+		List<MahjongData> markedKouDatas = new List<MahjongData>(data.GetKouByState(MahjongData.MahjongItmeState.KOU));
 		// Some kou candidates become illegal depending on what is already marked, so the
 		// selectable set is recomputed after each toggle.
 		List<MahjongData> cannotKouDatas = mahjongRule.CheckLiangCannotKouMahjong(data, playerMahjongInfos[0].GetMD, getMahjong);
 
 		MahjongHelper.RemoveMahjongs(kouDatas, cannotKouDatas);
 		gameRoomPanelController.SetSelfPlayerLiangKouAction( MahjongHelper.MahjongDataArrayToMahjongDataValArray(kouDatas) );
-		for (int i = 0; i < odds.Count; i++) {
-			gameRoomPanelController.SetSelfMahjongLabel(odds[i].DataVal, MahjongItemController.MahjongItmeLabel.LABEL_KOU);
+		for (int i = 0; i < markedKouDatas.Count; i++) {
+			gameRoomPanelController.SetSelfMahjongLabel(markedKouDatas[i].DataVal, MahjongItemController.MahjongItmeLabel.LABEL_KOU);
 		}
 	}
 

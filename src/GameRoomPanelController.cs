@@ -174,9 +174,8 @@ public class GameRoomPanelController : MonoBehaviour {
 	}
 	public void SetPlayerInfo(List<PlayerRoomInfo> players, GameRoom.GameRoomState gameRoomState) {
 		
-		// This counts seated players, not ready ones; the invite button hides once three or more
-		// seats are taken.
-		int readyCount = 0;
+		// The invite button hides once three or more seats are taken.
+		int seatedCount = 0;
 		for (int i = 0; i < playerInfoControllers.Length; ++i) {
 			// Seats beyond the list, or with no player in them, are shown as empty, so a short
 			// list is fine.
@@ -192,13 +191,13 @@ public class GameRoomPanelController : MonoBehaviour {
 				if (!string.IsNullOrEmpty(players[i].HeadImgURL)) {
 					playerInfoControllers[i].SetHeadImgByPlayerId(players[i].PlayID);
 				}
-				readyCount ++;
+				seatedCount ++;
 			} else {
 				playerInfoControllers[i].SetEmptyInfo();
 			}
 		}
 		
-		invitationBtn.gameObject.SetActive(readyCount < 3);
+		invitationBtn.gameObject.SetActive(seatedCount < GameRoom.PLAYER_COUNT);
 	}
 	public void SetBankerInfo(int idx) {
 		

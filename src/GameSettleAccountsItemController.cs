@@ -60,9 +60,9 @@ public class GameSettleAccountsItemController : MonoBehaviour {
 		gangPoint.text = string.Format("杠：{0}", data.gangPoint);
 		// Room type 1 shows the kan score, type 3 the ma score; any other type leaves this field
 		// blank.
-		if(GameRoom.Instance.GetRoomSettingTypeVal == 1) {
+		if(GameRoom.Instance.GetRoomSettingTypeVal == RoomSettingData.SHU_KAN) {
 			otherPoint.text = string.Format("坎：{0}", data.kanPoint);
-		} else if(GameRoom.Instance.GetRoomSettingTypeVal == 3) {
+		} else if(GameRoom.Instance.GetRoomSettingTypeVal == RoomSettingData.MAI_MA) {
 			otherPoint.text = string.Format("马：{0}", data.luckyMahjongPoint);
 		} else {
 			otherPoint.text = string.Empty;
@@ -92,15 +92,15 @@ public class GameSettleAccountsItemController : MonoBehaviour {
 
 		// 特殊
 		// 1:放炮
-		if(gsad.data.resultType == 1 || (gsad.data.resultType >= 11 && gsad.data.resultType <= 22) || (gsad.data.resultType >= 91 && gsad.data.resultType <= 102)) {
+		if(gsad.data.resultType == SettleConstants.GUN || (gsad.data.resultType >= SettleConstants.GANG_GUN_1 && gsad.data.resultType <= SettleConstants.GANG_GUN_12) || (gsad.data.resultType >= SettleConstants.BA_GANG_GUN_1 && gsad.data.resultType <= SettleConstants.BA_GANG_GUN_12)) {
 			SetHuTypeIcon("fangpao");
 		}
 		// 2:胡牌
-		if(gsad.data.resultType == 2 || (gsad.data.resultType >= 31 && gsad.data.resultType <= 42) || (gsad.data.resultType >= 111 && gsad.data.resultType <= 122)) {
+		if(gsad.data.resultType == SettleConstants.CATCH_GUN || (gsad.data.resultType >= SettleConstants.CATCH_GANG_GUN_1 && gsad.data.resultType <= SettleConstants.CATCH_GANG_GUN_12) || (gsad.data.resultType >= SettleConstants.CATCH_BA_GANG_1 && gsad.data.resultType <= SettleConstants.CATCH_BA_GANG_12)) {
 			SetHuTypeIcon("hu");
 		}
 		// 3:自摸
-		if(gsad.data.resultType == 3 || (gsad.data.resultType >= 51 && gsad.data.resultType <= 62)) {
+		if(gsad.data.resultType == SettleConstants.SELF_FEEL || (gsad.data.resultType >= SettleConstants.GANG_FLOWER_1 && gsad.data.resultType <= SettleConstants.GANG_FLOWER_12)) {
 			SetHuTypeIcon("zimo");
 		}
 

@@ -70,12 +70,12 @@ public class GameSettleAccountsPanelController : MonoBehaviour {
 				// Banner index into resultSprites: 2 for win results, 1 for loss results, 0 for
 				// any other result; the array needs at least three entries.
 				int isWin = 0;
-				if(data.resultType == 2 || data.resultType == 3 || (data.resultType >= 31 && data.resultType <= 42) ||
-					(data.resultType >= 51 && data.resultType <= 62) ||(data.resultType >= 111 && data.resultType <= 122)) {
+				if(data.resultType == SettleConstants.CATCH_GUN || data.resultType == SettleConstants.SELF_FEEL || (data.resultType >= SettleConstants.CATCH_GANG_GUN_1 && data.resultType <= SettleConstants.CATCH_GANG_GUN_12) ||
+					(data.resultType >= SettleConstants.GANG_FLOWER_1 && data.resultType <= SettleConstants.GANG_FLOWER_12) ||(data.resultType >= SettleConstants.CATCH_BA_GANG_1 && data.resultType <= SettleConstants.CATCH_BA_GANG_12)) {
 					isWin = 2;
 				}
-				else if(data.resultType == 1 || data.resultType == 4 || (data.resultType >= 11 && data.resultType <= 22) ||
-					(data.resultType >= 71 && data.resultType <= 82) ||(data.resultType >= 91 && data.resultType <= 102)) {
+				else if(data.resultType == SettleConstants.GUN || data.resultType == SettleConstants.PASSIVE_FEEL || (data.resultType >= SettleConstants.GANG_GUN_1 && data.resultType <= SettleConstants.GANG_GUN_12) ||
+					(data.resultType >= SettleConstants.PASSIVE_GANG_FLOWER_1 && data.resultType <= SettleConstants.PASSIVE_GANG_FLOWER_12) ||(data.resultType >= SettleConstants.BA_GANG_GUN_1 && data.resultType <= SettleConstants.BA_GANG_GUN_12)) {
 					isWin = 1;
 				}
 

@@ -86,7 +86,7 @@ public class Login
 		Package_CheckVersion recv = (Package_CheckVersion)package;
 
 		int version = recv.receive.version;
-		if ( version == 10009 )
+		if ( version == SettingManager.VERSION )
 		{
 			if ( loginPanleController != null )
 			{

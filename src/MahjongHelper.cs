@@ -325,12 +325,12 @@ public class MahjongHelper
 		}
 		private void InitSpriteLanguageKeys(){
 				spriteLanguageKeys = new Dictionary<int, string> ();
-				spriteLanguageKeys.Add (0,"pass");
-				spriteLanguageKeys.Add (2,"chi");
-				spriteLanguageKeys.Add (3,"peng");
-				spriteLanguageKeys.Add (4,"gang");
-				spriteLanguageKeys.Add (5,"gang");
-				spriteLanguageKeys.Add (6,"hu");
+				spriteLanguageKeys.Add ((int)PlayerActionType.PASS,"pass");
+				spriteLanguageKeys.Add ((int)PlayerActionType.CHI,"chi");
+				spriteLanguageKeys.Add ((int)PlayerActionType.PENG,"peng");
+				spriteLanguageKeys.Add ((int)PlayerActionType.MING_GAMG,"gang");
+				spriteLanguageKeys.Add ((int)PlayerActionType.AN_GANG,"gang");
+				spriteLanguageKeys.Add ((int)PlayerActionType.HU,"hu");
 		}
 		private void InitQuickChats(){
 				quickChats = new List<string> ();
@@ -528,11 +528,11 @@ public class MahjongHelper
 		// 杠开
 		public static string GangKaiToLanguage(int resultType,int gangKaiFan){
 				string language = string.Empty;
-				if(resultType>=31 && resultType<=42)
+				if(resultType>=SettleConstants.CATCH_GANG_GUN_1 && resultType<=SettleConstants.CATCH_GANG_GUN_12)
 						language = "杠上炮x"+gangKaiFan;
-				else if(resultType>=111 && resultType<=122)
+				else if(resultType>=SettleConstants.CATCH_BA_GANG_1 && resultType<=SettleConstants.CATCH_BA_GANG_12)
 						language = "抢杠x"+gangKaiFan;
-				else if(resultType >= 51 && resultType <= 62)
+				else if(resultType >= SettleConstants.GANG_FLOWER_1 && resultType <= SettleConstants.GANG_FLOWER_12)
 						language = "杠上开花x"+gangKaiFan;;
 				
 				return language;
@@ -636,18 +636,18 @@ public class MahjongHelper
 				if(type == 2){
 						float n = 0;
 						int k = 4;
-						if(resultType >= 11 && resultType <= 22){
-								n = resultType - 11;
-						}else if(resultType>=31 && resultType<=42){
-								n = resultType - 31;
-						}else if(resultType >= 51 && resultType <= 62){
-								n = resultType - 51;
-						}else if(resultType >= 71 && resultType <= 82){
-								n = resultType - 71;
-						}else if(resultType >= 91 && resultType <= 102){
-								n = resultType - 91;
-						}else if(resultType >= 111 && resultType <= 122){
-								n = resultType - 111;
+						if(resultType >= SettleConstants.GANG_GUN_1 && resultType <= SettleConstants.GANG_GUN_12){
+								n = resultType - SettleConstants.GANG_GUN_1;
+						}else if(resultType>=SettleConstants.CATCH_GANG_GUN_1 && resultType<=SettleConstants.CATCH_GANG_GUN_12){
+								n = resultType - SettleConstants.CATCH_GANG_GUN_1;
+						}else if(resultType >= SettleConstants.GANG_FLOWER_1 && resultType <= SettleConstants.GANG_FLOWER_12){
+								n = resultType - SettleConstants.GANG_FLOWER_1;
+						}else if(resultType >= SettleConstants.PASSIVE_GANG_FLOWER_1 && resultType <= SettleConstants.PASSIVE_GANG_FLOWER_12){
+								n = resultType - SettleConstants.PASSIVE_GANG_FLOWER_1;
+						}else if(resultType >= SettleConstants.BA_GANG_GUN_1 && resultType <= SettleConstants.BA_GANG_GUN_12){
+								n = resultType - SettleConstants.BA_GANG_GUN_1;
+						}else if(resultType >= SettleConstants.CATCH_BA_GANG_1 && resultType <= SettleConstants.CATCH_BA_GANG_12){
+								n = resultType - SettleConstants.CATCH_BA_GANG_1;
 						}else{
 								k = 0;
 						}	

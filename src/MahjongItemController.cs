@@ -155,7 +155,7 @@ public class MahjongItemController : MonoBehaviour {
 
 	public void SetLabel(MahjongItmeLabel val) {
 		// Label enum values map to labelSprites at value minus 1, so LABEL_TING uses index 0.
-		if(val > 0) {
+		if(val > MahjongItmeLabel.LABEL_NONE) {
 			labelIcon.gameObject.SetActive(true);
 			labelIcon.sprite = labelSprites[(int)val - 1];
 		} else {

@@ -86,8 +86,8 @@ public class Package_GameReplayInfo : Package_Base
                 item.playerId = buffer.ReadInt();
                 item.actionType = buffer.ReadByte();
                 item.mahjongVal = buffer.ReadByte();
-                // Action type 7 carries two extra tile lists. Other actions leave both lists null.
-                if (item.actionType == 7)
+                // LIANG carries two extra tile lists. Other actions leave both lists null.
+                if (item.actionType == (int)MahjongHelper.PlayerActionType.LIANG)
                 {
                     item.liangMahjongVals = new List<int>(buffer.ReadByteArray2IntArray());
                     item.huMahjongVals = new List<int>(buffer.ReadByteArray2IntArray());

@@ -29,9 +29,9 @@ public class Package_PlayerReceiveAction : Package_Base
     {
         receive.playerId = buffer.ReadInt();
         receive.actionType = buffer.ReadByte();
-        // The tile list is always read. huVals stays null unless actionType is 7.
+        // The tile list is always read. huVals stays null unless actionType is LIANG.
         receive.mahjongVals = new List<int>(buffer.ReadByteArray2IntArray());
-        if (receive.actionType == 7)
+        if (receive.actionType == (int)MahjongHelper.PlayerActionType.LIANG)
             receive.huVals = new List<int>(buffer.ReadByteArray2IntArray());
     }
 }

@@ -30,9 +30,9 @@ public class Package_PlayerSendAction : Package_Base
         buf.WriteShort(opcode);
         buf.WriteInt(send.randId);
         buf.WriteByte(send.actionType);
-        if (send.actionType != 0)
+        if (send.actionType != (int)MahjongHelper.PlayerActionType.PASS)
         {
-            if (send.actionType == 7)
+            if (send.actionType == (int)MahjongHelper.PlayerActionType.LIANG)
             {
                 buf.WriteByte(send.liangOutVals);
                 buf.WriteIntArray2ByteArray(send.liangVals.ToArray());

@@ -25,7 +25,7 @@ public class TestHu : MonoBehaviour
         rule = new MahjongRule_LDKWX();
 
         playerMahjongInfos = new List<PlayerMahjongInfo>();
-        for (int i = 0; i < 3; i++)
+        for (int i = 0; i < GameRoom.PLAYER_COUNT; i++)
         {
             PlayerMahjongInfo info = new PlayerMahjongInfo();
             info.Init();
@@ -81,7 +81,7 @@ public class TestHu : MonoBehaviour
         List<int> vals = new List<int>();
         vals.Add(dataVal);
 
-        temp.SetPutMahjongData(3, vals);
+        temp.SetPutMahjongData((int)MahjongHelper.PlayerActionType.PENG, vals);
 
         return temp;
     }

@@ -53,7 +53,7 @@ public class UnityClient
                 callbackActions.RemoveAt(0);
             }
 
-            if (GameManager.Instance.PlayerRootPower >= 15)
+            if (GameManager.Instance.PlayerRootPower >= SettingManager.ROOT_POWER_SENDLOG)
             {
                 while (reciveLogs.Count > 0)
                 {
