@@ -77,8 +77,8 @@ public class AudioManager
 	// 播放棋盘音效
 	public void PlayMahjongSexSFX( int sex, string audioName )
 	{
-		string left = sex == 1 ? "Man" : "Women";
-		string refName = "RefMahjong" + left + "Sound";
+		string sexName = sex == 1 ? "Man" : "Women";
+		string refName = "RefMahjong" + sexName + "Sound";
 		PlaySFX ( refName,audioName );
 	}
 

@@ -129,9 +129,9 @@ public class BaseSDK
     ShareContent ShareContentImage()
     {
 
-        string url = Application.persistentDataPath + "/Share.png";
+        string imagePath = Application.persistentDataPath + "/Share.png";
         ShareContent content = new ShareContent();
-        content.SetImagePath(url);
+        content.SetImagePath(imagePath);
         content.SetShareType(ContentType.Image); //分享图片
         return content;
     }

@@ -26,7 +26,7 @@ public class GameEndResultPanelController : MonoBehaviour
 	private Text timeText;
 
 	private UnityAction onShareFriendCallback;
-	private UnityAction onShareMomentsClick;
+	private UnityAction onShareMomentsCallback;
 	private UnityAction onGoOnCallabck;
 	private UnityAction<int,int> onEstimateCallback;
 
@@ -47,10 +47,10 @@ public class GameEndResultPanelController : MonoBehaviour
 		shareMomentsBtn.SetSiblingOff ();
 	}
 	/// <summary>
-	/// Adds a row for every entry on each call, so calling it twice doubles the rows. count_l and
-	/// count_r are shown as "count_l/count_r", for example 3/8.
+	/// Adds a row for every entry on each call, so calling it twice doubles the rows. curGameCount and
+	/// maxGameCount are shown as "curGameCount/maxGameCount", for example 3/8.
 	/// </summary>
-	public void SetInfo(List<GameEndResultPlayerInfo> infos,int count_l,int count_r,int needCardCount,int roomId)
+	public void SetInfo(List<GameEndResultPlayerInfo> infos,int curGameCount,int maxGameCount,int needCardCount,int roomId)
 	{
 		for (int i = 0; i < infos.Count; i++) {
 			GameEndResultPlayerItemController item = InstantiatePlayerItem ();
@@ -72,7 +72,7 @@ public class GameEndResultPanelController : MonoBehaviour
 			itemInfos.Add (item);
 		}
 			
-		countDesc.text = string.Format ("局数：{0}/{1}", count_l,count_r);
+		countDesc.text = string.Format ("局数：{0}/{1}", curGameCount,maxGameCount);
 		roomIdText.text = string.Format ("房间号:{0}", roomId);
 	}
 
@@ -83,7 +83,7 @@ public class GameEndResultPanelController : MonoBehaviour
 
 	public void RegisterShareMomentsCallback(UnityAction ua)
 	{
-		onShareMomentsClick = ua;
+		onShareMomentsCallback = ua;
 	}
 	public void RegisterGoOnCallback(UnityAction ua)
 	{
@@ -111,8 +111,8 @@ public class GameEndResultPanelController : MonoBehaviour
 
 	private void OnShareMomentsClick()
 	{
-		if (onShareMomentsClick != null) {
-			onShareMomentsClick.Invoke ();
+		if (onShareMomentsCallback != null) {
+			onShareMomentsCallback.Invoke ();
 		}
 	}
 

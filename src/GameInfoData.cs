@@ -49,7 +49,7 @@ public struct GameReplayPlayerInfo
     public int playerId;
     public string account;
     public string nickName;
-    public string handUrl;
+    public string headUrl;
     public int sex;
     public int piao;
     public List<int> mahjongVals;

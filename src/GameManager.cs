@@ -71,7 +71,7 @@ public class GameManager : MonoBehaviour
     {
         get { return downloadConfigData.HelpDesc; }
     }
-    public NetworkReachability NowworkInternect
+    public NetworkReachability InternetReachability
     {
         get { return Application.internetReachability; }
     }
@@ -93,7 +93,7 @@ public class GameManager : MonoBehaviour
     int recvPingCount;
     int reconnectCount;
 
-    static bool testB = false;
+    static bool isTestPaused = false;
     //**********
 
     void Awake()
@@ -162,7 +162,7 @@ public class GameManager : MonoBehaviour
     }
     void FixedUpdate()
     {
-        if (testB == true)
+        if (isTestPaused == true)
         {
             return;
         }
@@ -212,7 +212,7 @@ public class GameManager : MonoBehaviour
     }
     public void TestApplicationPause(bool pause)
     {
-        testB = pause;
+        isTestPaused = pause;
         OnApplicationPause(pause);
     }
     void OnApplicationPause(bool pause)
@@ -533,15 +533,15 @@ public class GameManager : MonoBehaviour
     }
     public UnityAction HidePopupWaitReceive()
     {
-        UnityAction temp = null;
+        UnityAction callback = null;
         if (popupWaitReceive != null)
         {
             popupWaitReceive.Stop();
             popupWaitReceive.gameObject.SetActive(false);
-            temp = popupWaitReceive.overWaitReceiveCallback;
+            callback = popupWaitReceive.overWaitReceiveCallback;
             popupWaitReceive.overWaitReceiveCallback = null;
         }
-        return temp;
+        return callback;
     }
 
     public void SendLog(string msg)

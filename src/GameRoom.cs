@@ -537,7 +537,7 @@ public class GameRoom {
 			return;
 		}
 		Package_GameRoomPlayingInfo p = (Package_GameRoomPlayingInfo)package;
-		Package_GameRoomPlayingInfo.GameId_1 gameId = (Package_GameRoomPlayingInfo.GameId_1)p.receive.gameIdBase;
+		Package_GameRoomPlayingInfo.GameId_2 gameId = (Package_GameRoomPlayingInfo.GameId_2)p.receive.gameIdBase;
 
 		// The enterRoomAgainVal values are server phase codes taken from ReciveEnterRoomAgain.
 		// 0x05–0x07 rebuild a game in progress, and 0x09 restarts from the deal.
@@ -1129,13 +1129,13 @@ public class GameRoom {
 		enterRoomAgainVal = 0;
 	}
 
-	private void InitGamePlaying (Package_GameRoomPlayingInfo.GameId_1 game_1) {
-		bankerId = game_1.firstPlayerId;
+	private void InitGamePlaying (Package_GameRoomPlayingInfo.GameId_2 game) {
+		bankerId = game.firstPlayerId;
 		getMahjong = null;
 		selfPlayerRoomState = PlayerRoomState.Standby;
 
 		gameRoomState = GameRoomState.Playing;
-		List<int> mahjongVals = new List<int>(game_1.playerMahjongVals[GameManager.Instance.PlayerID]);
+		List<int> mahjongVals = new List<int>(game.playerMahjongVals[GameManager.Instance.PlayerID]);
 		
 		InitMahjongData(mahjongVals);
 		gameRoomPanelController.OnEnableTimerPanle(true);
@@ -1144,8 +1144,8 @@ public class GameRoom {
 		int idx = 0;
 		// On reconnect, the server's full action history is replayed into the data model without
 		// UI. The seat of the last action becomes the current turn seat.
-		for ( int i = 0; i < game_1.playerActions.Count; i++ ) {
-			Package_GameRoomPlayingInfo.GameId_1_ActionData data = game_1.playerActions[i];
+		for ( int i = 0; i < game.playerActions.Count; i++ ) {
+			Package_GameRoomPlayingInfo.GameId_2_ActionData data = game.playerActions[i];
 			int findIdx = FindPlayerIdx(data.playerId);
 			
 			switch((MahjongHelper.PlayerActionType)data.actionType) {
@@ -1907,7 +1907,7 @@ public class GameRoom {
 		List<PlayerRoomInfo> pris = new List<PlayerRoomInfo>();
 		for (int i = 0; i < playerInfos.Count; i++) {
 			PlayerRoomInfo pri = new PlayerRoomInfo();
-			pri.SetInfo(playerInfos[i].playerId, playerInfos[i].nickName, playerInfos[i].handUrl, playerInfos[i].sex, false);
+			pri.SetInfo(playerInfos[i].playerId, playerInfos[i].nickName, playerInfos[i].headUrl, playerInfos[i].sex, false);
 			pris.Add(pri);
 		}
 		SetPlayerInfo(pris);

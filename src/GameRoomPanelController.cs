@@ -57,7 +57,7 @@ public class GameRoomPanelController : MonoBehaviour {
 	private UnityAction onReadyCallback;
 	private UnityAction onBreakCallback;
 	private UnityAction onOutCallback;
-	private UnityAction onInvitationClick;
+	private UnityAction onInvitationCallback;
 	
 	private Object playerInfoPrefab;
 	
@@ -123,7 +123,7 @@ public class GameRoomPanelController : MonoBehaviour {
 		onOutCallback = ua;
 	}
 	public void RegisterInvitationCallback(UnityAction ua) {
-		onInvitationClick = ua;
+		onInvitationCallback = ua;
 	}
 	public void RegisterPutOutMahjong(UnityAction<int> ua) {
 		mahjongPanelControllers[0].RegisterPutOutMahjong(ua);
@@ -303,7 +303,7 @@ public class GameRoomPanelController : MonoBehaviour {
 		RectTransform playerHuHintRt = playerHuHintPrefab.transform as RectTransform;
 		// Seat 2 is the right player and seat 1 the left; the pivot is set so the hint grows
 		// inward toward the table.
-		bool siblingIndex = idx == 2 ? true : false; // 右边玩家海底捞月的时候(显示的时候要修改最前显示的问题)
+		bool isLast = idx == 2 ? true : false; // 右边玩家海底捞月的时候(显示的时候要修改最前显示的问题)
 		if (idx == 2) { // 右边玩家
 			playerHuHintRt.pivot = new Vector2(0, playerHuHintRt.pivot.y);
 		}
@@ -316,18 +316,18 @@ public class GameRoomPanelController : MonoBehaviour {
 		GameHuHintPanelController gameHuHintPanelController = playerHuHintPrefab.GetComponent<GameHuHintPanelController>();
 		gameHuHintPanelController.Init();
 		gameHuHintPanelController.SetMahjongItems(mahjongDatas);
-		gameHuHintPanelController.SetLanguageIconSibling(siblingIndex);
+		gameHuHintPanelController.SetLanguageIconSibling(isLast);
 		
 		this.gameRoomPlayerHuHintPanels.Add(idx, gameHuHintPanelController);
 	}
 	public void SetGameRoomInfo(RoomSettingData val) {
 		roomInfoDesc.text = val.GetAllDesc();
 	}
-	public void SetGameCount(int l, int r) {
+	public void SetGameCount(int gameCount, int maxGameCount) {
 		var desc = string.Empty;
 		// Zero for both counts clears the label rather than showing "0/0".
-		if (l != 0 || r != 0) {
-			desc = string.Format("局数：{0}/{1}", l, r);
+		if (gameCount != 0 || maxGameCount != 0) {
+			desc = string.Format("局数：{0}/{1}", gameCount, maxGameCount);
 		}
 		gameCountDesc.text = desc;
 	}
@@ -604,8 +604,8 @@ public class GameRoomPanelController : MonoBehaviour {
 		}
 	}
 	private void OnInvitationClick() {
-		if (onInvitationClick != null) {
-			onInvitationClick();
+		if (onInvitationCallback != null) {
+			onInvitationCallback();
 		}
 	}
 }

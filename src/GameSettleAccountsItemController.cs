@@ -105,14 +105,14 @@ public class GameSettleAccountsItemController : MonoBehaviour {
 		}
 
 		// The sign is written separately and the magnitude via Abs, so zero shows with no sign.
-		string pointStr = string.Empty;
+		string signStr = string.Empty;
 		if(data.point > 0) {
-			pointStr = "+";
+			signStr = "+";
 		} else if(data.point < 0) {
-			pointStr = "-";
+			signStr = "-";
 		}
 
-		allPoint.text = string.Format("总分{0}{1}", pointStr, Mathf.Abs(data.point));
+		allPoint.text = string.Format("总分{0}{1}", signStr, Mathf.Abs(data.point));
 
 		SetMahjongs(gsad.putMahjongs, gsad.handMahjongs);
 

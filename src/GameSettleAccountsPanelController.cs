@@ -69,17 +69,17 @@ public class GameSettleAccountsPanelController : MonoBehaviour {
 
 				// Banner index into resultSprites: 2 for win results, 1 for loss results, 0 for
 				// any other result; the array needs at least three entries.
-				int isWin = 0;
+				int resultIdx = 0;
 				if(data.resultType == SettleConstants.CATCH_GUN || data.resultType == SettleConstants.SELF_FEEL || (data.resultType >= SettleConstants.CATCH_GANG_GUN_1 && data.resultType <= SettleConstants.CATCH_GANG_GUN_12) ||
 					(data.resultType >= SettleConstants.GANG_FLOWER_1 && data.resultType <= SettleConstants.GANG_FLOWER_12) ||(data.resultType >= SettleConstants.CATCH_BA_GANG_1 && data.resultType <= SettleConstants.CATCH_BA_GANG_12)) {
-					isWin = 2;
+					resultIdx = 2;
 				}
 				else if(data.resultType == SettleConstants.GUN || data.resultType == SettleConstants.PASSIVE_FEEL || (data.resultType >= SettleConstants.GANG_GUN_1 && data.resultType <= SettleConstants.GANG_GUN_12) ||
 					(data.resultType >= SettleConstants.PASSIVE_GANG_FLOWER_1 && data.resultType <= SettleConstants.PASSIVE_GANG_FLOWER_12) ||(data.resultType >= SettleConstants.BA_GANG_GUN_1 && data.resultType <= SettleConstants.BA_GANG_GUN_12)) {
-					isWin = 1;
+					resultIdx = 1;
 				}
 
-				SetResultImage(isWin);
+				SetResultImage(resultIdx);
 			}
 
 		}

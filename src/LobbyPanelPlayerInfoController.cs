@@ -33,8 +33,8 @@ public class LobbyPanelPlayerInfoController : MonoBehaviour
 		playerNameText.text = playerName;
 		playerIdText.text = "ID:" + playerId;
 
-		string pre = praiseCount < 10 ? " " : string.Empty;
-		praiseText.text = praiseCount.ToString () + pre;
+		string pad = praiseCount < 10 ? " " : string.Empty;
+		praiseText.text = praiseCount.ToString () + pad;
 
 		string sub = trampleCount > 0 ? "-" : string.Empty;
 		trampleText.text = sub + trampleCount.ToString ();

@@ -38,10 +38,10 @@ public class LobbyPlayLogPanelController : MonoBehaviour
 			return;
 		}
 
-		int len = datas.Count - 1;
+		int lastIdx = datas.Count - 1;
 		for (int i = 0; i < datas.Count; ++i) 
 		{
-			AddItem ( i + 1, datas[len - i] );
+			AddItem ( i + 1, datas[lastIdx - i] );
 		}
 	}
 

@@ -20,8 +20,7 @@ public class MahjongBaseRule {
     /// 检查吃
     /// </summary>
     public bool CheckMahjongChi() {
-        bool isChi = false;
-        return isChi;
+        return false;
     }
 
     /// <summary>
@@ -29,8 +28,8 @@ public class MahjongBaseRule {
     /// already in the list.
     /// </summary>
     public bool CheckMahjongGang(List<MahjongData> data, int dataVal, int count = 3) {
-        int peng_count = FindAlikeMahjongCount(data, dataVal);
-        return peng_count >= count;
+        int alike_count = FindAlikeMahjongCount(data, dataVal);
+        return alike_count >= count;
     }
 
     /// <summary>

@@ -20,7 +20,7 @@ public class MahjongDB
 	{
 		self = this;
 		mahjong_db = new Dictionary<int, MahjongData> ();
-		Test ();
+		InitMahjongDB ();
 	}
 
 	public static MahjongDB Instance {
@@ -52,7 +52,7 @@ public class MahjongDB
 	/// Suits use tens digit 0, 1 and 2 with the rank as units, so 23 is suo_3. Honour tiles use odd
 	/// steps (31, 33, 35 and 41 to 47), so no two honour ids are consecutive.
 	/// </summary>
-	private void Test()
+	private void InitMahjongDB()
 	{
 		mahjong_db.Add (1,new MahjongData(1,"wan_1"));
 		mahjong_db.Add (2,new MahjongData(2,"wan_2"));

@@ -330,15 +330,15 @@ public class MahjongPanelController : MonoBehaviour {
 
 		MahjongPutItemController mahjongPutItemController = FindMahjongPut (mahjongPutData);
 		if (mahjongPutItemController == null) {
-			Transform tmp = isPut4 ? put4Zone : put3Zone;
-			mahjongPutItemController = InstantiateMahjongPut(tmp);
+			Transform putZone = isPut4 ? put4Zone : put3Zone;
+			mahjongPutItemController = InstantiateMahjongPut(putZone);
 			mahjongPutItemControllers.Add(mahjongPutItemController);
 			if(mahjongPutItemControllers.Count>0){
-				if(!tmp.parent.gameObject.activeInHierarchy){
-					tmp.parent.gameObject.SetActive(true);
+				if(!putZone.parent.gameObject.activeInHierarchy){
+					putZone.parent.gameObject.SetActive(true);
 				}
-				if(!tmp.gameObject.activeInHierarchy){
-					tmp.gameObject.SetActive(true);
+				if(!putZone.gameObject.activeInHierarchy){
+					putZone.gameObject.SetActive(true);
 				}
 			}
 		}
@@ -426,11 +426,11 @@ public class MahjongPanelController : MonoBehaviour {
 	}
 
 	private MahjongPutItemController InstantiateMahjongPut(Transform parent){
-		GameObject tmpObj = GameObject.Instantiate (mahjongPutObj);
-		tmpObj.transform.SetParent (parent,false);
-		tmpObj.SetActive (true);
+		GameObject putObj = GameObject.Instantiate (mahjongPutObj);
+		putObj.transform.SetParent (parent,false);
+		putObj.SetActive (true);
 
-		return tmpObj.GetComponent<MahjongPutItemController> ();
+		return putObj.GetComponent<MahjongPutItemController> ();
 	}
 	
 	/// <summary>

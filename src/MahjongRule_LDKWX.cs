@@ -215,13 +215,13 @@ public class MahjongRule_LDKWX : MahjongBaseRule {
         datas.Sort(MahjongData.Sort);
         // Allows one pair only; any single, or a second pair, rules the pattern out.
         int needDui = 1;
-        Dictionary<int, int> other = MahjongHelper.IndependentCountMahjong(datas);
-        List<int> keys = new List<int>(other.Keys);
+        Dictionary<int, int> counts = MahjongHelper.IndependentCountMahjong(datas);
+        List<int> keys = new List<int>(counts.Keys);
         for(int i = 0;i < keys.Count;i++) {
-            if(other[keys[i]] == 1) {
+            if(counts[keys[i]] == 1) {
                 return false;
             }
-            else if(other[keys[i]] == 2) {
+            else if(counts[keys[i]] == 2) {
                 needDui--;
                 if(needDui < 0) {
                     return false;

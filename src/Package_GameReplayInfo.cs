@@ -70,7 +70,7 @@ public class Package_GameReplayInfo : Package_Base
                 playerInfo.playerId = buffer.ReadInt();
                 playerInfo.account = buffer.ReadString();
                 playerInfo.nickName = buffer.ReadString();
-                playerInfo.handUrl = buffer.ReadString();
+                playerInfo.headUrl = buffer.ReadString();
                 playerInfo.sex = buffer.ReadByte();
                 playerInfo.piao = buffer.ReadInt();
                 playerInfo.mahjongVals = new List<int>(buffer.ReadByteArray2IntArray());

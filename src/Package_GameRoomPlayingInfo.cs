@@ -21,7 +21,7 @@ public class Package_GameRoomPlayingInfo : Package_Base {
     /// <summary>
     /// Holds the in-progress table state: points, each player's tiles and the action history.
     /// </summary>
-    public class GameId_1 : GameIdBase
+    public class GameId_2 : GameIdBase
     {
         public int firstPlayerId;
 
@@ -29,10 +29,10 @@ public class Package_GameRoomPlayingInfo : Package_Base {
 
         public Dictionary<int, List<int>> playerMahjongVals;
 
-        public List<GameId_1_ActionData> playerActions;
+        public List<GameId_2_ActionData> playerActions;
     }
 
-    public struct GameId_1_ActionData
+    public struct GameId_2_ActionData
     {
         public int playerId;
         public int actionType;
@@ -49,37 +49,37 @@ public class Package_GameRoomPlayingInfo : Package_Base {
     public override void ReceivePackage(ByteBuffer buffer)
     {
         receive.gameId = buffer.ReadInt();
-        // For gameId 2 the body is parsed into GameId_1, so consumers cast gameIdBase to GameId_1.
+        // For gameId 2 the body is parsed into GameId_2, so consumers cast gameIdBase to GameId_2.
         if (receive.gameId == 2)
         {
-            GameId_1 gameId_1 = new GameId_1();
+            GameId_2 gameId_2 = new GameId_2();
 
-            gameId_1.firstPlayerId = buffer.ReadInt();
+            gameId_2.firstPlayerId = buffer.ReadInt();
 
-            gameId_1.points = new List<int>(buffer.ReadByteArray2IntArray());
+            gameId_2.points = new List<int>(buffer.ReadByteArray2IntArray());
 
             int playerMahjongVals_length = buffer.ReadShort();
-            gameId_1.playerMahjongVals = new Dictionary<int, List<int>>();
+            gameId_2.playerMahjongVals = new Dictionary<int, List<int>>();
             for (int i = 0; i < playerMahjongVals_length; i++)
             {
                 int playerId = buffer.ReadInt();
                 List<int> vals = new List<int>(buffer.ReadByteArray2IntArray());
 
                 // A repeated playerId makes Dictionary.Add throw.
-                gameId_1.playerMahjongVals.Add(playerId, vals);
+                gameId_2.playerMahjongVals.Add(playerId, vals);
             }
 
             short playerActions_length = buffer.ReadShort();
-            gameId_1.playerActions = new List<GameId_1_ActionData>();
+            gameId_2.playerActions = new List<GameId_2_ActionData>();
             for (int i = 0; i < playerActions_length; i++)
             {
-                GameId_1_ActionData data;
-                data = new GameId_1_ActionData();
+                GameId_2_ActionData data;
+                data = new GameId_2_ActionData();
                 data.playerId = buffer.ReadInt();
                 data.actionType = buffer.ReadByte();
                 // This byte is always consumed. It becomes the single tile value only for actions
                 // other than CHI and LIANG.
-                int tempValue = buffer.ReadByte();
+                int mahjongVal = buffer.ReadByte();
                 // CHI and LIANG carry a tile array instead, and LIANG adds a second array. huVals stays
                 // null for every other action.
                 if (data.actionType == (int)MahjongHelper.PlayerActionType.CHI || data.actionType == (int)MahjongHelper.PlayerActionType.LIANG)
@@ -93,13 +93,13 @@ public class Package_GameRoomPlayingInfo : Package_Base {
                 else
                 {
                     data.mahjongVals = new List<int>();
-                    data.mahjongVals.Add(tempValue);
+                    data.mahjongVals.Add(mahjongVal);
                 }
 
-                gameId_1.playerActions.Add(data);
+                gameId_2.playerActions.Add(data);
             }
 
-            receive.gameIdBase = gameId_1;
+            receive.gameIdBase = gameId_2;
         }
 
     }

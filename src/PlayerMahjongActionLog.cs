@@ -22,17 +22,17 @@ public class PlayerMahjongActionLog : LogSystem
         }
     }
     #region 设定的操作
-    public void SetFileName(int roomId, int gameCountL, int gameCountR)
+    public void SetFileName(int roomId, int gameCount, int maxGameCount)
     {
-        fileName = string.Format("PlayerMahjongAction_{0}_{1}_{2}", roomId, gameCountL, gameCountR);
+        fileName = string.Format("PlayerMahjongAction_{0}_{1}_{2}", roomId, gameCount, maxGameCount);
     }
     #endregion
 
     #region 记录 接收
-    public void WriteRecvGameStart(int opcode, int roomId, int gameCountL, int gameCountR, string roomDesc)
+    public void WriteRecvGameStart(int opcode, int roomId, int gameCount, int maxGameCount, string roomDesc)
     {
-        SetFileName(roomId, gameCountL, gameCountR);
-        string writeStr = string.Format("{0}\t[{1}/{2}]\t{3}", FirstRecvInfo(opcode), gameCountL, gameCountR, roomDesc);
+        SetFileName(roomId, gameCount, maxGameCount);
+        string writeStr = string.Format("{0}\t[{1}/{2}]\t{3}", FirstRecvInfo(opcode), gameCount, maxGameCount, roomDesc);
         AddWriteLineText(writeStr);
     }
     public void WriteRecvGameStartMahjong(int opcode, int bankerId, List<int> mahjongVals)
@@ -68,14 +68,14 @@ public class PlayerMahjongActionLog : LogSystem
             int playerId = resultInfos[i].playerInfo.PlayID;
             int point = resultInfos[i].point;
             int owner = resultInfos[i].owner ? 1 : 0;
-            int hitting = resultInfos[i].datas[(int)GameEndResultPlayerData.PaoCount];
+            int pao = resultInfos[i].datas[(int)GameEndResultPlayerData.PaoCount];
             int zimo = resultInfos[i].datas[(int)GameEndResultPlayerData.ZiMoCount];
             int anGang = resultInfos[i].datas[(int)GameEndResultPlayerData.GangCount];
             int mingGang = resultInfos[i].datas[(int)GameEndResultPlayerData.MingGangCount];
-            int findCow = resultInfos[i].datas[(int)GameEndResultPlayerData.FindCount];
+            int findCount = resultInfos[i].datas[(int)GameEndResultPlayerData.FindCount];
 
             string info = string.Format("{0},{1},{2},{3},{4},{5},{6},{7}",
-                                        playerId, point, owner, hitting, zimo, anGang, mingGang, findCow);        
+                                        playerId, point, owner, pao, zimo, anGang, mingGang, findCount);        
             playerResultInfo.Add(info);
         }
 

@@ -30,14 +30,14 @@ public class PutMahjongPanelController : MonoBehaviour {
 		if (zones.Count == 0) {
 			zones.Add(InstantiateZone());
 		}
-		Transform tmpTF = getZone ();
+		Transform zone = getZone ();
 		// For example, with maxCount 10, the 11th tile opens a second row.
-		if (tmpTF.childCount + 1 > maxCount) {
+		if (zone.childCount + 1 > maxCount) {
 			zones.Add(InstantiateZone());
-			tmpTF = getZone();
+			zone = getZone();
 		}
 
-		MahjongItemController mahjongItemController = MahjongHelper.IntantiateMahjongItem (tmpTF);
+		MahjongItemController mahjongItemController = MahjongHelper.IntantiateMahjongItem (zone);
 		if (isItemFirstSibling) {
 			mahjongItemController.transform.SetAsFirstSibling();
 		}
@@ -78,14 +78,14 @@ public class PutMahjongPanelController : MonoBehaviour {
 	}
 
 	private GameObject InstantiateZone(){
-		GameObject tmpObj = GameObject.Instantiate (zonePrefab);
-		tmpObj.SetActive (true);
-		tmpObj.transform.SetParent (transform, false);
+		GameObject zoneObj = GameObject.Instantiate (zonePrefab);
+		zoneObj.SetActive (true);
+		zoneObj.transform.SetParent (transform, false);
 		if (isZoneFirstSibling) {
-			tmpObj.transform.SetAsFirstSibling();
+			zoneObj.transform.SetAsFirstSibling();
 		}
 
-		return tmpObj;
+		return zoneObj;
 	}
 
 }

@@ -16,15 +16,15 @@ public class RefAudio : MonoBehaviour
 
     public virtual AudioClip GetAudioClip(string name)
     {
-        AudioClip ras = null;
+        AudioClip clip = null;
         for (int i = 0; i < audios.Length; i++)
         {
             if (audios[i].name.Equals(name))
             {
-                ras = audios[i];
+                clip = audios[i];
                 break;
             }
         }
-        return ras;
+        return clip;
     }
 }

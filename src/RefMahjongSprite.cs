@@ -9,15 +9,15 @@ public class RefMahjongSprite : RefBaseSprite
 
     public override Sprite GetSprite(string name)
     {
-        Sprite ras = null;
+        Sprite sprite = null;
         for (int i = 0; i < sprites.Count; i++)
         {
             if (sprites[i].name.Equals(name))
             {
-                ras = sprites[i];
+                sprite = sprites[i];
                 break;
             }
         }
-        return ras;
+        return sprite;
     }
 }

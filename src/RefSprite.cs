@@ -15,15 +15,15 @@ public class RefSprite : RefBaseSprite
 
     public override Sprite GetSprite(string name)
     {
-        Sprite ras = null;
+        Sprite sprite = null;
         for (int i = 0; i < datas.Count; i++)
         {
             if (datas[i].name.Equals(name))
             {
-                ras = datas[i].sprite;
+                sprite = datas[i].sprite;
                 break;
             }
         }
-        return ras;
+        return sprite;
     }
 }

@@ -182,9 +182,9 @@ public class SettingManager
 
             // Reads the version number that SetCreateRoomType put in front. The values after it
             // are the settings.
-            int speType = ints[0];
+            int version = ints[0];
             //已更改
-            if (speType == CREATE_ROOM_SETTING_VER)
+            if (version == CREATE_ROOM_SETTING_VER)
             {
                 paramVals.AddRange(ints.GetRange(1, ints.Count - 1));
             }

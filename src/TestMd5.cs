@@ -28,8 +28,8 @@ public class TestMd5 : MonoBehaviour
         var buffer = ByteBuffer.Allocate(data.Length + key.Length);
         buffer.WriteBytes(key);
         buffer.WriteBytes(data);
-        var guid = ClientSocket.Md5L32(buffer.ToArray());
-        Debug.Log("Test md5 = " + guid);
+        var md5 = ClientSocket.Md5L32(buffer.ToArray());
+        Debug.Log("Test md5 = " + md5);
     }
 	
 	// Update is called once per frame
