@@ -50,7 +50,7 @@ public class ClientSocket
         IPAddress Server_IP = IPAddress.Parse(ip);
         IPEndPoint Server_Endpoint = new IPEndPoint(Server_IP, port);
         client.CallbackAction(client.TryConnectCallBack);
-        IAsyncResult connect_result = socket.BeginConnect(Server_Endpoint, new AsyncCallback(ConnectCallback), socket); //非阻塞
+        socket.BeginConnect(Server_Endpoint, new AsyncCallback(ConnectCallback), socket); //非阻塞
     }
     public void Disconnect()
     {
@@ -228,8 +228,7 @@ public class ClientSocket
     }
     private bool Unpacked()
     {
-        bool completeed = false;
-        return completeed;
+        return false;
     }
     private void Closed()
     {
@@ -284,7 +283,7 @@ public class ClientSocket
     private void SendCallback(IAsyncResult ar)
     {
         Socket clientSocket = (Socket)ar.AsyncState;
-        int bytes_send = clientSocket.EndSend(ar);
+        clientSocket.EndSend(ar);
         client.CallbackAction(client.SendMessageCallback);
     }
     private string MakeMd5L32(byte[] byte_buffer)

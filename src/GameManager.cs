@@ -416,9 +416,8 @@ public class GameManager : MonoBehaviour
         SetPing(instantint);
         if (PlayerRootPower >= SettingManager.ROOT_POWER_SENDPING)
         {
-            string platform = string.Empty;
-            platform = "android-";
-            string ver = platform+ "a9.3";
+            string platform = "android-";
+            string ver = platform+ SettingManager.VERSION_VIEW;
             string sendStr = string.Format("client ver: {0} InstantPing: {1}ms AveragePing: {2}ms MaxPing: {3}ms reconnect {4}", ver, instantint, averageint, maxint,reconnectCount);
             SendLog(sendStr);
         }

@@ -25,7 +25,7 @@ public struct GameReplayResultInfo
 	/// </summary>
 	public GameSettleAccountsMahjongData ToGameSettleAccountsMahjongData()
 	{
-		GameSettleAccountsMahjongData ret = new GameSettleAccountsMahjongData {
+		return new GameSettleAccountsMahjongData {
 			playerId = playerId,
 			isLiang = isLiang,
 			resultType = resultType,
@@ -39,6 +39,5 @@ public struct GameReplayResultInfo
 			luckyMahjongPoint = luckyMahjongPoint,
 			datas = new Dictionary<int,int>(datas)
 		};
-		return ret;
 	}
 }

@@ -133,7 +133,6 @@ public class Lobby
     {
         Package_PlayerInfo tPackage = (Package_PlayerInfo)package;
 
-        bool firstGame = tPackage.receive.firstGame;
         int playerId = tPackage.receive.playerId;
         string name = tPackage.receive.name;
         string nickname = tPackage.receive.nickname;

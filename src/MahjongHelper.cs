@@ -558,9 +558,7 @@ public class MahjongHelper
 		// 去重
 		public static List<int> IndependentMahjong2DataVals(List<MahjongData> data){
 				Dictionary<int,int> dict = IndependentCountMahjong (data);
-				List<int> independent = new List<int> (dict.Keys);
-	
-				return independent;
+				return new List<int> (dict.Keys);
 		}
 		// 去重
 		public static List<MahjongData> IndependentMahjong2Datas(List<MahjongData> data){

@@ -132,8 +132,7 @@ public class MahjongRule_LDKWX : MahjongBaseRule {
     /// Passes only when the hand matches none of the special patterns.
     /// </summary>
     protected override bool CheckHuOtherMahjong(PlayerMahjongInfo mahjongInfo, MahjongData hu) {
-        bool canHuType = !CalcPiHuType(mahjongInfo, hu);
-        return canHuType;
+        return !CalcPiHuType(mahjongInfo, hu);
     }
 
     /// <summary>

@@ -45,8 +45,7 @@ public class PackageDataDictionary
 		/// Returns null without throwing if the key is absent.
 		/// </summary>
 		public object GetAndDelDic(string key){		
-				object val = null;
-				val = GetDic(key);
+				object val = GetDic(key);
 				DelDic(key);
 				return val;
 		}

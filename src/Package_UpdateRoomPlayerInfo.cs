@@ -27,7 +27,7 @@ public class Package_UpdateRoomPlayerInfo : Package_Base {
         {
             int playerId = buffer.ReadInt();
             // name is read so the stream stays aligned, but it is not passed to PlayerRoomInfo.
-            string name = buffer.ReadString();
+            buffer.ReadString();
             string nickname = buffer.ReadString();
             string headimgurl = buffer.ReadString();
             int sex = buffer.ReadByte();

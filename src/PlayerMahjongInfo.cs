@@ -158,10 +158,9 @@ public class PlayerMahjongInfo
         MahjongData md = null;
 
         // Returns null when nothing has been discarded yet.
-        List<MahjongData> ops = playerOutMahjongDatas;
         if (playerOutMahjongDatas.Count > 0)
         {
-            md = ops[ops.Count - 1];
+            md = playerOutMahjongDatas[playerOutMahjongDatas.Count - 1];
         }
 
         return md;

@@ -52,7 +52,6 @@ public class RefManager
     }
     private GameObject InstantiateRef(string name)
     {
-        GameObject go = ResourceManager.Instantiate("prefabs/ref", name);
-        return go;
+        return ResourceManager.Instantiate("prefabs/ref", name);
     }
 }

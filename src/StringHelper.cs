@@ -141,8 +141,7 @@ public class StringHelper
             return null;
         }
         string[] str = values.Split(new string[] { sp }, StringSplitOptions.None);
-        int[] a = Array.ConvertAll<string, int>(str, int.Parse);
-        return a;
+        return Array.ConvertAll<string, int>(str, int.Parse);
     }
 
     //字符串转换float数组
@@ -174,9 +173,7 @@ public class StringHelper
             return null;
         }
 
-        string[] str = values.Split(new string[] { sp }, StringSplitOptions.None);
-
-        return str;
+        return values.Split(new string[] { sp }, StringSplitOptions.None);
     }
 
     public static Vector3 IntArrayToVector3(int[] intArray)
@@ -209,14 +206,13 @@ public class StringHelper
         Vector2[] vectors = new Vector2[intArray.Length / 2];
         for (int i = 0; i < vectors.Length; i++)
         {
-            vectors[i] = (Vector2)(new Vector3(intArray[i * 2] * INT2FLOAT, intArray[i * 2 + 1] * INT2FLOAT));
+            vectors[i] = new Vector2(intArray[i * 2] * INT2FLOAT, intArray[i * 2 + 1] * INT2FLOAT);
         }
         return vectors;
     }
 
     public static string Vector2ArrayToString(Vector2[] vector2Array)
     {
-        string str = string.Empty;
         string[] strArray = new string[vector2Array.Length];
 
         for (int i = 0; i < vector2Array.Length; i++)
@@ -224,9 +220,7 @@ public class StringHelper
             strArray[i] = Vector2ToString(vector2Array[i]);
         }
 
-        str = StringArrayToString(strArray, ",");
-
-        return str;
+        return StringArrayToString(strArray, ",");
     }
 
     /// <summary>
@@ -235,9 +229,7 @@ public class StringHelper
     public static string Vector2ToString(Vector2 v2)
     {
 
-        string str = float2int(v2.x) + "," + float2int(v2.y);
-
-        return str;
+        return float2int(v2.x) + "," + float2int(v2.y);
     }
 
     public static Vector2 StringToVector2(string v2)
@@ -246,10 +238,7 @@ public class StringHelper
         {
             return Vector2.zero;
         }
-        Vector2 v = IntArrayToVector2(StringToIntArray(v2));
-
-
-        return v;
+        return IntArrayToVector2(StringToIntArray(v2));
     }
 
     public static Vector3 StringToVector3(string v3)
@@ -258,10 +247,7 @@ public class StringHelper
         {
             return Vector3.zero;
         }
-        Vector3 v = IntArrayToVector3(StringToIntArray(v3));
-
-
-        return v;
+        return IntArrayToVector3(StringToIntArray(v3));
     }
 
     /// <summary>

@@ -66,12 +66,6 @@ public class TestHu : MonoBehaviour
         ret = rule.CheckMahjongGang(playerMahjongInfos[0].GetMD, md.DataVal, 3);
 
         TestLog.Log("杠牌 = " + ret);
-
-        // temp is built and sorted, but nothing reads it.
-        List<MahjongData> temp = new List<MahjongData>();
-        temp.AddRange(playerMahjongInfos[0].GetMD);
-        temp.Add(MahjongDB.Instance.Get(012));
-        temp.Sort(MahjongData.Sort);
     }
 
     MahjongPutData TestPutData(int dataVal)

@@ -92,10 +92,9 @@ public class UnityClient
     }
     void AnalyzeIpPort(string ip_port)
     {
-        string ipport = ip_port;
-        if (string.IsNullOrEmpty(ipport))
+        if (string.IsNullOrEmpty(ip_port))
             return;
-        string[] split_ip_port = ipport.Split(':');
+        string[] split_ip_port = ip_port.Split(':');
         ip = split_ip_port[0];
         port = int.Parse(split_ip_port[1]);
     }

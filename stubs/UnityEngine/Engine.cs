@@ -320,11 +320,6 @@ namespace UnityEngine
         {
             get { return new Vector2(0, 0); }
         }
-
-        public static implicit operator Vector2(Vector3 v)
-        {
-            return new Vector2(v.x, v.y);
-        }
     }
 
     [Serializable]
