@@ -95,7 +95,7 @@ public class ClientSocket
     }
     private void BlockReceive()
     {
-        byte[] bytes = new byte[4096];
+        byte[] bytes = new byte[SocketReceiveData.BufferSize];
         int bytes_read = socket.Receive(bytes);
         if (bytes_read <= 0)
         {
@@ -266,7 +266,7 @@ public class ClientSocket
             IAsyncResult result = socket.BeginSend(byte_buffer, 0, byte_buffer.Length, SocketFlags.None, SendCallback, socket);
             client.CallbackAction(client.TrySendMessageCallback);
 
-            bool successed = result.AsyncWaitHandle.WaitOne(30 * 1000, true);
+            bool successed = result.AsyncWaitHandle.WaitOne((int)(SettingManager.SOCKET_TIME_OUT * 1000), true);
             if (!successed)
             {
                 Closed();

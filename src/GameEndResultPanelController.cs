@@ -59,7 +59,7 @@ public class GameEndResultPanelController : MonoBehaviour
 			bool isEstimate = infos [i].playerInfo.PlayID != GameManager.Instance.PlayerID;
 
 			// ゲーム中に離席した場合(中退しまてます)は、評価ボタンを非表示にする
-			if (string.IsNullOrEmpty ((string)MahjongHelper.Instance.GetGameDict ("game_over_mark_id"))) {
+			if (string.IsNullOrEmpty ((string)MahjongHelper.Instance.GetGameDict (MahjongHelper.GAME_OVER_MARK_ID))) {
 				// The game_over_mark_id check overrides the own-player check and turns rating off
 				// for every row.
 				isEstimate = false;

@@ -148,7 +148,7 @@ public class GameManager : MonoBehaviour
 
         if (!testConnectGO.activeInHierarchy)
         {
-            Connect("203.0.113.10:13356");
+            Connect(SettingManager.SERVER_IP_PORT);
             
         }
         ConnectEventCallback = login.ShowPanle;

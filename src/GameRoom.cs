@@ -190,7 +190,7 @@ public class GameRoom {
 
 		// 等待操作提示
 		if (waitPlayerActionTime > 0.0f && Time.realtimeSinceStartup > waitPlayerActionTime) {
-			if (!MahjongHelper.Instance.GameDictContainsKey("game_wait_player_action") && gameRoomState != GameRoomState.Replay) {
+			if (!MahjongHelper.Instance.GameDictContainsKey(MahjongHelper.GAME_WAIT_PLAYER_ACTION) && gameRoomState != GameRoomState.Replay) {
 				ShowWaitPlayerAction();
 				waitPlayerActionTime = 0.0f;
 			}
@@ -331,17 +331,17 @@ public class GameRoom {
 
 		// These game-dict keys carry per-round UI state between callbacks. All of them must be
 		// dropped with the room, or a new room would pick up stale prompts.
-		MahjongHelper.Instance.DelGameDict("ask_rand_id");
-		MahjongHelper.Instance.DelGameDict("player_mahjong_an_gangs");
-		MahjongHelper.Instance.DelGameDict("player_mahjong_gang");
-		MahjongHelper.Instance.DelGameDict("player_mahjong_liang");
-		MahjongHelper.Instance.DelGameDict("player_select_piao");
+		MahjongHelper.Instance.DelGameDict(MahjongHelper.ASK_RAND_ID);
+		MahjongHelper.Instance.DelGameDict(MahjongHelper.PLAYER_MAHJONG_AN_GANGS);
+		MahjongHelper.Instance.DelGameDict(MahjongHelper.PLAYER_MAHJONG_GANG);
+		MahjongHelper.Instance.DelGameDict(MahjongHelper.PLAYER_MAHJONG_LIANG);
+		MahjongHelper.Instance.DelGameDict(MahjongHelper.PLAYER_SELECT_PIAO);
 		
-		MahjongHelper.Instance.DelGameDict("game_end_result");
-		MahjongHelper.Instance.DelGameDict("game_over_mark_id");
-		MahjongHelper.Instance.DelGameDict("game_begin_break_room");
-		MahjongHelper.Instance.DelGameDict("game_wait_player_action");
-		MahjongHelper.Instance.DelGameDict("player_select_mahjong_gang");
+		MahjongHelper.Instance.DelGameDict(MahjongHelper.GAME_END_RESULT);
+		MahjongHelper.Instance.DelGameDict(MahjongHelper.GAME_OVER_MARK_ID);
+		MahjongHelper.Instance.DelGameDict(MahjongHelper.GAME_BEGIN_BREAK_ROOM);
+		MahjongHelper.Instance.DelGameDict(MahjongHelper.GAME_WAIT_PLAYER_ACTION);
+		MahjongHelper.Instance.DelGameDict(MahjongHelper.PLAYER_SELECT_MAHJONG_GANG);
 
 		playerInfos.Clear();
 		playerMahjongInfos.Clear();
@@ -384,7 +384,7 @@ public class GameRoom {
 		
 	private void SendPlayerSendAction (int actionType, List<MahjongData> mds) {
 		Package_PlayerSendAction package = new Package_PlayerSendAction();
-		package.send.randId = (int)MahjongHelper.Instance.GetGameDict("ask_rand_id");
+		package.send.randId = (int)MahjongHelper.Instance.GetGameDict(MahjongHelper.ASK_RAND_ID);
 		package.send.actionType = (byte)actionType;
 		package.send.mahjongDatas = MahjongHelper.MahjongDataArrayToByteArray(mds);
 
@@ -400,7 +400,7 @@ public class GameRoom {
 
 	private void SendPlayerLiangAction (int actionType, MahjongData md, List<int> liangVals, List<int> huVals) {
 		Package_PlayerSendAction package = new Package_PlayerSendAction();
-		package.send.randId = (int)MahjongHelper.Instance.GetGameDict("ask_rand_id");
+		package.send.randId = (int)MahjongHelper.Instance.GetGameDict(MahjongHelper.ASK_RAND_ID);
 		package.send.actionType = (byte)actionType;
 		package.send.liangOutVals = (byte)md.DataVal;
 		package.send.liangVals = liangVals;
@@ -418,7 +418,7 @@ public class GameRoom {
 	
 	private void SendPlayerAskPlunder (bool val) {
 		Package_PlayerAskPlunder package = new Package_PlayerAskPlunder();
-		package.send.randId = (int)MahjongHelper.Instance.GetGameDict("ask_rand_id");
+		package.send.randId = (int)MahjongHelper.Instance.GetGameDict(MahjongHelper.ASK_RAND_ID);
 		package.send.state = val ? (byte)1 : (byte)0;
 		GameManager.Instance.Send(package);
 		
@@ -448,7 +448,7 @@ public class GameRoom {
 	private void SendPlayerEstimate (int playerId, int val) {
 		// An estimate is only sent after a game-over mark id has arrived. Before that, it is
 		// silently dropped.
-		string markId = (string)MahjongHelper.Instance.GetGameDict("game_over_mark_id");
+		string markId = (string)MahjongHelper.Instance.GetGameDict(MahjongHelper.GAME_OVER_MARK_ID);
 		if (string.IsNullOrEmpty(markId)) {
 			return;
 		}
@@ -477,7 +477,7 @@ public class GameRoom {
 			gameRoomState = GameRoomState.Init;
 			selfPlayerRoomState= PlayerRoomState.Wait;
 			gameCount = 0;
-			PlayerPrefs.SetString("lately_game", string.Format("{0},{1}", roomId, gameCount));
+			PlayerPrefs.SetString(SettingManager.LATELY_GAME, string.Format("{0},{1}", roomId, gameCount));
 		}
 	}
 
@@ -493,7 +493,7 @@ public class GameRoom {
 			gameRoomState = GameRoomState.Init;
 			selfPlayerRoomState= PlayerRoomState.Wait;
 			gameCount = 0;
-			PlayerPrefs.SetString("lately_game", string.Format("{0},{1}", roomId, gameCount));
+			PlayerPrefs.SetString(SettingManager.LATELY_GAME, string.Format("{0},{1}", roomId, gameCount));
 		}
 	}
 
@@ -502,7 +502,7 @@ public class GameRoom {
 		if (p.receive.state) {
 			Clear();
 			// The room id was stashed when the rejoin request was sent, and it is consumed here.
-			roomId = (int)PackageDataDictionary.Instance.GetAndDelDic("EnterRoomAgain");
+			roomId = (int)PackageDataDictionary.Instance.GetAndDelDic(PackageDataDictionary.EnterRoomAgain);
 			InstantiateGameObject();
 			enterRoomAgainVal 	= p.receive.gaming;
 			selfPlayerRoomState = PlayerRoomState.Wait;
@@ -519,7 +519,7 @@ public class GameRoom {
 			gameRoomPanelController.SetRoomId(roomId);
 			gameRoomPanelController.SetPlayerInfo(playerInfos, gameRoomState);
 		} else {
-			PackageDataDictionary.Instance.DelDic("EnterRoomAgain");
+			PackageDataDictionary.Instance.DelDic(PackageDataDictionary.EnterRoomAgain);
 			DelPanel();
 		}
 	}
@@ -587,7 +587,7 @@ public class GameRoom {
 		}
 		Package_GameOver p = (Package_GameOver)package;
 
-		MahjongHelper.Instance.SetGameDict("game_over_mark_id", p.receive.markId);
+		MahjongHelper.Instance.SetGameDict(MahjongHelper.GAME_OVER_MARK_ID, p.receive.markId);
 
 		gameRoomPanelController.OnEnableReadyBtn(false);
 		gameRoomPanelController.ClearPlayerReadyState();
@@ -598,12 +598,12 @@ public class GameRoom {
 		gameRoomPanelController.OnEnableTimerPanle(false);
 		// The leave button is only offered when no end-of-match result panel is waiting. That
 		// panel comes with its own flow.
-		if (!MahjongHelper.Instance.GameDictContainsKey("game_end_result")) {
+		if (!MahjongHelper.Instance.GameDictContainsKey(MahjongHelper.GAME_END_RESULT)) {
 			gameRoomPanelController.OnEnableOutBtn(true);
 		}
 
-		if (MahjongHelper.Instance.GameDictContainsKey("game_begin_break_room")) {
-			PopupMessagePanelController message = (PopupMessagePanelController)MahjongHelper.Instance.GetAndDelGameDict("game_begin_break_room");
+		if (MahjongHelper.Instance.GameDictContainsKey(MahjongHelper.GAME_BEGIN_BREAK_ROOM)) {
+			PopupMessagePanelController message = (PopupMessagePanelController)MahjongHelper.Instance.GetAndDelGameDict(MahjongHelper.GAME_BEGIN_BREAK_ROOM);
 			if (message != null) {
 				message.Del();
 			}
@@ -614,7 +614,7 @@ public class GameRoom {
 		// The round counter is reset and saved so that a later rejoin does not resume the finished
 		// match's count.
 		gameCount = 0;
-		PlayerPrefs.SetString("lately_game", string.Format("{0},{1}", roomId, gameCount));
+		PlayerPrefs.SetString(SettingManager.LATELY_GAME, string.Format("{0},{1}", roomId, gameCount));
 	}
 
 	private void ReciveGameReady (Package_Base package) {
@@ -664,7 +664,7 @@ public class GameRoom {
 		// The server's round number is authoritative and overrides the local count.
 		gameCount = p.receive.curGameCount;
 		GameEnd (p.receive.time, p.receive.curGameCount, gameId);
-		PlayerPrefs.SetString("lately_game", string.Format("{0},{1}", roomId, gameCount));
+		PlayerPrefs.SetString(SettingManager.LATELY_GAME, string.Format("{0},{1}", roomId, gameCount));
 		
 		if (GameManager.Instance.PlayerRootPower >= SettingManager.ROOT_POWER_SENDLOG) {
 			string str = string.Empty;
@@ -736,7 +736,7 @@ public class GameRoom {
 		string text = string.Format( "玩家[<color=red>{0}</color>]发起解散房间，你是否同意解散房间？", playerInfos[idx].NickName);
 
 		PopupMessagePanelController popup = PopupManager.PopupMessagePanelWith_OK_Canel("解散房间", text, OnOkBreakRoom, OnCanelBreakRoom);
-		MahjongHelper.Instance.SetGameDict("game_begin_break_room", popup);
+		MahjongHelper.Instance.SetGameDict(MahjongHelper.GAME_BEGIN_BREAK_ROOM, popup);
 	}
 
 	private void ReciveBreakRoom (Package_Base package) {
@@ -855,7 +855,7 @@ public class GameRoom {
 		Package_UpdateGameRoomInfo p = (Package_UpdateGameRoomInfo)package;
 		SetRoomSettingData(p.receive.type, p.receive.gameCountType, p.receive.maxFan, p.receive.gangKai,
 			p.receive.liangPai, p.receive.huangZhuang, p.receive.addKan, p.receive.addPiao, p.receive.luckyMahjong);
-		int[] infos = StringHelper.StringToIntArray(PlayerPrefs.GetString("lately_game"));
+		int[] infos = StringHelper.StringToIntArray(PlayerPrefs.GetString(SettingManager.LATELY_GAME));
 		// The round count survives a restart through PlayerPrefs "lately_game", saved as
 		// "roomId,gameCount". Index 1 is the count.
 		gameCount = infos != null ? infos[1] : 0;
@@ -867,7 +867,7 @@ public class GameRoom {
 			return;
 		}
 		Package_PlayerTurn p = (Package_PlayerTurn)package;
-		MahjongHelper.Instance.SetGameDict("ask_rand_id", p.receive.randId);
+		MahjongHelper.Instance.SetGameDict(MahjongHelper.ASK_RAND_ID, p.receive.randId);
 		playerIdx = FindPlayerIdx(p.receive.playerId);
 		gameRoomPanelController.SetPlayerPointer(playerIdx);
 		gameRoomPanelController.SetPlayerCountdownClock(SettingManager.PLAYER_COUNTDOWN_CLOCK);
@@ -908,7 +908,7 @@ public class GameRoom {
 			return;
 		}
 		Package_PlayerAskAction p = (Package_PlayerAskAction)package;
-		MahjongHelper.Instance.SetGameDict("ask_rand_id", p.receive.randId);
+		MahjongHelper.Instance.SetGameDict(MahjongHelper.ASK_RAND_ID, p.receive.randId);
 		if (p.receive.isAction) {
 			OutMahjongPlayerAction();
 			gameRoomPanelController.SetPlayerCountdownClock(SettingManager.PLAYER_COUNTDOWN_CLOCK);
@@ -964,7 +964,7 @@ public class GameRoom {
 			return;
 		}
 		Package_PlayerAskPlunder p = (Package_PlayerAskPlunder)package;
-		MahjongHelper.Instance.SetGameDict("ask_rand_id", p.receive.randId);
+		MahjongHelper.Instance.SetGameDict(MahjongHelper.ASK_RAND_ID, p.receive.randId);
 
 		int idx = FindPlayerIdx(p.receive.playerId);
 		// We are asked to rob a gang only when another player made it. Our own gang is never
@@ -1447,9 +1447,9 @@ public class GameRoom {
 		data.RemoveMahjongDatas(playerMahjongInfos[findPlayerIdx].GetMD, val);
 
 		// A put action ends any pending gang choice, so the stored gang candidates become stale.
-		MahjongHelper.Instance.DelGameDict("player_mahjong_gang");
-		MahjongHelper.Instance.DelGameDict("player_mahjong_an_gangs");
-		MahjongHelper.Instance.DelGameDict("player_select_mahjong_gang");
+		MahjongHelper.Instance.DelGameDict(MahjongHelper.PLAYER_MAHJONG_GANG);
+		MahjongHelper.Instance.DelGameDict(MahjongHelper.PLAYER_MAHJONG_AN_GANGS);
+		MahjongHelper.Instance.DelGameDict(MahjongHelper.PLAYER_SELECT_MAHJONG_GANG);
 		return data;
 	}
 
@@ -1569,7 +1569,7 @@ public class GameRoom {
 		switch(selfPlayerRoomState) {
 		case PlayerRoomState.SelectLiang:
 			gameRoomPanelController.ClearPlayerHuHint(0);
-			MahjongLiangData ld = (MahjongLiangData)MahjongHelper.Instance.GetGameDict("player_mahjong_liang");
+			MahjongLiangData ld = (MahjongLiangData)MahjongHelper.Instance.GetGameDict(MahjongHelper.PLAYER_MAHJONG_LIANG);
 			// While choosing liang, tapping a kou candidate toggles its KOU mark. Tapping a ting
 			// tile previews the waits that discarding it would give.
 			if (ld.IsKouData(md)) {
@@ -1604,7 +1604,7 @@ public class GameRoom {
 			}
 			gameRoomPanelController.SetSelfSetSelectArrayMahjongAction(gangSelects);
 			
-			MahjongHelper.Instance.SetGameDict("player_select_mahjong_gang", md.DataVal);
+			MahjongHelper.Instance.SetGameDict(MahjongHelper.PLAYER_SELECT_MAHJONG_GANG, md.DataVal);
 			break;
 		default:
 			gameRoomPanelController.SetSelfSelectMahjong(idx);
@@ -1628,7 +1628,7 @@ public class GameRoom {
 		case PlayerRoomState.SelectLiang:
 			gameRoomPanelController.ClearPlayerHuHint(0);
 			gameRoomPanelController.ClosePopupLiangSelectActionPanel();
-			MahjongLiangData liangData = (MahjongLiangData)MahjongHelper.Instance.GetGameDict("player_mahjong_liang");
+			MahjongLiangData liangData = (MahjongLiangData)MahjongHelper.Instance.GetGameDict(MahjongHelper.PLAYER_MAHJONG_LIANG);
 			List<MahjongData> datas = new List<MahjongData>(playerMahjongInfos[0].GetMD);
 			if (getMahjong != null) {
 				datas.Add(getMahjong);
@@ -1655,7 +1655,7 @@ public class GameRoom {
 	}
 
 	private void OutMahjongPlayerAction () {
-		MahjongHelper.Instance.DelGameDict("player_mahjong_gang");
+		MahjongHelper.Instance.DelGameDict(MahjongHelper.PLAYER_MAHJONG_GANG);
 		List<int> actions	= new List<int>();
 		bool chi 			= false;
 		bool peng 			= false;
@@ -1691,7 +1691,7 @@ public class GameRoom {
 			actions.Add((int)MahjongHelper.MahjongActionType.GANG);
 			List<int> mahjongGangs = new List<int>();
 			mahjongGangs.Add(outMahjong.DataVal);
-			MahjongHelper.Instance.SetGameDict("player_mahjong_gang", mahjongGangs);
+			MahjongHelper.Instance.SetGameDict(MahjongHelper.PLAYER_MAHJONG_GANG, mahjongGangs);
 		}
 		if (hu) {
 			actions.Add((int)MahjongHelper.MahjongActionType.HU);
@@ -1713,10 +1713,10 @@ public class GameRoom {
 	}
 
 	private void GetMahjongPlayerAction () {
-		MahjongHelper.Instance.DelGameDict("player_mahjong_gang");
-		MahjongHelper.Instance.DelGameDict("player_mahjong_an_gangs");
-		MahjongHelper.Instance.DelGameDict("player_mahjong_liang");
-		MahjongHelper.Instance.DelGameDict("player_select_mahjong_gang");
+		MahjongHelper.Instance.DelGameDict(MahjongHelper.PLAYER_MAHJONG_GANG);
+		MahjongHelper.Instance.DelGameDict(MahjongHelper.PLAYER_MAHJONG_AN_GANGS);
+		MahjongHelper.Instance.DelGameDict(MahjongHelper.PLAYER_MAHJONG_LIANG);
+		MahjongHelper.Instance.DelGameDict(MahjongHelper.PLAYER_SELECT_MAHJONG_GANG);
 		List<int> actions	= new List<int>();
 		List<MahjongData> mahjongDatas = playerMahjongInfos[0].GetMD;
 		if (playerMahjongInfos[0].isLiangPai) {
@@ -1743,10 +1743,10 @@ public class GameRoom {
 			if (bGang || anGang) {
 				actions.Add((int)MahjongHelper.MahjongActionType.GANG);
 				if (bGang) {
-					MahjongHelper.Instance.SetGameDict("player_mahjong_gang", bGangs);
+					MahjongHelper.Instance.SetGameDict(MahjongHelper.PLAYER_MAHJONG_GANG, bGangs);
 				}
 				if (anGang) {
-					MahjongHelper.Instance.SetGameDict("player_mahjong_an_gangs", anGangs);
+					MahjongHelper.Instance.SetGameDict(MahjongHelper.PLAYER_MAHJONG_AN_GANGS, anGangs);
 				}
 			}
 		}
@@ -1755,7 +1755,7 @@ public class GameRoom {
 		}
 		if (liang) {
 			actions.Add((int)MahjongHelper.MahjongActionType.LIANG);
-			MahjongHelper.Instance.SetGameDict("player_mahjong_liang", data);
+			MahjongHelper.Instance.SetGameDict(MahjongHelper.PLAYER_MAHJONG_LIANG, data);
 		}
 		
 		if (bGang || anGang || hu || liang) {
@@ -1765,7 +1765,7 @@ public class GameRoom {
 	}
 
 	private void TurnMahjongPlayerAction () {
-		MahjongHelper.Instance.DelGameDict("player_mahjong_liang");
+		MahjongHelper.Instance.DelGameDict(MahjongHelper.PLAYER_MAHJONG_LIANG);
 		List<int> actions	= new List<int>();
 		bool liang			= false;
 		MahjongLiangData data = null;
@@ -1775,7 +1775,7 @@ public class GameRoom {
 		}
 		if (liang) {
 			actions.Add((int)MahjongHelper.MahjongActionType.LIANG);
-			MahjongHelper.Instance.SetGameDict("player_mahjong_liang", data);
+			MahjongHelper.Instance.SetGameDict(MahjongHelper.PLAYER_MAHJONG_LIANG, data);
 		}
 		if (liang) {
 			PopupPlayerActionPanel(actions, getMahjong);
@@ -1817,11 +1817,11 @@ public class GameRoom {
 			}
 			if(type == (int)MahjongHelper.MahjongActionType.GANG) {
 				List<int> mahjongGangs = new List<int>();
-				List<int> gangVals = (List<int>)MahjongHelper.Instance.GetGameDict("player_mahjong_gang");
+				List<int> gangVals = (List<int>)MahjongHelper.Instance.GetGameDict(MahjongHelper.PLAYER_MAHJONG_GANG);
 				if (gangVals != null) {
 					mahjongGangs.AddRange(gangVals);
 				}
-				List<int> anGangVals = (List<int>)MahjongHelper.Instance.GetGameDict("player_mahjong_an_gangs");
+				List<int> anGangVals = (List<int>)MahjongHelper.Instance.GetGameDict(MahjongHelper.PLAYER_MAHJONG_AN_GANGS);
 				if (anGangVals != null) {
 					mahjongGangs.AddRange(anGangVals);
 				}
@@ -1866,13 +1866,13 @@ public class GameRoom {
 
 	// 解散房间
 	private void OnOkBreakRoom () {
-		MahjongHelper.Instance.DelGameDict("game_begin_break_room");
+		MahjongHelper.Instance.DelGameDict(MahjongHelper.GAME_BEGIN_BREAK_ROOM);
 		SendPlayerBreakRoom(true);
 	}
 	
 	// 解散房间
 	private void OnCanelBreakRoom () {
-		MahjongHelper.Instance.DelGameDict("game_begin_break_room");
+		MahjongHelper.Instance.DelGameDict(MahjongHelper.GAME_BEGIN_BREAK_ROOM);
 		SendPlayerBreakRoom(false);
 	}
 
@@ -1887,8 +1887,8 @@ public class GameRoom {
 			replayInfo.roomInfoGangKai, replayInfo.roomInfoLiangPai, replayInfo.roomInfoHuangZhuang, replayInfo.roomInfoAddKan, replayInfo.roomInfoAddPiao, replayInfo.roomInfoLuckyMahjong);
 
 		gameCount = 0;
-		if (MahjongHelper.Instance.GameDictContainsKey("replay_game_count_idx")) {
-			gameCount = (int)MahjongHelper.Instance.GetGameDict("replay_game_count_idx") + 1;
+		if (MahjongHelper.Instance.GameDictContainsKey(MahjongHelper.REPLAY_GAME_COUNT_IDX)) {
+			gameCount = (int)MahjongHelper.Instance.GetGameDict(MahjongHelper.REPLAY_GAME_COUNT_IDX) + 1;
 		}
 		gameRoomPanelController.SetGameCount(gameCount, roomSettingData.GetGameCountTypeVal);
 		SetReplayPlayerPiao(replayInfo.playerInfos);
@@ -2173,7 +2173,7 @@ public class GameRoom {
 		PopupPlayerPiaoPanelController playerSelectPiao = InstantiatePlayerPiaoPanel();
 		playerSelectPiao.Init();
 		playerSelectPiao.RegisterSelectCallback(SendPlayherSelectPiao);
-		MahjongHelper.Instance.SetGameDict("player_select_piao", playerSelectPiao);
+		MahjongHelper.Instance.SetGameDict(MahjongHelper.PLAYER_SELECT_PIAO, playerSelectPiao);
 	}
 
 	private void ShowGameEndResultPanel (List<GameEndResultPlayerInfo> infos, int curGameCount, int maxGameCount, int needRoomCardCount) {
@@ -2187,7 +2187,7 @@ public class GameRoom {
 		result.RegisterEstimateCallabck(SendPlayerEstimate);
 		result.RegisterShareFriendCallback(OnShareFriend);
 		result.RegisterShareMomentsCallback(OnShareMoments);
-		MahjongHelper.Instance.SetGameDict("game_end_result", result);
+		MahjongHelper.Instance.SetGameDict(MahjongHelper.GAME_END_RESULT, result);
 	}
 
 	private void ShowGameBreakPanel () {
@@ -2227,8 +2227,8 @@ public class GameRoom {
 	}
 
 	private void HideWaitPlayerAction () {
-		if (MahjongHelper.Instance.GameDictContainsKey("game_wait_player_action")) {
-			PopupTextHintPanelController textHint = (PopupTextHintPanelController)MahjongHelper.Instance.GetAndDelGameDict("game_wait_player_action");
+		if (MahjongHelper.Instance.GameDictContainsKey(MahjongHelper.GAME_WAIT_PLAYER_ACTION)) {
+			PopupTextHintPanelController textHint = (PopupTextHintPanelController)MahjongHelper.Instance.GetAndDelGameDict(MahjongHelper.GAME_WAIT_PLAYER_ACTION);
 			if (textHint != null) {
 				textHint.Del();
 			}
@@ -2252,8 +2252,8 @@ public class GameRoom {
 	
 	private void AfterGameSettleAccountClose () {
 		// 是否有结果界面
-		if (MahjongHelper.Instance.GameDictContainsKey("game_end_result")) {
-			GameEndResultPanelController result = (GameEndResultPanelController)MahjongHelper.Instance.GetAndDelGameDict("game_end_result");
+		if (MahjongHelper.Instance.GameDictContainsKey(MahjongHelper.GAME_END_RESULT)) {
+			GameEndResultPanelController result = (GameEndResultPanelController)MahjongHelper.Instance.GetAndDelGameDict(MahjongHelper.GAME_END_RESULT);
 			if (result != null) {
 				result.gameObject.SetActive (true);
 			}
@@ -2325,13 +2325,13 @@ public class GameRoom {
 	}
 	
 	private void DoPlayerGangEnd () {
-		if (MahjongHelper.Instance.GameDictContainsKey("player_select_mahjong_gang")) {
+		if (MahjongHelper.Instance.GameDictContainsKey(MahjongHelper.PLAYER_SELECT_MAHJONG_GANG)) {
 			gameRoomPanelController.ClosePopupLiangSelectActionPanel();
-			int gangVal = (int)MahjongHelper.Instance.GetAndDelGameDict("player_select_mahjong_gang");
+			int gangVal = (int)MahjongHelper.Instance.GetAndDelGameDict(MahjongHelper.PLAYER_SELECT_MAHJONG_GANG);
 			MahjongHelper.PlayerActionType actionType = MahjongHelper.PlayerActionType.AN_GANG;
 			// A value found in the ba-gang list makes the gang a ming gang. Otherwise it is
 			// treated as an an-gang.
-			object mahjongGangs = MahjongHelper.Instance.GetAndDelGameDict("player_mahjong_gang");
+			object mahjongGangs = MahjongHelper.Instance.GetAndDelGameDict(MahjongHelper.PLAYER_MAHJONG_GANG);
 			if (mahjongGangs != null) {
 				List<int> datas = (List<int>)mahjongGangs;
 				for ( int i = 0; i < datas.Count; i++ ) {
@@ -2342,7 +2342,7 @@ public class GameRoom {
 				}
 			}
 			gameRoomPanelController.ClearMahjongItemsInteractable(0);
-			MahjongHelper.Instance.DelGameDict("player_mahjong_an_gangs");
+			MahjongHelper.Instance.DelGameDict(MahjongHelper.PLAYER_MAHJONG_AN_GANGS);
 
 			List<MahjongData> mds = new List<MahjongData>();
 			mds.Add(MahjongDB.Instance.Get(gangVal));
@@ -2351,7 +2351,7 @@ public class GameRoom {
 	}
 	
 	private void DoPlayerLiang () {
-		MahjongLiangData data = (MahjongLiangData)MahjongHelper.Instance.GetGameDict("player_mahjong_liang");
+		MahjongLiangData data = (MahjongLiangData)MahjongHelper.Instance.GetGameDict(MahjongHelper.PLAYER_MAHJONG_LIANG);
 		// With kou candidates, the player first marks kou tiles and then picks waits. Without any,
 		// the process goes straight to choosing the hu tile.
 		List<int> kouVals = MahjongHelper.IndependentMahjong2DataVals(data.Kou);
@@ -2367,7 +2367,7 @@ public class GameRoom {
 	}
 
 	private void DoPlayerLiangSelectKou () {
-		MahjongLiangData data = (MahjongLiangData)MahjongHelper.Instance.GetGameDict("player_mahjong_liang");
+		MahjongLiangData data = (MahjongLiangData)MahjongHelper.Instance.GetGameDict(MahjongHelper.PLAYER_MAHJONG_LIANG);
 		List<MahjongData> kouDatas = new List<MahjongData>(data.Kou);
 		List<MahjongData> markedKouDatas = new List<MahjongData>(data.GetKouByState(MahjongData.MahjongItmeState.KOU));
 		// Some kou candidates become illegal depending on what is already marked, so the
@@ -2384,7 +2384,7 @@ public class GameRoom {
 	private void DoPlayerLiangKouEnd () {
 		gameRoomPanelController.ClosePopupLiangSelectActionPanel();
 		gameRoomPanelController.PopupLiangSelectActionPanel("请选择胡口", null);
-		MahjongLiangData data = (MahjongLiangData)MahjongHelper.Instance.GetGameDict("player_mahjong_liang");
+		MahjongLiangData data = (MahjongLiangData)MahjongHelper.Instance.GetGameDict(MahjongHelper.PLAYER_MAHJONG_LIANG);
 		// Waits are recalculated from the hand plus the drawn tile, with all chosen kou values
 		// removed.
 		data.ResetKou();

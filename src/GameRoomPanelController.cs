@@ -375,7 +375,7 @@ public class GameRoomPanelController : MonoBehaviour {
 		// Each call makes a new popup and stores it under a shared key, so any removal happens
 		// through that key.
 		var popup = PopupManager.PopupTextHintPanel(hintTF, "等待其他玩家考虑");
-		MahjongHelper.Instance.SetGameDict("game_wait_player_action", popup);
+		MahjongHelper.Instance.SetGameDict(MahjongHelper.GAME_WAIT_PLAYER_ACTION, popup);
 	}
 	
 	public void SetSelfSetSelectArrayMahjongAction(Dictionary<int, bool> vals) {

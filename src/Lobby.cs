@@ -219,7 +219,7 @@ public class Lobby
         Package_GameReplayInfo package = new Package_GameReplayInfo();
         // The round index is stored before sending so the replay can read it once the reply
         // arrives.
-        MahjongHelper.Instance.SetGameDict("replay_game_count_idx", idx);
+        MahjongHelper.Instance.SetGameDict(MahjongHelper.REPLAY_GAME_COUNT_IDX, idx);
         package.send.replayId = replayId;
         GameManager.Instance.Send(package);
     }
@@ -231,7 +231,7 @@ public class Lobby
 
         package.send.roomId = roomId;
         // Stores the rejoin room id so it is still available when the reply comes back.
-        PackageDataDictionary.Instance.SetDic("EnterRoomAgain", roomId);
+        PackageDataDictionary.Instance.SetDic(PackageDataDictionary.EnterRoomAgain, roomId);
         GameManager.Instance.Send(package);
     }
 
@@ -245,7 +245,7 @@ public class Lobby
         {
             //成功
             DelPanel();
-            MahjongHelper.Instance.DelGameDict("game_over_mark_id");
+            MahjongHelper.Instance.DelGameDict(MahjongHelper.GAME_OVER_MARK_ID);
             TestLog.Log("ReciveCreateRoom: roomId = " + tPackage.receive.roomId);
         }
         else
@@ -279,7 +279,7 @@ public class Lobby
             //成功
             DelPanel();
 
-            MahjongHelper.Instance.DelGameDict("game_over_mark_id");
+            MahjongHelper.Instance.DelGameDict(MahjongHelper.GAME_OVER_MARK_ID);
         }
         else
         {
